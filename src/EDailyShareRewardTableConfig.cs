@@ -1,0 +1,98 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq.Expressions;
+using Firebase.Database;
+using Firebase.Unity.Editor;
+using UnityEngine;
+
+/// <summary>
+/// Loads the daily share reward table once per process as a flat key-to-value map.
+/// </summary>
+public class EDailyShareRewardTableConfig
+{
+    //Table Name
+    static string EDailyShareRewardTableConfig_TAG = MainDatabase.rootTable + "Config/EDailyShareRewardTableConfig";
+    /// <summary>
+    /// Static, so later instances never fetch and their table stays empty.
+    /// </summary>
+    static DatabaseReference EDailyShareRewardTableConfig_DatabaseReference = null;
+
+    delegate void UpdatePlayActionUI ();
+    UpdatePlayActionUI updatePlayActionUI;
+
+    //Firebase Def & Init
+    const int kMaxLogSize = 16382;
+    Firebase.FirebaseApp app;
+
+    //ConfigTable
+    Hashtable EDailyShareRewardTableConfigHashtable = new Hashtable();
+    private bool isReceived = false;
+    
+    public EDailyShareRewardTableConfig(string UID)
+    {
+        iniEDailyShareRewardTableConfig (UID);
+    }
+    
+    void iniEDailyShareRewardTableConfig(string UID)
+    {
+        app = Firebase.FirebaseApp.DefaultInstance;
+        if (app.Options.DatabaseUrl != null)
+        {
+            app.SetEditorDatabaseUrl(app.Options.DatabaseUrl);
+        }
+
+        if (EDailyShareRewardTableConfig_DatabaseReference == null)
+        {
+            EDailyShareRewardTableConfig_DatabaseReference = FirebaseDatabase.DefaultInstance.GetReference(EDailyShareRewardTableConfig_TAG);
+			// This continuation runs off the Unity main thread.
+			EDailyShareRewardTableConfig_DatabaseReference.GetValueAsync().ContinueWith(task =>
+            {
+                if (task.Result == null)
+                {
+                    Debug.LogError("EDailyShareRewardTableConfig task.Result is null");
+                    return;
+                }
+
+                if (task.Result != null && task.Result.Exists)
+                {
+                    // Cleared first, because Add below would throw on a key that is already
+                    // present.
+                    EDailyShareRewardTableConfigHashtable.Clear();
+
+                    IEnumerable<DataSnapshot> child1 = task.Result.Children;
+                    foreach (DataSnapshot data1 in child1)
+                    {
+                        // Values are kept as raw database objects, not converted.
+                        EDailyShareRewardTableConfigHashtable.Add(data1.Key, data1.Value);
+                    }
+
+                    if (updatePlayActionUI != null)
+                    {
+                        updatePlayActionUI();
+                    }
+                    isReceived = true;
+                }
+                
+            });
+        }
+    }
+
+    public void registerUpdateUI(Action updateUI)
+    {
+        updatePlayActionUI = new UpdatePlayActionUI(updateUI);
+    }
+
+    /// <summary>
+    /// Returns the live table itself, so a caller's changes alter the cache.
+    /// </summary>
+    public Hashtable getEDailyShareReward()
+    {
+        return EDailyShareRewardTableConfigHashtable;
+    }
+    
+    public bool isReady()
+    {
+        return isReceived;
+    }
+}

@@ -1,0 +1,164 @@
+using Firebase.Database;
+using Firebase.Unity.Editor;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Holds the creature table read once from the database, keyed by the child key of each creature
+/// node, with a readiness flag for callers to poll.
+/// </summary>
+public class EExisterTableConfig
+{
+    private const int kMaxLogSize = 16382;
+    private Firebase.FirebaseApp app;
+    private static string ExisterTableCongfig_TAG = MainDatabase.rootTable + "Config/EExisterTableConfig";
+    private static DatabaseReference EExisterTableConfig_DatabaseReference = null;
+
+    private bool isReceived = false;
+    public Hashtable EExisterConfigHashtable = new Hashtable();
+    private Hashtable EExisterConfigForBookHashtable = new Hashtable();
+
+    public EExisterTableConfig(string UID)
+    {
+        iniEExisterTableConfig(UID);
+    }
+
+    void iniEExisterTableConfig(string UID)
+    {
+        app = Firebase.FirebaseApp.DefaultInstance;
+
+        if (app.Options.DatabaseUrl != null)
+            app.SetEditorDatabaseUrl(app.Options.DatabaseUrl);
+        // The reference is static, so only the first instance ever starts a read; later instances
+        // keep empty tables and never become ready.
+        if (EExisterTableConfig_DatabaseReference == null)
+        {
+            EExisterTableConfig_DatabaseReference = FirebaseDatabase.DefaultInstance.GetReference(ExisterTableCongfig_TAG);
+
+            // ContinueWith runs off the Unity main thread, so no Unity objects may be touched
+            // inside this callback.
+            EExisterTableConfig_DatabaseReference.GetValueAsync().ContinueWith(task =>
+            {
+                // Reading Result throws if the task faulted or was cancelled, so this check only
+                // covers a completed task with no snapshot.
+                if (task.Result == null)
+                {
+                    Debug.LogError("ExisterTableConfig task.Result is null");
+                    return;
+                }
+
+                if (task.Result != null && task.Result.Exists)
+                {
+
+                    IEnumerable<DataSnapshot> ExisterTableConfigFirebaseData = task.Result.Children;
+
+                    foreach (var item in ExisterTableConfigFirebaseData)
+                    {
+                        EExisterConfig bv = new EExisterConfig();
+
+                        // Re-reading the child by key returns the same node as item.
+                        IEnumerable<DataSnapshot> ExisterTableConfigchildren = task.Result.Child(item.Key).Children;
+                        foreach (var chitem in ExisterTableConfigchildren)
+                        {
+
+                            // Keys not matched by any tag are ignored; fields without a key keep
+                            // their defaults.
+                            if (chitem.Key == EExisterTag.SummonCapacity)
+                                bv.SummonCapacity = Convert.ToInt32(chitem.Value);
+                            else if (chitem.Key == EExisterTag.SummonImage)
+                                bv.SummonImage = Convert.ToString(chitem.Value);
+                            else if (chitem.Key == EExisterTag.SummonName)
+                                bv.SummonName = Convert.ToString(chitem.Value);
+                            else if (chitem.Key == EExisterTag.SummonPara1)
+                                bv.SummonPara1 = Convert.ToInt32(chitem.Value);
+                            else if (chitem.Key == EExisterTag.SummonPara2)
+                                bv.SummonPara2 = Convert.ToInt32(chitem.Value);
+                            else if (chitem.Key == EExisterTag.SummonPara3)
+                                bv.SummonPara3 = Convert.ToInt32(chitem.Value);
+                            else if (chitem.Key == EExisterTag.SummonSkill)
+                                bv.SummonSkill = Convert.ToString(chitem.Value);
+                            else if (chitem.Key == EExisterTag.SummonTime)
+                                bv.SummonTime = Convert.ToInt32(chitem.Value);
+                            else if (chitem.Key == EExisterTag.SummonDifficult)
+                                bv.SummonDifficult = Convert.ToInt32(chitem.Value);
+                            else if (chitem.Key == EExisterTag.SummonAttribute)
+                                bv.SummonAttribute = Convert.ToInt32(chitem.Value);
+                            else if (chitem.Key == EExisterTag.SummonRace)
+                                bv.SummonRace = Convert.ToInt32(chitem.Value);
+                            else if (chitem.Key == EExisterTag.SummonDescription)
+                                bv.SummonDescription = Convert.ToString(chitem.Value);
+                            else if (chitem.Key == EExisterTag.SummonStory)
+                            {
+                                bv.SummonStory = Convert.ToString(chitem.Value);
+                            }
+                            else if (chitem.Key == EExisterTag.SummonEvolutionNext)
+                                bv.SummonEvolutionNext = Convert.ToString(chitem.Value);
+                            else if (chitem.Key == EExisterTag.SummonEvolutionItem)
+                            {
+                                IEnumerable<DataSnapshot> MyDataChildSnapShot = task.Result.Child(item.Key).Child(chitem.Key).Children;
+                                foreach (var chItem in MyDataChildSnapShot)
+                                {
+                                    // Add throws on a duplicate key, so a second read into the
+                                    // same object would fail; each creature gets a fresh object
+                                    // here.
+                                    bv.SummonEvolutionItem.Add(chItem.Key, Convert.ToInt32(chItem.Value));
+                                }
+                            }
+                            else if (chitem.Key == EExisterTag.SummonDropProps)
+                            {
+                                IEnumerable<DataSnapshot> MyDataChildSnapShot = task.Result.Child(item.Key).Child(chitem.Key).Children;
+                                foreach (var chItem in MyDataChildSnapShot)
+                                {
+                                    bv.SummonDropProps.Add(chItem.Key, Convert.ToInt32(chItem.Value));
+                                }
+                            }
+
+
+                        }
+
+                        // Replaces an existing entry rather than calling Add, which would throw on
+                        // a repeated key.
+                        if (EExisterConfigHashtable.ContainsKey(item.Key))
+                        {
+                            EExisterConfigHashtable[item.Key] = bv;
+                            // The book table mirrors the creature keys with a zero value for each.
+                            EExisterConfigForBookHashtable[item.Key] = 0;
+                        }
+                        else
+                        {
+                            EExisterConfigHashtable.Add(item.Key, bv);
+                            EExisterConfigForBookHashtable.Add(item.Key, 0);
+                        }
+                    }
+
+                    // Set only after every creature is stored, so a caller that sees true finds
+                    // the whole table.
+                    isReceived = true;
+                }
+                else
+                {
+                    UnityEngine.Debug.LogError("ExisterTableConfig - without any info, need to check database");
+                }
+            });
+        }
+    }
+
+    public EExisterConfig getExisterConfig(string EExisterID)
+    {
+        // Returns null for an unknown id or before the data arrives.
+        return (EExisterConfig)EExisterConfigHashtable[EExisterID];
+    }
+
+    public bool isReady()
+    {
+        return isReceived;
+    }
+
+    public Hashtable getEExisterConfigForBookList()
+    {
+        // Returns the live table, so changes made by the caller persist.
+        return EExisterConfigForBookHashtable;
+    }
+}

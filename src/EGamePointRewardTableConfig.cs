@@ -1,0 +1,146 @@
+using Firebase.Database;
+using Firebase.Unity.Editor;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Holds reward entries keyed by the child key of each reward node.
+/// </summary>
+public class EGamePointRewardTableConfig
+{
+    private static DatabaseReference EGamePointRewardConfig_DatabaseReference = null;
+    private const int kMaxLogSize = 16382;
+    private Firebase.FirebaseApp app;
+    private static string EPlayAction_Tag = MainDatabase.rootTable + "Config/EGamePointRewardTableConfig";
+    private bool isReceived = false;
+
+    private Hashtable EGamePointRewardConfigHashtable = new Hashtable();
+
+    public EGamePointRewardTableConfig(string UID)
+    {
+        iniEGamePointRewardConfig(UID);
+    }
+
+    void iniEGamePointRewardConfig(string UID)
+    {
+        app = Firebase.FirebaseApp.DefaultInstance;
+        if (app.Options.DatabaseUrl != null)
+            app.SetEditorDatabaseUrl(app.Options.DatabaseUrl);
+        // Static reference: only the first instance loads data; later ones stay not ready.
+        if (EGamePointRewardConfig_DatabaseReference == null)
+        {
+            EGamePointRewardConfig_DatabaseReference = FirebaseDatabase.DefaultInstance.GetReference(EPlayAction_Tag);
+            EGamePointRewardConfig_DatabaseReference.GetValueAsync().ContinueWith(task =>
+            {
+                if (task.Result == null)
+                {
+                    Debug.LogError("EGamePointRewardConfig task.Result is null");
+                    return;
+                }
+
+                if (task.Result != null && task.Result.Exists)
+                {
+
+                    IEnumerable<DataSnapshot> EGamePointRewardConfigData = task.Result.Children;
+
+                    foreach (var item in EGamePointRewardConfigData)
+                    {
+
+                        IEnumerable<DataSnapshot> EGamePointRewardConfigchildren = task.Result.Child(item.Key).Children;
+                        EGamePointRewardConfig bv = new EGamePointRewardConfig();
+                        foreach (var chitem in EGamePointRewardConfigchildren)
+                        {
+
+                            if (chitem.Key == EGamePointRewardConfigTag.EGamePointRewardContent)
+                            {
+                                // A content key with a plain value instead of children adds
+                                // nothing to the content.
+                                if (task.Result.Child(item.Key).Child(chitem.Key).HasChildren == true)
+                                {
+                                    IEnumerable<DataSnapshot> EGamePointRewardConfigchildrenchildren = task.Result.Child(item.Key).Child(chitem.Key).Children;
+                                    foreach (var chchitem in EGamePointRewardConfigchildrenchildren)
+                                    {
+                                        // Content values are kept as raw database values without
+                                        // conversion.
+                                        bv.EGamePointRewardContent.Add(chchitem.Key, chchitem.Value);
+
+                                    }
+                                }
+                                else
+                                {
+                                }
+                            }
+                            else if (chitem.Key == EGamePointRewardConfigTag.EGamePointRewardCost)
+                                bv.EGamePointRewardCost = Convert.ToInt32(chitem.Value);
+                            else if (chitem.Key == EGamePointRewardConfigTag.EGamePointRewardDescription)
+                                bv.EGamePointRewardDescription = Convert.ToString(chitem.Value);
+                            else if (chitem.Key == EGamePointRewardConfigTag.EGamePointRewardID)
+                                bv.EGamePointRewardID = Convert.ToString(chitem.Value);
+                            else if (chitem.Key == EGamePointRewardConfigTag.EGamePointRewardUnit)
+                                bv.EGamePointRewardUnit = Convert.ToString(chitem.Value);
+                            else if (chitem.Key == EGamePointRewardConfigTag.EGamePointRewardInfoRequire)
+                                bv.EGamePointRewardInfoRequire = Convert.ToInt32(chitem.Value);
+                            else if (chitem.Key == EGamePointRewardConfigTag.EGamePointRewardGetOnce)
+                                bv.EGamePointRewardGetOnce = Convert.ToInt32(chitem.Value);
+                            else if (chitem.Key == EGamePointRewardConfigTag.EGamePointRewardQuota)
+                                bv.EGamePointRewardQuota = Convert.ToInt32(chitem.Value);
+                        }
+                        // Replaces an existing entry rather than calling Add, which would throw on
+                        // a repeated key.
+                        if (EGamePointRewardConfigHashtable.ContainsKey(item.Key))
+                        {
+                            EGamePointRewardConfigHashtable[item.Key] = bv;
+                        }
+                        else
+                        {
+                            EGamePointRewardConfigHashtable.Add(item.Key, bv);
+                        }
+                    }
+
+                    // Set only after every reward is stored.
+                    isReceived = true;
+                }
+                else
+                {
+                }
+            });
+        }
+    }
+
+    public Hashtable getAllEGamePointRewardConfigHashtable()
+    {
+        // Returns the live table, so changes made by the caller persist.
+        return EGamePointRewardConfigHashtable;
+    }
+
+    /// <summary>
+    /// Copies every entry into a new table; the entries themselves are shared, not copied.
+    /// </summary>
+    public Hashtable getNotCompleteEGamePointRewardConfigHashtable()
+    {
+        Hashtable EGamePointRewardConfigHashtable_NotComplete = new Hashtable();
+        foreach (DictionaryEntry a in EGamePointRewardConfigHashtable)
+        {
+            EGamePointRewardConfig b = (EGamePointRewardConfig)a.Value;
+            EGamePointRewardConfigHashtable_NotComplete.Add(a.Key, b);
+        }
+
+        return EGamePointRewardConfigHashtable_NotComplete;
+    }
+
+    /// <summary>
+    /// Returns the GetOnce field, not Quota. Throws if the id is unknown, since the null lookup is
+    /// dereferenced.
+    /// </summary>
+    public int getEGamePointRewardChangeQuota(string EGamePointRewardID)
+    {
+        return ((EGamePointRewardConfig)EGamePointRewardConfigHashtable[EGamePointRewardID]).EGamePointRewardGetOnce;
+    }
+
+    public bool isReady()
+    {
+        return isReceived;
+    }
+}

@@ -1,0 +1,115 @@
+using Firebase.Database;
+using Firebase.Unity.Editor;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Holds item definitions keyed by the child key of each item node.
+/// </summary>
+public class EItemTableConfig
+{
+    private const int kMaxLogSize = 16382;
+    private Firebase.FirebaseApp app;
+    private static string ExisterTableCongfig_TAG = MainDatabase.rootTable + "Config/EItemTableConfig";
+    private static DatabaseReference EItemTableConfig_DatabaseReference = null;
+
+    private bool isReceived = false;
+    public Hashtable EItemConfigHashtable = new Hashtable();
+
+    public EItemTableConfig(string UID)
+    {
+        iniEItemTableConfig(UID);
+    }
+
+    void iniEItemTableConfig(string UID)
+    {
+        app = Firebase.FirebaseApp.DefaultInstance;
+
+        if (app.Options.DatabaseUrl != null)
+            app.SetEditorDatabaseUrl(app.Options.DatabaseUrl);
+        // Static reference: only the first instance loads data; later ones stay not ready.
+        if (EItemTableConfig_DatabaseReference == null)
+        {
+            EItemTableConfig_DatabaseReference = FirebaseDatabase.DefaultInstance.GetReference(ExisterTableCongfig_TAG);
+
+            EItemTableConfig_DatabaseReference.GetValueAsync().ContinueWith(task =>
+            {
+                if (task.Result == null)
+                {
+                    Debug.LogError("EPlayerExisterTableConfig task.Result is null");
+                    return;
+                }
+
+                if (task.Result != null && task.Result.Exists)
+                {
+
+                    IEnumerable<DataSnapshot> ExisterTableConfigFirebaseData = task.Result.Children;
+
+                    foreach (var item in ExisterTableConfigFirebaseData)
+                    {
+                        IEnumerable<DataSnapshot> ExisterTableConfigchildren = task.Result.Child(item.Key).Children;
+
+                        EItemConfig bv = new EItemConfig();
+
+
+                        foreach (var chitem in ExisterTableConfigchildren)
+                        {
+
+                            // Keys that are not one of the fixed fields fall through to the
+                            // function table.
+                            if (chitem.Key == EItemTag.A_Cash)
+                                bv.A_Cash = Convert.ToInt32(chitem.Value);
+                            else if (chitem.Key == EItemTag.A_GetRate)
+                                bv.A_GetRate = Convert.ToInt32(chitem.Value);
+                            else if (chitem.Key == EItemTag.A_IT_Description)
+                                bv.A_IT_Description = Convert.ToString(chitem.Value);
+                            else if (chitem.Key == EItemTag.A_IT_Name)
+                                bv.A_IT_Name = Convert.ToString(chitem.Value);
+                            else if (chitem.Key == EItemTag.A_IT_Image)
+                                bv.A_IT_Image = Convert.ToString(chitem.Value);
+                            else if (chitem.Key == EItemTag.A_UseTime)
+                                bv.A_UseTime = Convert.ToInt32(chitem.Value);
+                            else
+                            {
+                                // Unknown keys are stored raw, so any extra key in the database
+                                // becomes an item function.
+                                bv.ItemFunctionHashtable.Add(chitem.Key, chitem.Value);
+                            }
+                        }
+
+                        // Replaces an existing entry rather than calling Add, which would throw on
+                        // a repeated key.
+                        if (EItemConfigHashtable.ContainsKey(item.Key))
+                        {
+                            EItemConfigHashtable[item.Key] = bv;
+                        }
+                        else
+                        {
+                            EItemConfigHashtable.Add(item.Key, bv);
+                        }
+                    }
+
+                    isReceived = true;
+                }
+                else
+                {
+                    UnityEngine.Debug.LogError("EItemTableConfig - without any info, need to check database");
+                }
+            });
+        }
+    }
+
+
+    public EItemConfig getEItemConfig(string EItemID)
+    {
+        // Returns null for an unknown id or before the data arrives.
+        return (EItemConfig)EItemConfigHashtable[EItemID];
+    }
+
+    public bool isReady()
+    {
+        return isReceived;
+    }
+}

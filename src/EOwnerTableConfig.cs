@@ -1,0 +1,125 @@
+using Firebase.Database;
+using Firebase.Unity.Editor;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Holds owner records keyed by the child key of each owner node, with a lookup by mac.
+/// </summary>
+public class EOwnerTableConfig
+{
+    private const int kMaxLogSize = 16382;
+    private Firebase.FirebaseApp app;
+    private static string EOwnerTableConfig_TAG = MainDatabase.rootTable + "Config/EOwnerTableConfig";
+    private static DatabaseReference EOwnerTableConfig_DatabaseReference = null;
+
+    private bool isReceived = false;
+    private Hashtable EOwnerConfigHashtable = new Hashtable();
+
+    public EOwnerTableConfig(string UID)
+    {
+        iniEOwnerTableConfig(UID);
+    }
+
+    void iniEOwnerTableConfig(string UID)
+    {
+        app = Firebase.FirebaseApp.DefaultInstance;
+
+        if (app.Options.DatabaseUrl != null)
+            app.SetEditorDatabaseUrl(app.Options.DatabaseUrl);
+        // Static reference: only the first instance loads data; later ones stay not ready.
+        if (EOwnerTableConfig_DatabaseReference == null)
+        {
+            EOwnerTableConfig_DatabaseReference = FirebaseDatabase.DefaultInstance.GetReference(EOwnerTableConfig_TAG);
+
+            EOwnerTableConfig_DatabaseReference.GetValueAsync().ContinueWith(task =>
+            {
+                if (task.Result == null)
+                {
+                    Debug.LogError("ExisterTableConfigtask.Result is null");
+                    return;
+                }
+
+                if (task.Result != null && task.Result.Exists)
+                {
+
+                    IEnumerable<DataSnapshot> EOwnerTableConfigFirebaseData = task.Result.Children;
+
+                    foreach (var item in EOwnerTableConfigFirebaseData)
+                    {
+                        EOwnerConfig bv = new EOwnerConfig();
+
+                        IEnumerable<DataSnapshot> ExisterTableConfigchildren = task.Result.Child(item.Key).Children;
+
+                        foreach (var chitem in ExisterTableConfigchildren)
+                        {
+                            if (chitem.Key == EOwnerTag.EOwnerAddress)
+                                bv.EOwnerAddress = Convert.ToString(chitem.Value);
+                            else if (chitem.Key == EOwnerTag.EOwnerDescription)
+                                bv.EOwnerDescription = Convert.ToString(chitem.Value);
+                            else if (chitem.Key == EOwnerTag.EOwnerMessage)
+                                bv.EOwnerMessage = Convert.ToString(chitem.Value);
+                            else if (chitem.Key == EOwnerTag.EOwnerSettingTime)
+                                bv.EOwnerSettingTime = Convert.ToString(chitem.Value);
+                            else if (chitem.Key == EOwnerTag.EOwnerMac)
+                            {
+                                IEnumerable<DataSnapshot> EOwnerTableConfigMacchildren = task.Result.Child(item.Key).Child(EOwnerTag.EOwnerMac).Children;
+
+                                foreach (var Macitem in EOwnerTableConfigMacchildren)
+                                {
+                                    // Only the mac keys matter; the values are stored empty and
+                                    // the table is used as a set.
+                                    bv.EOwnerMac.Add(Macitem.Key, string.Empty);
+                                }
+                            }
+
+                            // This runs once per child field, so the owner entry is stored after
+                            // every field and then overwritten with the same object.
+                            if (EOwnerConfigHashtable.ContainsKey(item.Key))
+                            {
+                                EOwnerConfigHashtable[item.Key] = bv;
+                            }
+                            else
+                            {
+                                EOwnerConfigHashtable.Add(item.Key, bv);
+                            }
+                        }
+                        // Set after the first owner is stored, so callers can see ready while
+                        // later owners are still being read.
+                        isReceived = true;
+                    }
+                }
+                else
+                {
+                }
+            });
+        }
+    }
+
+    public EOwnerConfig getEOwnerConfig(string EOwnerID)
+    {
+        return (EOwnerConfig)EOwnerConfigHashtable[EOwnerID];
+    }
+
+    public string getEOwnerIDbyMac(string mac)
+    {
+        // Linear scan; the first owner holding the mac wins, and Hashtable order is not defined.
+        foreach(DictionaryEntry item in EOwnerConfigHashtable)
+        {
+            EOwnerConfig eEOwnerTableConfig = (EOwnerConfig) item.Value;
+            if (eEOwnerTableConfig.EOwnerMac.ContainsKey(mac)==true)
+            {
+                return (string)item.Key;
+            }
+        }
+        // Empty string means no owner matched.
+        return string.Empty;
+    }
+
+    public bool isReady()
+    {
+        return isReceived;
+    }
+}
