@@ -1,0 +1,205 @@
+// The host's side of the Unity stand-in, for the start program and the tests: load the first
+// scene, step the player loop on its simulated clock, deliver taps, touches and keys, and read what
+// the screen shows (the active Texts) and the Debug log.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace Stubs
+{
+    public static class Host
+    {
+        /// <summary>Simulated seconds per frame.</summary>
+        public const float FrameTime = 1f / 30f;
+
+        private static string dataFolder;
+
+        /// <summary>GAME_DATA, else the first "data" folder holding assets.json above the working folder or the program.</summary>
+        public static string DataFolder()
+        {
+            if (dataFolder != null) return dataFolder;
+            string setting = Environment.GetEnvironmentVariable("GAME_DATA");
+            if (!string.IsNullOrEmpty(setting)) return dataFolder = Path.GetFullPath(setting);
+            foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
+            {
+                for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
+                {
+                    string candidate = Path.Combine(d.FullName, "data");
+                    if (File.Exists(Path.Combine(candidate, "assets.json"))) return dataFolder = candidate;
+                }
+            }
+            throw new DirectoryNotFoundException("No data folder; set GAME_DATA.");
+        }
+
+        /// <summary>The assemblies whose MonoBehaviours the scene table names.</summary>
+        internal static IEnumerable<Assembly> ScriptAssemblies()
+        {
+            List<Assembly> all = new List<Assembly>(AppDomain.CurrentDomain.GetAssemblies());
+            try
+            {
+                all.Add(Assembly.Load("Game"));
+            }
+            catch (IOException)
+            {
+            }
+            return all;
+        }
+
+        /// <summary>Echoes every Debug line as it is logged (null: silent).</summary>
+        public static Action<string> Echo
+        {
+            set { Debug.echo = value; }
+        }
+
+        /// <summary>The Debug log so far.</summary>
+        public static List<string> Log()
+        {
+            lock (Debug.history) return new List<string>(Debug.history);
+        }
+
+        public static string ActiveScene
+        {
+            get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; }
+        }
+
+        public static bool Quit
+        {
+            get { return Application.isQuitting; }
+        }
+
+        /// <summary>Loads the table's start scene.</summary>
+        public static void Start()
+        {
+            LoadScene(AssetTable.StartScene);
+        }
+
+        public static void LoadScene(string sceneName)
+        {
+            MainThread.Run(() => UnityEngine.SceneManagement.SceneManager.Load(sceneName));
+        }
+
+        /// <summary>One frame of the player loop.</summary>
+        public static void Step()
+        {
+            Loop.Frame(FrameTime);
+        }
+
+        /// <summary>Runs the loop for the given simulated seconds, or until Application.Quit.</summary>
+        public static void Run(float seconds)
+        {
+            float end = Time.time + seconds - FrameTime / 2;
+            while (Time.time < end && !Application.isQuitting) Step();
+        }
+
+        /// <summary>Runs until the condition holds (checked between frames); false when time runs out.</summary>
+        public static bool RunUntil(Func<bool> condition, float maxSeconds)
+        {
+            float end = Time.time + maxSeconds;
+            while (Time.time < end && !Application.isQuitting)
+            {
+                bool done = false;
+                MainThread.Run(() => done = condition());
+                if (done) return true;
+                Step();
+            }
+            return false;
+        }
+
+        /// <summary>Runs code as a script does, between frames (for tests that call the game directly).</summary>
+        public static void Call(Action action)
+        {
+            MainThread.Run(action);
+        }
+
+        /// <summary>Presses a key for the next frame.</summary>
+        public static void Key(KeyCode key)
+        {
+            Input.PressKey(key);
+        }
+
+        /// <summary>
+        /// A tap, as the event system delivers it: with no method, the object's Button click (refused
+        /// when not interactable); with a method, that public handler on one of the object's scripts,
+        /// the arguments converted from text. False when the object is not on screen or refuses.
+        /// </summary>
+        public static bool Tap(string objectName, string method = null, params string[] args)
+        {
+            GameObject go = GameObject.Find(objectName);
+            if (go == null) return false;
+            Button button = go.GetComponent<Button>();
+            if (button != null && (!button.interactable || !button.enabled)) return false;
+            if (method == null)
+            {
+                if (button == null) return false;
+                MainThread.Run(() => button.onClick.Invoke());
+                return true;
+            }
+            Component target = HandlerOf(go, method);
+            if (target == null) return false;
+            MainThread.Run(() => CallHandler(target, method, args));
+            return true;
+        }
+
+        /// <summary>Touches (and clicks) an object's point on the screen for the next frame.</summary>
+        public static bool Touch(string objectName)
+        {
+            GameObject go = GameObject.Find(objectName);
+            if (go == null) return false;
+            Camera cam = Camera.main;
+            Vector3 p = cam == null ? go.transform.position : cam.WorldToScreenPoint(go.transform.position);
+            Input.TouchAt(p);
+            return true;
+        }
+
+        /// <summary>What the screen shows: each active, enabled, non-empty Text, in hierarchy order.</summary>
+        public static List<string> Texts()
+        {
+            List<string> lines = new List<string>();
+            foreach (GameObject root in Loop.roots.ToArray())
+            {
+                if (!root.activeInHierarchy) continue;
+                foreach (Text t in root.GetComponentsInChildren<Text>())
+                {
+                    if (t.enabled && !string.IsNullOrEmpty(t.text)) lines.Add("[" + t.name + "] " + t.text);
+                }
+            }
+            return lines;
+        }
+
+        internal static Component HandlerOf(GameObject go, string method)
+        {
+            foreach (Component c in go.components)
+            {
+                if (c is MonoBehaviour && c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public) != null) return c;
+            }
+            return null;
+        }
+
+        internal static void CallHandler(Component target, string method, string[] args)
+        {
+            foreach (MethodInfo m in target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public))
+            {
+                if (m.Name != method) continue;
+                ParameterInfo[] ps = m.GetParameters();
+                if (ps.Length == 1 && ps[0].ParameterType == typeof(PointerEventData))
+                {
+                    Messages.Call(m, target, new object[] { new PointerEventData() });
+                    return;
+                }
+                if (ps.Length != args.Length) continue;
+                object[] values = new object[ps.Length];
+                for (int i = 0; i < ps.Length; i++)
+                {
+                    values[i] = Convert.ChangeType(args[i], ps[i].ParameterType, System.Globalization.CultureInfo.InvariantCulture);
+                }
+                Messages.Call(m, target, values);
+                return;
+            }
+            throw new MissingMethodException(target.GetType().Name, method);
+        }
+    }
+}

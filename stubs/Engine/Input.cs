@@ -1,0 +1,77 @@
+// Stand-in for Unity's Input: the keys, touches and mouse clicks that the host sets for one frame.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum KeyCode
+    {
+        None, Escape, Return, Space, Q, W, E, R
+    }
+
+    public enum TouchPhase
+    {
+        Began, Moved, Stationary, Ended, Canceled
+    }
+
+    public struct Touch
+    {
+        public Vector2 position { get; set; }
+        public TouchPhase phase { get; set; }
+        public int fingerId { get; set; }
+    }
+
+    public static class Input
+    {
+        private static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
+        private static readonly List<Touch> touches = new List<Touch>();
+        private static bool mouseDown;
+
+        public static Vector3 mousePosition { get; private set; }
+
+        public static bool GetKeyDown(KeyCode key)
+        {
+            return keysDown.Contains(key);
+        }
+
+        public static bool GetKey(KeyCode key)
+        {
+            return keysDown.Contains(key);
+        }
+
+        public static bool GetMouseButtonDown(int button)
+        {
+            return button == 0 && mouseDown;
+        }
+
+        public static int touchCount
+        {
+            get { return touches.Count; }
+        }
+
+        public static Touch GetTouch(int index)
+        {
+            return touches[index];
+        }
+
+        /// <summary>The host presses a key for the next frame.</summary>
+        internal static void PressKey(KeyCode key)
+        {
+            keysDown.Add(key);
+        }
+
+        /// <summary>The host touches (and clicks) a screen point for the next frame.</summary>
+        internal static void TouchAt(Vector2 point)
+        {
+            touches.Add(new Touch { position = point, phase = TouchPhase.Began });
+            mousePosition = point;
+            mouseDown = true;
+        }
+
+        internal static void EndFrame()
+        {
+            keysDown.Clear();
+            touches.Clear();
+            mouseDown = false;
+        }
+    }
+}
