@@ -59,7 +59,7 @@ namespace UnityEngine
                 if (!script) flags |= BindingFlags.NonPublic;
                 foreach (FieldInfo f in t.GetFields(flags))
                 {
-                    if ((f.IsInitOnly && script) || (f.Attributes & FieldAttributes.NotSerialized) != 0) continue;
+                    if ((f.IsInitOnly && script) || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
                     f.SetValue(to, Remap(f.GetValue(from), map));
                 }
             }

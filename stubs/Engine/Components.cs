@@ -41,11 +41,16 @@ namespace UnityEngine
     {
     }
 
-    public class Collider : Component
+    public class Collider : Behaviour
     {
     }
 
-    public sealed class Animation : Behaviour
+    public sealed class AnimationState
+    {
+        public string name { get; internal set; }
+    }
+
+    public sealed class Animation : Behaviour, System.Collections.IEnumerable
     {
         /// <summary>How long every clip "plays", in simulated seconds.</summary>
         internal const float Length = 0.5f;
@@ -60,9 +65,18 @@ namespace UnityEngine
             get { return endsAt >= 0f; }
         }
 
+        private readonly List<string> clipNames = new List<string> { "Default" };
+
         public AnimationClip GetClip(string clipName)
         {
+            if (!clipNames.Contains(clipName)) clipNames.Add(clipName);
             return new AnimationClip { name = clipName };
+        }
+
+        /// <summary>The states of the clips it has: the default one and those asked for.</summary>
+        public System.Collections.IEnumerator GetEnumerator()
+        {
+            foreach (string clipName in clipNames.ToArray()) yield return new AnimationState { name = clipName };
         }
 
         public bool Play()
@@ -188,6 +202,7 @@ namespace UnityEngine
                 if (!root.activeInHierarchy) continue;
                 foreach (Collider c in root.GetComponentsInChildren<Collider>())
                 {
+                    if (!c.enabled) continue;
                     Vector3 p = c.transform.position;
                     float d = new Vector3(p.x - ray.origin.x, p.y - ray.origin.y, 0).magnitude;
                     if (d < bestDistance)
@@ -198,7 +213,7 @@ namespace UnityEngine
                 }
             }
             if (best == null) return false;
-            hitInfo = new RaycastHit { transform = best.transform, point = best.transform.position };
+            hitInfo = new RaycastHit { transform = best.transform, collider = best, point = best.transform.position };
             return true;
         }
     }
@@ -350,5 +365,13 @@ namespace UnityEngine.EventSystems
     public interface IPointerUpHandler : IEventSystemHandler
     {
         void OnPointerUp(PointerEventData eventData);
+    }
+}
+
+namespace UnityEngine.Networking
+{
+    /// <summary>Nothing in the scripts sends web requests; the namespace is imported only.</summary>
+    internal static class NoRequests
+    {
     }
 }

@@ -198,9 +198,28 @@ namespace UnityEngine
         }
     }
 
+    public struct Color32
+    {
+        public byte r, g, b, a;
+
+        public Color32(byte r, byte g, byte b, byte a)
+        {
+            this.r = r;
+            this.g = g;
+            this.b = b;
+            this.a = a;
+        }
+
+        public static implicit operator Color(Color32 c)
+        {
+            return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
+        }
+    }
+
     public struct RaycastHit
     {
         public Transform transform { get; internal set; }
+        public Collider collider { get; internal set; }
         public Vector3 point { get; internal set; }
     }
 

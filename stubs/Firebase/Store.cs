@@ -156,25 +156,19 @@ namespace Firebase.Database
             File.Move(temp, file, true);
         }
 
-        /// <summary>database.json in GAME_DATA, else in the first data folder found walking up
-        /// from the current directory, then from the program's folder; null when there is none.</summary>
+        /// <summary>database.json in the data folder (see Host.DataFolder); null when there is none.</summary>
         private static string FindSeed()
         {
-            string data = Environment.GetEnvironmentVariable("GAME_DATA");
-            if (!string.IsNullOrEmpty(data))
+            string seed;
+            try
             {
-                string seed = Path.Combine(data, "database.json");
-                return File.Exists(seed) ? seed : null;
+                seed = Path.Combine(Stubs.Host.DataFolder(), "database.json");
             }
-            foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
+            catch (DirectoryNotFoundException)
             {
-                for (var dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
-                {
-                    string seed = Path.Combine(dir.FullName, "data", "database.json");
-                    if (File.Exists(seed)) return seed;
-                }
+                return null;
             }
-            return null;
+            return File.Exists(seed) ? seed : null;
         }
     }
 }

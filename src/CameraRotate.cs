@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class CameraRotate : MonoBehaviour
+{
+    public bool isAR;
+
+    public void Initial()
+    {
+    }
+}

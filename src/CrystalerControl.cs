@@ -1,0 +1,12 @@
+using System.Collections;
+
+public class CrystalerControl
+{
+    public void getDayOfWeekAttri()
+    {
+    }
+
+    public void addRandomCrystaler(ArrayList crystalObjectList)
+    {
+    }
+}

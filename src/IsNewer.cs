@@ -1,0 +1,4 @@
+public class IsNewer
+{
+    public const int NEWER = 1;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ItemPanelAnimetion : MonoBehaviour
+{
+    public void Close()
+    {
+    }
+}

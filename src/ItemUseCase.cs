@@ -1,0 +1,4 @@
+public class ItemUseCase
+{
+    public const int RADAR_TIMES = 1;
+}

@@ -1,0 +1,7 @@
+public class Lottery
+{
+    public static ESurpriseRewardConfig DrawLottery(string randomTableID)
+    {
+        return null;
+    }
+}

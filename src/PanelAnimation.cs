@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class PanelAnimation : MonoBehaviour
+{
+    public void ClosePanel()
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class QuitGamePanel : MonoBehaviour
+{
+    public void ClosePanel()
+    {
+    }
+}

@@ -1,0 +1,8 @@
+public class Race
+{
+    public const int GOD = 1;
+    public const int DEMON = 2;
+    public const int DEVIL = 3;
+    public const int ELF = 4;
+    public const int IMAGINARYANIMAL = 5;
+}

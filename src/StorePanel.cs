@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class StorePanel : MonoBehaviour
+{
+    public static bool isItemStoreSelected;
+}

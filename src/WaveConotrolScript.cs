@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class WaveConotrolScript : MonoBehaviour
+{
+    public void setVisible()
+    {
+    }
+
+    public void setInvisible()
+    {
+    }
+}

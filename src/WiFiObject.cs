@@ -1,0 +1,5 @@
+public class WiFiObject
+{
+    public string mac;
+    public int single_Level;
+}
