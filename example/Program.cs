@@ -22,7 +22,7 @@ public static class Program
             Environment.SetEnvironmentVariable("GAME_DB", Path.GetFullPath("database.json"));
         }
         Console.OutputEncoding = System.Text.Encoding.UTF8;
-        Host.Echo = Console.WriteLine;
+        Host.Echo = Echo;
         Host.Start();
 
         string line;
@@ -30,6 +30,7 @@ public static class Program
         {
             string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0 || words[0].StartsWith("#")) continue;
+            FlushRepeats();
             Console.WriteLine("> " + line.Trim());
             switch (words[0])
             {
@@ -62,8 +63,32 @@ public static class Program
         return 0;
     }
 
+    private static string lastLine;
+    private static int repeats;
+
+    /// <summary>Prints a Debug line; a line repeated frame after frame is printed once, with its count.</summary>
+    private static void Echo(string line)
+    {
+        if (line == lastLine)
+        {
+            repeats++;
+            return;
+        }
+        FlushRepeats();
+        Console.WriteLine(line);
+        lastLine = line;
+    }
+
+    private static void FlushRepeats()
+    {
+        if (repeats > 0) Console.WriteLine("  (and " + repeats + " times more)");
+        repeats = 0;
+        lastLine = null;
+    }
+
     private static void PrintScreen()
     {
+        FlushRepeats();
         Console.WriteLine("== screen: " + Host.ActiveScene + " at " + Time.time.ToString("F1", CultureInfo.InvariantCulture) + " s ==");
         foreach (string text in Host.Texts()) Console.WriteLine("  " + text);
     }

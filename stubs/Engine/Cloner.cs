@@ -17,7 +17,7 @@ namespace UnityEngine
             copy.name = source.name + "(Clone)";
             foreach (KeyValuePair<Object, Object> pair in map)
             {
-                if (pair.Key is Component) CopyFields((Component)pair.Key, (Component)pair.Value, map);
+                if (pair.Key is Component && !(pair.Key is Transform)) CopyFields((Component)pair.Key, (Component)pair.Value, map);
             }
             GameObject.SetAssetQuietly(copy, false);
             copy.transform.SetParentQuietly(parent);
