@@ -87,11 +87,7 @@ public class EPlayerConditionUsageTag {
 	public static string EMP_Limit = "EMP_Limit";
 	public static string EMP_Usage = "EMP_Usage";
 	public static string EMP_UsageTime = "EMP_UsageTime";
-	/// <summary>
-	/// The stored key text differs from the field name. Code must go through this field rather than
-	/// rebuild the key from the name.
-	/// </summary>
-	public static string ECrystalView_Limit = "ECrystalView_LimitLimit";
+	public static string ECrystalView_Limit = "ECrystalView_Limit";
 	public static string ECrystalView_Usage = "ECrystalView_Usage";
 	public static string ECrystalView_UsageTime = "ECrystalView_UsageTime";
 }

@@ -596,12 +596,8 @@ public class EPlayerStorePayLog
 public class EPlayerSummonMissionLog
 {
     public string SummonMissionID = string.Empty;
-    /// <summary>
-    /// GotReward and Time are static, so all instances share one value and these are not per-log
-    /// fields.
-    /// </summary>
-    public static int GotReward;
-    public static string Time = string.Empty;
+    public int GotReward;
+    public string Time = string.Empty;
     public EPlayerSummonMissionLog()
     {
     }

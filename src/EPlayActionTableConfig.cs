@@ -138,6 +138,10 @@ public class EPlayActionTableConfig
                         {
                             EPlayActionConfig.MaintainMessage = Convert.ToString(item.Value);
                         }
+                        else if (item.Key == EPlayActionTag.ESurpriseRewardRandomUse)
+                        {
+                            EPlayActionConfig.ESurpriseRewardRandomUse = Convert.ToString(item.Value);
+                        }
 
                         else if (item.Key == EPlayActionTag.Base_DropProps)
                         {

@@ -89,14 +89,11 @@ public class EPlayerSummonMissionLogController {
 
                                 if (p.Key == EPlayerSummonMissionLogTag.GotReward) {
 
-                                    // This writes to the shared public field, not to epsml, so the
-                                    // stored record keeps default values and the field holds
-                                    // whatever the last child set.
-                                    EPlayerSummonMissionLog.GotReward = Convert.ToInt32(p.Value);
+                                    epsml.GotReward = Convert.ToInt32(p.Value);
 
                                 } else if (p.Key == EPlayerSummonMissionLogTag.Time) {
 
-                                    EPlayerSummonMissionLog.Time = Convert.ToString(p.Value);
+                                    epsml.Time = Convert.ToString(p.Value);
 
                                 }
 
@@ -162,7 +159,7 @@ public class EPlayerSummonMissionLogController {
 
             EPlayerSummonMissionLog epsml = (EPlayerSummonMissionLog)EPlayerSummonMissionLogHashtable[missionID];
 
-            if (EPlayerSummonMissionLog.GotReward == 1) {
+            if (epsml.GotReward == 1) {
 
                 return true;
 
