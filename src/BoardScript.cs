@@ -24,7 +24,7 @@ public class BoardScript : MonoBehaviour
             for(int i = 0; i < keyList.Count; i++){
                 string key     = (string)keyList[i];
                 EBoardConfig c = (EBoardConfig)Table[key];
-                if(c.EBoardType == 1){
+                if(c.EBoardType == 1 && c.isActive()){
                     GameObject obj = Instantiate(boardItem, content.transform, false);
                     obj.GetComponent<BoardItem>().ETitle.text = c.ETitle;
                     obj.GetComponent<BoardItem>().EDescription.text = c.EDescription;
@@ -34,7 +34,7 @@ public class BoardScript : MonoBehaviour
             for(int i = 0; i < keyList.Count; i++){
                 string key     = (string)keyList[i];
                 EBoardConfig c = (EBoardConfig)Table[key];
-                if(c.EBoardType == 0){
+                if(c.EBoardType == 0 && c.isActive()){
                     GameObject obj = Instantiate(boardItem, content.transform, false);
                     obj.GetComponent<BoardItem>().ETitle.text = c.ETitle;
                     obj.GetComponent<BoardItem>().EDescription.text = c.EDescription;

@@ -85,7 +85,8 @@ public class EPlayerExisterBookController
 							if(EPlayerExisterBookHashtable.ContainsKey(result.Key)){
 								EPlayerExisterBookHashtable[result.Key] = EExisterInfo_temp;
 							}else{
-								EPlayerExisterBookHashtable.Add(result.Key, EExisterInfo_temp);
+								// The config check thread may have added the key since the check above.
+								EPlayerExisterBookHashtable[result.Key] = EExisterInfo_temp;
 							} 
 						}else{
 							// A leaf entry is overwritten with a default object, which fires
@@ -121,7 +122,8 @@ public class EPlayerExisterBookController
 			EExisterInfo_temp.setEExisterCount (value);
 			
 			Debug.LogError("Add EExister_Tag = "+EExister_Tag);
-			EPlayerExisterBookHashtable.Add (EExister_Tag, EExisterInfo_temp);
+			// Set, not Add: the listener may have added the key since the check above.
+			EPlayerExisterBookHashtable[EExister_Tag] = EExisterInfo_temp;
 		}
 		if (EPlayerExisterBook_DatabaseReference != null) {
 			EExisterInfo obj = (EExisterInfo)EPlayerExisterBookHashtable[EExister_Tag];
@@ -153,7 +155,8 @@ public class EPlayerExisterBookController
 			}
 			
 			EExisterInfo_temp.setEExisterFoundStatus (foundStatus);
-			EPlayerExisterBookHashtable.Add (EExister_Tag, EExisterInfo_temp);
+			// Set, not Add: the listener may have added the key since the check above.
+			EPlayerExisterBookHashtable[EExister_Tag] = EExisterInfo_temp;
 		}
 		if (EPlayerExisterBook_DatabaseReference != null) {
 			EExisterInfo obj = (EExisterInfo)EPlayerExisterBookHashtable[EExister_Tag];

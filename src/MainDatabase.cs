@@ -357,15 +357,7 @@ public class MainDatabase
     /// </summary>
     public Hashtable getEBoardTable()
     {
-        Hashtable activeBoards = new Hashtable();
-        foreach (DictionaryEntry entry in eBoardTableConfig.EBoardTableConfigHashtable)
-        {
-            if (((EBoardConfig)entry.Value).isActive())
-            {
-                activeBoards.Add(entry.Key, entry.Value);
-            }
-        }
-        return activeBoards;
+        return eBoardTableConfig.EBoardTableConfigHashtable;
     }
 
     public EDailyRewardConfig getEDailyRewardConfig(int day)
