@@ -69,6 +69,7 @@ public sealed class GameRun
         };
         start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Example.dll"));
         start.ArgumentList.Add(seconds.ToString(CultureInfo.InvariantCulture));
+        foreach (string inherited in start.Environment.Keys.Where(k => k.StartsWith("GAME_")).ToList()) start.Environment.Remove(inherited);
         foreach (KeyValuePair<string, string> setting in Settings) start.Environment[setting.Key] = setting.Value;
         using (Process game = Process.Start(start))
         {
@@ -115,9 +116,10 @@ public sealed class GameRun
         get { return Database["Player"][UID]; }
     }
 
-    /// <summary>Changes the working copy of the database before the next start.</summary>
+    /// <summary>Changes the working copy of the database (the seed's, before the first start).</summary>
     public void Edit(Action<JsonNode> change)
     {
+        if (!File.Exists(Settings["GAME_DB"])) File.Copy(Path.Combine(DataFolder, "database.json"), Settings["GAME_DB"]);
         JsonNode db = Database;
         change(db);
         File.WriteAllText(Settings["GAME_DB"], db.ToJsonString());

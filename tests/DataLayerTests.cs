@@ -1,0 +1,159 @@
+using System;
+using System.Collections;
+using System.Linq;
+using System.Text.Json.Nodes;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>The data layer as the game joins it: MainDatabase over the database replacement.</summary>
+[Collection("in-process game")]
+public class DataLayerTests
+{
+    private readonly InProcessGame game;
+
+    public DataLayerTests(InProcessGame game)
+    {
+        this.game = game;
+    }
+
+    private static MainDatabase db
+    {
+        get { return MainDatabase.getInstance(); }
+    }
+
+    private JsonNode Saved(string node)
+    {
+        return game.Files.Player[node];
+    }
+
+    [Fact]
+    public void ANewPlayerGetsEveryDefaultNodeAndTheDatabaseBecomesReady()
+    {
+        GameRun run = new GameRun("newcomer");
+        run.Play("wait 4\n");
+        JsonObject player = run.Player.AsObject();
+        foreach (string node in new[] { "EADInfo", "ECrystalWallet", "EGamePoint", "EPlaySetting", "EPlayerCondition",
+            "EPlayerConditionGuardian", "EPlayerConditionUnlock", "EPlayerConditionUsage", "EPlayerExisterBook",
+            "EPlayerInfo", "EPlayerInfoLog", "EPlayerItemPackage", "EPlayerLeaderboard" })
+        {
+            Assert.True(player.ContainsKey(node), node);
+        }
+        Assert.Equal(1, (int)player["EPlayerInfo"]["EPlayerIsNewer"]);
+        Assert.Equal("newcomer", (string)player["EPlayerInfo"]["EUID"]);
+        Assert.Equal(5, (int)player["EPlayerItemPackage"]["EItem00001"]);
+        Assert.Equal(new[] { "100%" }, run.Texts("TextIndicator"));
+    }
+
+    [Fact]
+    public void AReturningPlayersStoredValuesAreReadBack()
+    {
+        GameRun run = GameRun.ExistingPlayer();
+        run.EditPlayer(p =>
+        {
+            p["ECrystalWallet"]["ECrystalCoin"] = 1234;
+            p["EPlayerCondition"]["EHP"] = 640;
+        });
+        run.Play("wait 4\n");
+        Assert.Equal(new[] { "1234" }, run.Texts("CoinText"));
+        Assert.Equal(new[] { "640/1000" }, run.Texts("HPText"));
+        Assert.Equal(1234, (int)run.Player["ECrystalWallet"]["ECrystalCoin"]);
+    }
+
+    [Fact]
+    public void DaysAreCountedInUtcPlus8()
+    {
+        DateTimeOffset now = DateTimeOffset.UtcNow.ToOffset(TimeSpan.FromHours(8));
+        double midnight = new DateTimeOffset(now.Date, TimeSpan.FromHours(8)).ToUnixTimeSeconds();
+        Assert.True(DatabaseUtility.isSameDay(midnight));
+        Assert.False(DatabaseUtility.isNextDay(midnight));
+        Assert.False(DatabaseUtility.isSameDay(midnight - 1));
+        Assert.True(DatabaseUtility.isNextDay(midnight - 1));
+        Assert.True(DatabaseUtility.isNextDay(midnight - 86400));
+        Assert.False(DatabaseUtility.isNextDay(midnight - 86401));
+    }
+
+    [Fact]
+    public void ALevelSetsTheStatsOfItsRow()
+    {
+        game.Do(() => db.getEPlayerConditionUnlockController().update_ECrystalUnlockTimes(0));
+        game.Do(() => db.getEPlayerConditionController().update_ELevel(2));
+        ELevelConfig level = db.getELevelConfig(2);
+        EPlayerCondition condition = db.getEPlayerCondition();
+        Assert.Equal((level.ExpMax, level.HPMax, level.MPMax, level.CrystalView), (condition.EMaxExp, condition.EMaxHP, condition.EMaxMP, condition.ECrystalView));
+        Assert.Equal(db.getEPlayerConditionUnlock().ECrystalUnlockMaxTimes, db.getEPlayerConditionUnlock().ECrystalUnlockTimes);
+        Assert.Equal(2, (int)Saved("EPlayerCondition")["ELevel"]);
+        Assert.Equal(level.HPMax, (int)Saved("EPlayerCondition")["EMaxHP"]);
+    }
+
+    [Fact]
+    public void SummonsRaiseACreaturesLevelAndFoundStatesAreKept()
+    {
+        EExisterInfo before = (EExisterInfo)db.getEPlayerExisterBook()["EExister00004"];
+        Assert.Equal(0, before.EExisterSummonUsageTimes);
+        int needed = db.getEExisterSummonLevelConfig(1).SummonMax;
+        game.Do(() => db.getEPlayerExisterBookController().update_EExisterSummonUsageTimes("EExister00004", needed));
+        game.Do(() => db.getEPlayerExisterBookController().update_EExisterFoundStatus("EExister00004", 2));
+        EExisterInfo after = (EExisterInfo)db.getEPlayerExisterBook()["EExister00004"];
+        Assert.Equal(2, after.EExisterSummonUsageLevel);
+        Assert.Equal(2, after.EExisterFoundStatus);
+        JsonNode saved = Saved("EPlayerExisterBook")["EExister00004"];
+        Assert.Equal((needed, 2, 2), ((int)saved["EExisterSummonUsageTimes"], (int)saved["EExisterSummonUsageLevel"], (int)saved["EExisterFoundStatus"]));
+    }
+
+    [Fact]
+    public void TheSummonMissionLogAnswersPerMission()
+    {
+        game.Do(() => db.getEPlayerSummonMissionLogController().completeSummonMission("ESummonMission000001"));
+        Assert.True(db.getEPlayerSummonMissionLogController().isGotReward("ESummonMission000001"));
+        Assert.False(db.getEPlayerSummonMissionLogController().isGotReward("ESummonMission000002"));
+    }
+
+    [Fact]
+    public void ACollectionCounterCountsEachSummon()
+    {
+        game.Do(() => db.getEExisterSummonCollection().implementAddEExisterIDCollection("EExister00005"));
+        game.Do(() => db.getEExisterSummonCollection().implementAddEExisterIDCollection("EExister00005"));
+        Assert.Equal(2, (int)game.Files.Database["Collection"]["EExisterSummon"]["EExister00005"]);
+    }
+
+    [Fact]
+    public void TheGlobalLeaderboardKeepsTheHighestScorePerPlayerInOrder()
+    {
+        ELeaderboardGlobalCollection ann = new ELeaderboardGlobalCollection("ann");
+        ELeaderboardGlobalCollection bob = new ELeaderboardGlobalCollection("bob");
+        string time = DatabaseUtility.getUpateTimeString();
+        game.Do(() => ann.saveGlobalScore(300, time, "a@example.com", "Ann", "Ann", "ann"));
+        game.Do(() => bob.saveGlobalScore(500, time, "b@example.com", "Bob", "Bob", "bob"));
+        game.Do(() => ann.saveGlobalScore(100, time, "a@example.com", "Ann", "Ann", "ann"));
+        game.Do(() => ann.saveGlobalScore(700, time, "a@example.com", "Ann", "Ann", "ann"));
+        game.Do(() => ann.saveGlobalScore(0, time, "a@example.com", "Ann", "Ann", "ann"));
+        game.Do(() => ann.inquireLeaderboardGlobalFromServer());
+        var board = ann.getLeaderBoardArrayList().Cast<ELeaderboardGlobalContent>().Select(c => (c.EUID, c.EScore)).ToList();
+        Assert.Equal(new[] { ("ann", 700L), ("bob", 500L) }, board.Where(e => e.EUID == "ann" || e.EUID == "bob"));
+    }
+
+    [Fact]
+    public void TimeWindowsAreOpenOnlyAroundNow()
+    {
+        DateTime now = DateTime.UtcNow.AddHours(8);
+        int minute = now.Hour * 60 + now.Minute;
+        int start = Math.Max(0, minute - 60), end = Math.Min(1439, minute + 60);
+        int closedStart = minute < 1200 ? minute + 60 : minute - 120, closedEnd = closedStart + 30;
+        Func<int, int, WorldCrystal> crystal = (from, to) => new WorldCrystal
+        {
+            EExistStartMonth = "0-0", EExistStartDay = "0-0",
+            EExistStartHour = from / 60 + "-" + to / 60, EExistStartMin = from % 60 + "-" + to % 60
+        };
+        Assert.True(crystal(start, end).isActive());
+        Assert.False(crystal(closedStart, closedEnd).isActive());
+
+        Func<string, int, EBoardConfig> board = (hour, month) => new EBoardConfig
+        {
+            EBoardStartMonth = month.ToString(), EBoardStartDay = "0", EBoardStartWeekDay = "0",
+            EBoardStartHour = hour, EBoardStartMin = "0", EBoardContinuedTime = 1
+        };
+        Assert.True(board(now.Hour.ToString(), now.Month).isActive());
+        Assert.False(board(((now.Hour + 3) % 24).ToString(), now.Month).isActive());
+        Assert.False(board(now.Hour.ToString(), now.Month % 12 + 1).isActive());
+    }
+}
