@@ -324,7 +324,7 @@ namespace UnityEngine.UI
             public void Invoke()
             {
                 foreach (Action a in listeners.ToArray()) a();
-                if (owner.clickTarget != null) Stubs.Host.CallHandler(owner.clickTarget, owner.clickMethod, new string[0]);
+                if (owner.clickTarget != null) Stubs.Host.CallHandler(owner.clickTarget, owner.clickMethod, new string[0], owner.gameObject);
             }
         }
 

@@ -140,7 +140,7 @@ namespace Stubs
             }
             Component target = HandlerOf(go, method);
             if (target == null) return false;
-            MainThread.Run(() => CallHandler(target, method, args));
+            MainThread.Run(() => CallHandler(target, method, args, null));
             return true;
         }
 
@@ -179,27 +179,42 @@ namespace Stubs
             return null;
         }
 
-        internal static void CallHandler(Component target, string method, string[] args)
+        /// <summary>
+        /// Calls the handler with the arguments converted from text (a GameObject argument names an
+        /// active object). A button click passes itself as the sender: a handler that takes one
+        /// GameObject gets the clicked object, as the editor wires it.
+        /// </summary>
+        internal static void CallHandler(Component target, string method, string[] args, GameObject sender)
         {
+            MethodInfo chosen = null;
+            object[] values = null;
             foreach (MethodInfo m in target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public))
             {
                 if (m.Name != method) continue;
                 ParameterInfo[] ps = m.GetParameters();
                 if (ps.Length == 1 && ps[0].ParameterType == typeof(PointerEventData))
                 {
-                    Messages.Call(m, target, new object[] { new PointerEventData() });
-                    return;
+                    chosen = m;
+                    values = new object[] { new PointerEventData() };
+                    break;
                 }
-                if (ps.Length != args.Length) continue;
-                object[] values = new object[ps.Length];
+                if (sender != null && args.Length == 0 && ps.Length == 1 && ps[0].ParameterType == typeof(GameObject))
+                {
+                    chosen = m;
+                    values = new object[] { sender };
+                    break;
+                }
+                if (ps.Length != args.Length || chosen != null) continue;
+                chosen = m;
+                values = new object[ps.Length];
                 for (int i = 0; i < ps.Length; i++)
                 {
-                    values[i] = Convert.ChangeType(args[i], ps[i].ParameterType, System.Globalization.CultureInfo.InvariantCulture);
+                    values[i] = ps[i].ParameterType == typeof(GameObject) ? GameObject.Find(args[i])
+                        : Convert.ChangeType(args[i], ps[i].ParameterType, System.Globalization.CultureInfo.InvariantCulture);
                 }
-                Messages.Call(m, target, values);
-                return;
             }
-            throw new MissingMethodException(target.GetType().Name, method);
+            if (chosen == null) throw new MissingMethodException(target.GetType().Name, method);
+            Messages.Call(chosen, target, values);
         }
     }
 }
