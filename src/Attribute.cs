@@ -1,3 +1,7 @@
+/// <summary>
+/// Values of EExisterConfig.SummonAttribute; each matches one evolution material, FIRE the first
+/// (EItem00023) to DARK the last (EItem00027).
+/// </summary>
 public class Attribute
 {
     public const int FIRE = 1;

@@ -1,3 +1,6 @@
+/// <summary>
+/// Values of EExisterConfig.SummonRace; CharacterInfo shows each by name and any other as unknown.
+/// </summary>
 public class Race
 {
     public const int GOD = 1;

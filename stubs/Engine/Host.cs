@@ -155,7 +155,7 @@ namespace Stubs
             return true;
         }
 
-        /// <summary>What the screen shows: each active, enabled, non-empty Text, in hierarchy order.</summary>
+        /// <summary>What the screen shows: each active, enabled, non-empty Text, in hierarchy order, one a line (a line break shown as \n).</summary>
         public static List<string> Texts()
         {
             List<string> lines = new List<string>();
@@ -164,7 +164,7 @@ namespace Stubs
                 if (!root.activeInHierarchy) continue;
                 foreach (Text t in root.GetComponentsInChildren<Text>())
                 {
-                    if (t.enabled && !string.IsNullOrEmpty(t.text)) lines.Add("[" + t.name + "] " + t.text);
+                    if (t.enabled && !string.IsNullOrEmpty(t.text)) lines.Add("[" + t.name + "] " + t.text.Replace("\n", "\\n"));
                 }
             }
             return lines;
