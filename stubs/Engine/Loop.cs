@@ -129,6 +129,8 @@ namespace UnityEngine
 
         internal static void Activate(Component c)
         {
+            // Unity's Animation plays its clip when it becomes active ("Play Automatically").
+            if (c is Animation && ((Animation)c).enabled) ((Animation)c).Play();
             MonoBehaviour mb = c as MonoBehaviour;
             if (mb == null || mb.destroyed || !mb.gameObject.activeInHierarchy) return;
             if (!mb.awoken)
