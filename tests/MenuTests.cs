@@ -103,10 +103,15 @@ public class MenuTests
         Assert.Equal(new[] { "0" }, run.Texts("CoinText"));
         Assert.Equal(new[] { "看廣告" }, run.Texts("ADButtonLabel"));
     }
+}
 
-    /// <summary>
-    /// Nothing in the game loads the ad test screen, so this one runs in the test process.
-    /// </summary>
+/// <summary>
+/// Nothing in the game loads the ad test screen, so it runs in the test process's game, which then
+/// goes back to the radar.
+/// </summary>
+[Collection("in-process game")]
+public class AdTestScreenTests
+{
     [Fact]
     public void AdTestScreenLoadsTheBlankPictureAndToastsEachResult()
     {
@@ -125,5 +130,7 @@ public class MenuTests
             Assert.Contains("[ToastText] " + pair[1], Host.Texts());
         }
         Advertisement.testResult = null;
+        Host.LoadScene("RadarScene");
+        Host.Run(1);
     }
 }
