@@ -105,7 +105,6 @@ public class GamePointCard :MonoBehaviour {
         GameControler.GetItem (itemKey, amount);
         GameControler.UseGp (cost);
         MainDatabase.getInstance().getEGamePointUseLogController().addEGamePointUseLog(rewardUnit, rewardID, cost);
-        MainDatabase.getInstance().getGPRewardInfoCollection().addEPlayerRewardInfoWithoutPlayInfo(rewardUnit, rewardID);
         // This reward item opens a surprise draw instead of showing the plain success toast.
         if (itemKey == "EItem90002" ) {
             ESurpriseRewardConfig spConfig = Lottery.DrawLottery("ESurpriseRewardRandom000002");
