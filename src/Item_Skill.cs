@@ -285,11 +285,12 @@ public class Item_Skill : MonoBehaviour
     }
 
     /// <summary>
-    /// Looks up the config by key and applies the effects from the overload above.
+    /// Looks up the config by key and, when the item's A_UseTime allows it in this scene, applies
+    /// the effects from the overload above.
     /// </summary>
     public static bool UseItem(string itemKey) {
         EItemConfig itemConfig = MainDatabase.getInstance().getEItemConfig(itemKey);
-        return UseItem(itemConfig);
+        return checkItemTiming(itemConfig.A_UseTime) && UseItem(itemConfig);
     }
 
     /// <summary>

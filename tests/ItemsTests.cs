@@ -88,7 +88,7 @@ public class ItemsTests
     }
 
     [Fact]
-    public void ItemUseIsRefusedAtFullHpAndMpWithABoostOnAtMaxChargesAndForADrawWithTheBagFull()
+    public void ItemUseIsRefusedAtFullHpAndMpWithABoostOnAtMaxChargesForADrawWithTheBagFullAndOutsideItsScene()
     {
         GameRun run = GameRun.ExistingPlayer();
         run.EditPlayer(p =>
@@ -100,10 +100,11 @@ public class ItemsTests
             p["EPlayerCondition"]["EMaxHP"] = 1600;
             p["EPlayerItemPackage"]["EItem90002"] = 1;
             p["EPlayerCondition"]["EItemPackageSize"] = 10;
+            p["EPlayerItemPackage"]["EItem00008"] = 1;
         });
         run.Play(Start + "tap MenuButton OnItemButtonClick\ntap EItem00001 OnUseClick\ntap EItem00002 OnUseClick\n"
-            + "tap EItem00003 OnUseClick\ntap EItem00005 OnUseClick\ntap EItem90002 OnUseClick\n");
-        Assert.Equal(new[] { 5, 3, 1, 5, 1 }, new[] { "EItem00001", "EItem00002", "EItem00003", "EItem00005", "EItem90002" }.Select(id => Item(run, id)));
+            + "tap EItem00003 OnUseClick\ntap EItem00005 OnUseClick\ntap EItem90002 OnUseClick\ntap EItem00008 OnUseClick\n");
+        Assert.Equal(new[] { 5, 3, 1, 5, 1, 1 }, new[] { "EItem00001", "EItem00002", "EItem00003", "EItem00005", "EItem90002", "EItem00008" }.Select(id => Item(run, id)));
         Assert.Equal(new[] { "1600/1600" }, run.Texts("HPText"));
         Assert.Equal(4, (int)run.Player["EPlayerConditionUnlock"]["ECrystalUnlockTimes"]);
         Assert.Equal(new[] { BagFull }, run.Texts("ToastText"));
@@ -117,6 +118,7 @@ public class ItemsTests
         {
             db["Config"]["ESurpriseRewardRandomTableConfig"]["ESurpriseRewardRandom000002"] = new JsonObject { ["1"] = "ESurpriseReward000005" };
             db["Config"]["EItemTableConfig"]["EItem90001"]["C_Draw"] = "ESurpriseRewardRandom999999";
+            db["Config"]["EItemTableConfig"]["EItem90001"]["A_UseTime"] = 1;
             db["Player"][run.UID]["EPlayerItemPackage"]["EItem90001"] = 1;
             db["Player"][run.UID]["EPlayerItemPackage"]["EItem90002"] = 1;
         });
