@@ -4,7 +4,8 @@
 //
 //   dotnet run --project example [-- SECONDS]
 //
-// Commands, one a line:  wait S | tap OBJECT [HANDLER [ARG...]] | touch OBJECT | key KEY | screen
+// Commands, one a line:  wait S | tap OBJECT [HANDLER [ARG...]] | type OBJECT TEXT | touch OBJECT |
+// key KEY | screen
 // When the input ends it runs SECONDS more (default 10), prints the screen and exits.
 using System;
 using System.Globalization;
@@ -40,6 +41,10 @@ public static class Program
                 case "tap":
                     string[] handlerArgs = words.Length > 3 ? words[3..] : new string[0];
                     if (!Host.Tap(words[1], words.Length > 2 ? words[2] : null, handlerArgs)) Console.WriteLine("(tap not delivered)");
+                    Host.Step();
+                    break;
+                case "type":
+                    if (!Host.Type(words[1], string.Join(" ", words[2..]))) Console.WriteLine("(no field to type in)");
                     Host.Step();
                     break;
                 case "touch":

@@ -144,6 +144,16 @@ namespace Stubs
             return true;
         }
 
+        /// <summary>Types text into the InputField of an active object, as the player would.</summary>
+        public static bool Type(string objectName, string text)
+        {
+            GameObject go = GameObject.Find(objectName);
+            InputField field = go == null ? null : go.GetComponent<InputField>();
+            if (field == null || !field.interactable) return false;
+            field.text = text;
+            return true;
+        }
+
         /// <summary>Touches (and clicks) an object's point on the screen for the next frame.</summary>
         public static bool Touch(string objectName)
         {
