@@ -184,7 +184,7 @@ namespace Stubs
         {
             foreach (Component c in go.components)
             {
-                if (c is MonoBehaviour && c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public) != null) return c;
+                if (c is MonoBehaviour && Array.Exists(c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public), m => m.Name == method)) return c;
             }
             return null;
         }
