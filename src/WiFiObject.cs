@@ -1,3 +1,6 @@
+/// <summary>
+/// One network of a Wi-Fi scan: its MAC and its signal level.
+/// </summary>
 public class WiFiObject
 {
     public string mac;
