@@ -73,7 +73,8 @@ public class CrystalScript : MonoBehaviour
 
     /// <summary>
     /// Builds the model again only when the type changed. The model is named after the crystal
-    /// (slot number, MAC or world key), so a touch on it is told apart from the other crystals.
+    /// (slot number, MAC or world key), so a touch on it is told apart from the other crystals; the
+    /// guide's unnamed crystal keeps the model's name.
     /// </summary>
     public void updateCrystalMode()
     {
@@ -89,7 +90,10 @@ public class CrystalScript : MonoBehaviour
             crystal_mode.GetComponent<CrystalModeScript>().crystalScript = this;
             crystal_mode_type = crystalObject.type;
         }
-        crystal_mode.name = crystalObject.name;
+        if (crystalObject.name != string.Empty)
+        {
+            crystal_mode.name = crystalObject.name;
+        }
         crystal_mode.transform.localScale = Vector3.one * ((float)crystalObject.modelScale / CrystalConstant.MAX_SIGNAL_LEVEL);
     }
 
