@@ -12,7 +12,12 @@ public class CrystalModeScript : MonoBehaviour {
 	public CrystalScript crystalScript;
     private float touchTime;
  
+    /// <summary>
+    /// A new crystal on the radar releases the touch lock that a creature crystal set before the
+    /// summon scene.
+    /// </summary>
     void Start () {
+        StartCoroutine(touchingReset());
 	}
 
 	void Update () {

@@ -154,7 +154,7 @@ public class RadarTests
         Assert.Equal(10, Int(run, "EPlayerCondition", "EExp"));
     }
 
-    [Fact(Skip = "needs Lottery.DrawLottery and the GetItemCard prefab (items)")]
+    [Fact]
     public void ItemCrystalGrantsTheDrawnItemAndGamePoints()
     {
         GameRun run = AtTheWorldCrystals();
@@ -167,7 +167,7 @@ public class RadarTests
         Assert.Equal(10, Int(run, "EPlayerCondition", "EExp"));
     }
 
-    [Fact(Skip = "needs Lottery.DrawLottery (items)")]
+    [Fact]
     public void SurpriseCrystalDrawsIntoTheGetItemPanel()
     {
         GameRun run = AtTheWorldCrystals();
@@ -176,7 +176,7 @@ public class RadarTests
         Assert.Equal(10, Int(run, "EPlayerCondition", "EExp"));
     }
 
-    [Fact(Skip = "needs ItemPanel.CountItem (items)")]
+    [Fact]
     public void CrystalsAreRefusedWhenTheBagIsFull()
     {
         GameRun run = AtTheWorldCrystals();
