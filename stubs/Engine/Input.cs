@@ -20,8 +20,17 @@ namespace UnityEngine
         public int fingerId { get; set; }
     }
 
+    /// <summary>The device's gyroscope: a device lying still, face up.</summary>
+    public sealed class Gyroscope
+    {
+        public bool enabled { get; set; }
+        public Quaternion attitude { get { return Quaternion.identity; } }
+    }
+
     public static class Input
     {
+        public static Gyroscope gyro { get; } = new Gyroscope();
+
         private static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
         private static readonly List<Touch> touches = new List<Touch>();
         private static bool mouseDown;
