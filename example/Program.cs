@@ -8,6 +8,7 @@
 // key KEY | screen
 // When the input ends it runs SECONDS more (default 10), prints the screen and exits.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using Stubs;
@@ -29,7 +30,7 @@ public static class Program
         string line;
         while (!Host.Quit && (line = Console.ReadLine()) != null)
         {
-            string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            string[] words = Words(line);
             if (words.Length == 0 || words[0].StartsWith("#")) continue;
             FlushRepeats();
             Console.WriteLine("> " + line.Trim());
@@ -66,6 +67,19 @@ public static class Program
         Host.Run(lastRun);
         PrintScreen();
         return 0;
+    }
+
+    /// <summary>The words of a command; "double quotes" keep a name with spaces in one word.</summary>
+    private static string[] Words(string line)
+    {
+        string[] parts = line.Trim().Split('"');
+        List<string> words = new List<string>();
+        for (int i = 0; i < parts.Length; i++)
+        {
+            if (i % 2 == 1) words.Add(parts[i]);
+            else words.AddRange(parts[i].Split(' ', StringSplitOptions.RemoveEmptyEntries));
+        }
+        return words.ToArray();
     }
 
     private static string lastLine;

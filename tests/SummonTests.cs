@@ -97,6 +97,7 @@ public class SummonTests
         string during = run.Output.Split("> wait 2")[0];
         Assert.Contains("[ScreenshotName] @Ann", during);
         Assert.DoesNotContain("[TimerText]", during.Split("tap CameraButton")[1]);
+        Assert.DoesNotContain("[HPText]", during.Split("tap CameraButton")[1]);
         Assert.Equal(new[] { "已儲存截圖" }, run.Texts("ToastText"));
         Assert.Single(run.Texts("TimerText"));
         Assert.Empty(run.Texts("ScreenshotName"));
@@ -107,7 +108,7 @@ public class SummonTests
     public void ArSwitchShowsAndHidesTheCameraImage()
     {
         GameRun run = GameRun.ExistingPlayer();
-        run.Play(ToSummon + "tap MenuButton OnArSwitchClick\nscreen\ntap MenuButton OnArSwitchClick\n");
+        run.Play(ToSummon + "tap \"AR Switch\"\nscreen\ntap \"AR Switch\"\n");
         Assert.Contains("[CameraFeed] 相機畫面", run.Output);
         Assert.Empty(run.Texts("CameraFeed"));
     }

@@ -174,10 +174,21 @@ namespace Stubs
                 if (!root.activeInHierarchy) continue;
                 foreach (Text t in root.GetComponentsInChildren<Text>())
                 {
-                    if (t.enabled && !string.IsNullOrEmpty(t.text)) lines.Add("[" + t.name + "] " + t.text.Replace("\n", "\\n"));
+                    if (t.enabled && !string.IsNullOrEmpty(t.text) && Drawn(t.transform)) lines.Add("[" + t.name + "] " + t.text.Replace("\n", "\\n"));
                 }
             }
             return lines;
+        }
+
+        /// <summary>False under a disabled Canvas, which draws nothing.</summary>
+        private static bool Drawn(Transform t)
+        {
+            for (; t != null; t = t.parent)
+            {
+                Canvas canvas = t.GetComponent<Canvas>();
+                if (canvas != null && !canvas.enabled) return false;
+            }
+            return true;
         }
 
         internal static Component HandlerOf(GameObject go, string method)
