@@ -18,6 +18,9 @@ public sealed class GameRun
     public readonly string UID;
     public readonly Dictionary<string, string> Settings = new Dictionary<string, string>();
 
+    /// <summary>Whether a script may throw in this run; otherwise Play fails when one does.</summary>
+    public bool ScriptsMayThrow;
+
     /// <summary>What the last Play printed.</summary>
     public string Output { get; private set; }
 
@@ -84,6 +87,7 @@ public sealed class GameRun
             }
             Output = output;
             if (game.ExitCode != 0) throw new Exception("The game failed: " + error.Result + "\n" + output);
+            if (!ScriptsMayThrow && output.Contains("\nException: ")) throw new Exception("A script threw:\n" + output);
             return output;
         }
     }

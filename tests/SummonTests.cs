@@ -136,6 +136,7 @@ public class SummonTests
         GameRun run = GameRun.ExistingPlayer();
         // An entry with only a score makes the reply fail, so no list ever arrives.
         run.Edit(db => db["LeaderboardGlobal"] = new JsonArray(new JsonObject { ["EScore"] = 5 }));
+        run.ScriptsMayThrow = true;
         run.Play("wait 4\ntap BoardOK\ntap MenuButton OnRankingButtonClick\nwait 29\nscreen\nwait 1\n");
         Assert.DoesNotContain("[NoResult]", run.Output.Split("> wait 1")[0]);
         Assert.Equal(new[] { "目前沒有排行資料" }, run.Texts("NoResult"));

@@ -27,7 +27,16 @@ namespace UnityEngine
 
         public static void LogException(Exception exception)
         {
-            Emit("Exception: " + (exception == null ? "Null" : exception.GetType().FullName + ": " + exception.Message));
+            if (exception == null)
+            {
+                Emit("Exception: Null");
+                return;
+            }
+            // Where it was thrown, as the console's first stack line shows it.
+            System.Diagnostics.StackFrame frame = new System.Diagnostics.StackTrace(exception).GetFrame(0);
+            System.Reflection.MethodBase method = frame == null ? null : frame.GetMethod();
+            string at = method == null ? string.Empty : " (at " + method.DeclaringType.Name + "." + method.Name + ")";
+            Emit("Exception: " + exception.GetType().FullName + ": " + exception.Message + at);
         }
 
         internal static void Emit(string line)
