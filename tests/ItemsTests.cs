@@ -1,5 +1,7 @@
 using System.Linq;
 using System.Text.Json.Nodes;
+using Stubs;
+using UnityEngine;
 using Xunit;
 
 /// <summary>Jobs 19 (store), 13 (item bag), 12 (item use), 20 (game-point exchange) and the draw.</summary>
@@ -111,6 +113,29 @@ public class ItemsTests
     }
 
     [Fact]
+    public void SummonItemsAddTimeSlowThePointerAndTheDrainAndAreRefusedWhileTheirEffectRuns()
+    {
+        GameRun run = GameRun.ExistingPlayer();
+        string[] ids = { "EItem00008", "EItem00009", "EItem00010", "EItem00011" };
+        run.EditPlayer(p =>
+        {
+            foreach (string id in ids) p["EPlayerItemPackage"][id] = 2;
+        });
+        string effects = "tap EItem00009 OnUseClick\ntap EItem00010 OnUseClick\ntap EItem00011 OnUseClick\n";
+        run.Play(Start + "tap SceneControl fromRadarToSummonScene\nwait 0.1\ntap MenuButton OnItemButtonClick\nscreen\n"
+            + "tap EItem00008 OnUseClick\nscreen\n" + effects + effects + "wait 0.8\ntap TargetButton\nwait 0.1\nscreen\nwait 10\n");
+        string[] screens = run.Output.Split("== screen:");
+        Assert.Contains("[TimerText] 59.87", screens[1]);
+        Assert.Contains("[TimerText] 69.83", screens[2]);
+        // At half speed the pointer is on orange (36 energy; at full speed on green, 12), and the
+        // energy drains at half of 1 % a second.
+        Assert.Contains("[ProcessText] 35%", screens[3]);
+        Assert.Equal(new[] { "30%" }, run.Texts("ProcessText"));
+        Assert.Equal(new[] { 1, 1, 1, 1 }, ids.Select(id => Item(run, id)));
+        Assert.DoesNotContain("Exception:", run.Output);
+    }
+
+    [Fact]
     public void DrawFromAOneEntryTableGivesThatEntryAndFromAnUnknownTableNothing()
     {
         GameRun run = GameRun.ExistingPlayer();
@@ -179,5 +204,39 @@ public class ItemsTests
         Assert.Contains("(tap not delivered)", run.Output);
         Assert.Equal(new[] { "商品已經兌換完畢!" }, run.Texts("GPCardStateText"));
         Assert.Equal(5, (int)run.Player["EGamePoint"]["EGamePointTotal"]);
+    }
+}
+
+/// <summary>
+/// Nothing calls Item_Skill.UseSkill (no skill button exists), so it runs in the test process's
+/// game, in the summon scene, which then goes back to the radar.
+/// </summary>
+[Collection("in-process game")]
+public class SkillTests
+{
+    private readonly InProcessGame game;
+
+    public SkillTests(InProcessGame game)
+    {
+        this.game = game;
+    }
+
+    [Fact]
+    public void SkillRaisesTheDifficultyOnceAndIsRefusedWithoutEnoughHpOrMp()
+    {
+        Host.LoadScene("SummonScene");
+        Host.Run(0.5f);
+        ESkillConfig skill = MainDatabase.getInstance().getESkillConfig("ESkill00004");
+        Assert.True(game.Do(() => Item_Skill.UseSkill(skill, 0, 40)));
+        Assert.False(game.Do(() => Item_Skill.UseSkill(skill, 0, 40)));
+        float red = 0;
+        Host.Call(() => red = GameObject.Find("SummonBarR").transform.localScale.x);
+        Assert.Equal(0.15f, red);
+        Assert.False(game.Do(() => Item_Skill.UseSkill(skill, 5000, 0)));
+        Assert.False(game.Do(() => Item_Skill.UseSkill(skill, 0, 5000)));
+        Assert.Contains("[ToastText] 願力不足", Host.Texts());
+        Assert.Contains("[ToastText] 魂能不足", Host.Texts());
+        Host.LoadScene("RadarScene");
+        Host.Run(1);
     }
 }

@@ -141,6 +141,17 @@ public class RadarTests
     }
 
     [Fact]
+    public void CrystalsReactAgainAfterASummon()
+    {
+        GameRun run = AtTheWorldCrystals();
+        run.EditPlayer(p => p["EPlayerCondition"]["EHP"] = 500);
+        run.Play(Start + Wake + "touch AA:BB:CC:DD:EE:01\nwait 0.5\ntap ExitButton\nwait 3\ntouch AA:BB:CC:DD:EE:03\nwait 0.2\nscreen\n");
+        Assert.Contains("== screen: RadarScene", run.Output);
+        Assert.Equal(520, Int(run, "EPlayerCondition", "EHP"));
+        Assert.Equal(20, Int(run, "EPlayerCondition", "EExp"));
+    }
+
+    [Fact]
     public void MiniGameCrystalTurnsTheMiniGameOn()
     {
         GameRun run = GameRun.ExistingPlayer();
