@@ -86,6 +86,15 @@ public class DataLayerTests
     }
 
     [Fact]
+    public void UsageLimitsAreStoredUnderTheRecordsOwnNames()
+    {
+        game.Do(() => db.getEPlayerConditionUsageController().update_ECrystalView_Limit(2));
+        JsonObject usage = Saved("EPlayerConditionUsage").AsObject();
+        Assert.Equal(2, (int)usage["ECrystalView_Limit"]);
+        Assert.Equal(typeof(EPlayerConditionUsage).GetFields().Length, usage.Count);
+    }
+
+    [Fact]
     public void SummonsRaiseACreaturesLevelAndFoundStatesAreKept()
     {
         EExisterInfo before = (EExisterInfo)db.getEPlayerExisterBook()["EExister00004"];
