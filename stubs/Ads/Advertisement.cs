@@ -37,11 +37,6 @@ namespace UnityEngine.Advertisements
             return Chosen != "NotReady";
         }
 
-        public static bool IsReady(string placementId)
-        {
-            return IsReady();
-        }
-
         public static void Show(string placementId, ShowOptions options)
         {
             ShowResult result;

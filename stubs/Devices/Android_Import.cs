@@ -49,15 +49,11 @@ public class Android_Import
         {
             string scan = Environment.GetEnvironmentVariable("GAME_WIFI_SCAN");
             if (string.IsNullOrEmpty(scan)) return;
-            foreach (GameObject root in Loop.roots.ToArray())
+            foreach (MonoBehaviour script in Loop.Active<MonoBehaviour>())
             {
-                if (!root.activeInHierarchy) continue;
-                foreach (MonoBehaviour script in root.GetComponentsInChildren<MonoBehaviour>())
-                {
-                    MethodInfo m = script.GetType().GetMethod("receiveWiFiObjectArrayList",
-                        BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { typeof(string) }, null);
-                    if (m != null) Messages.Call(m, script, new object[] { scan });
-                }
+                MethodInfo m = script.GetType().GetMethod("receiveWiFiObjectArrayList",
+                    BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { typeof(string) }, null);
+                if (m != null) Messages.Call(m, script, new object[] { scan });
             }
         }
     }

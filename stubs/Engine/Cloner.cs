@@ -2,7 +2,6 @@
 // public fields copied (Unity's serialized state); references into the copied tree point at the
 // copies; built-in components are copied whole. The copy gets "(Clone)" and wakes up if active.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -28,7 +27,6 @@ namespace UnityEngine
         private static GameObject CopyTree(GameObject source, Dictionary<Object, Object> map)
         {
             GameObject copy = new GameObject(source.name, true);
-            copy.tag = source.tag;
             copy.isPlaceholder = source.isPlaceholder;
             copy.SetActiveQuietly(source.activeSelf);
             map[source] = copy;

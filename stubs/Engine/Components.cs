@@ -92,16 +92,11 @@ namespace UnityEngine
             return Play();
         }
 
-        public void Stop()
-        {
-            endsAt = -1f;
-        }
-
         internal static void Advance()
         {
             foreach (Animation a in playing.ToArray())
             {
-                if (a.endsAt >= 0f && a.endsAt > Time.time + 1e-4f) continue;
+                if (a.endsAt > Time.time + 1e-4f) continue;
                 a.endsAt = -1f;
                 playing.Remove(a);
             }
@@ -114,8 +109,6 @@ namespace UnityEngine
 
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
-        public float volume { get; set; } = 1f;
-        public bool mute { get; set; }
 
         public bool isPlaying
         {
@@ -141,21 +134,10 @@ namespace UnityEngine
     {
         public struct ColorOverLifetimeModule
         {
-            public bool enabled { get; set; }
         }
-
-        public ColorOverLifetimeModule colorOverLifetime { get; } = new ColorOverLifetimeModule();
-
-        public bool isPlaying { get; private set; }
 
         public void Play()
         {
-            isPlaying = true;
-        }
-
-        public void Stop()
-        {
-            isPlaying = false;
         }
     }
 
@@ -169,11 +151,7 @@ namespace UnityEngine
                 GameObject go = GameObject.Find("Main Camera");
                 Camera cam = go == null ? null : go.GetComponent<Camera>();
                 if (cam != null) return cam;
-                foreach (GameObject root in Loop.roots.ToArray())
-                {
-                    cam = root.GetComponentInChildren<Camera>();
-                    if (cam != null) return cam;
-                }
+                foreach (Camera any in Loop.Active<Camera>()) return any;
                 return null;
             }
         }
@@ -197,44 +175,32 @@ namespace UnityEngine
             hitInfo = new RaycastHit();
             Collider best = null;
             float bestDistance = float.MaxValue;
-            foreach (GameObject root in Loop.roots.ToArray())
+            foreach (Collider c in Loop.Active<Collider>())
             {
-                if (!root.activeInHierarchy) continue;
-                foreach (Collider c in root.GetComponentsInChildren<Collider>())
+                if (!c.enabled) continue;
+                Vector3 p = c.transform.position;
+                float d = new Vector3(p.x - ray.origin.x, p.y - ray.origin.y, 0).magnitude;
+                if (d < bestDistance)
                 {
-                    if (!c.enabled) continue;
-                    Vector3 p = c.transform.position;
-                    float d = new Vector3(p.x - ray.origin.x, p.y - ray.origin.y, 0).magnitude;
-                    if (d < bestDistance)
-                    {
-                        bestDistance = d;
-                        best = c;
-                    }
+                    bestDistance = d;
+                    best = c;
                 }
             }
             if (best == null) return false;
-            hitInfo = new RaycastHit { transform = best.transform, collider = best, point = best.transform.position };
+            hitInfo = new RaycastHit { transform = best.transform, collider = best };
             return true;
         }
     }
 
     /// <summary>A download that finishes at once with a blank texture.</summary>
-    public sealed class WWW : IDisposable
+    public sealed class WWW
     {
         public WWW(string url)
         {
-            this.url = url;
             texture = new Texture2D { name = url };
         }
 
-        public string url { get; private set; }
         public Texture2D texture { get; private set; }
-        public bool isDone { get { return true; } }
-        public string error { get { return null; } }
-
-        public void Dispose()
-        {
-        }
     }
 
     public static class Application
@@ -257,7 +223,7 @@ namespace UnityEngine
 
     public static class ScreenCapture
     {
-        // A 1x1 white PNG.
+        // A 1x1 PNG.
         private static readonly byte[] blank = Convert.FromBase64String(
             "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8/5+hHgAHggJ/PchI7wAAAABJRU5ErkJggg==");
 
@@ -296,7 +262,6 @@ namespace UnityEngine.UI
 
     public class RawImage : Graphic
     {
-        public Texture texture { get; set; }
     }
 
     public class Selectable : Behaviour
@@ -306,38 +271,9 @@ namespace UnityEngine.UI
 
     public class Button : Selectable
     {
-        public class ButtonClickedEvent
-        {
-            private readonly List<Action> listeners = new List<Action>();
-            internal Button owner;
-
-            public void AddListener(Action call)
-            {
-                listeners.Add(call);
-            }
-
-            public void RemoveAllListeners()
-            {
-                listeners.Clear();
-            }
-
-            public void Invoke()
-            {
-                foreach (Action a in listeners.ToArray()) a();
-                if (owner.clickTarget != null) Stubs.Host.CallHandler(owner.clickTarget, owner.clickMethod, new string[0], owner.gameObject);
-            }
-        }
-
         // The handler the scene table wires to this button, as the editor would.
         internal Component clickTarget;
         internal string clickMethod;
-        [NonSerialized]
-        private ButtonClickedEvent clicked;
-
-        public ButtonClickedEvent onClick
-        {
-            get { return clicked ?? (clicked = new ButtonClickedEvent { owner = this }); }
-        }
     }
 
     public class InputField : Selectable
@@ -350,19 +286,14 @@ namespace UnityEngine.EventSystems
 {
     public class PointerEventData
     {
-        public Vector2 position { get; set; }
     }
 
-    public interface IEventSystemHandler
-    {
-    }
-
-    public interface IPointerDownHandler : IEventSystemHandler
+    public interface IPointerDownHandler
     {
         void OnPointerDown(PointerEventData eventData);
     }
 
-    public interface IPointerUpHandler : IEventSystemHandler
+    public interface IPointerUpHandler
     {
         void OnPointerUp(PointerEventData eventData);
     }

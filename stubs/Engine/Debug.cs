@@ -1,23 +1,16 @@
-// Stand-in for Unity's Debug console: every message becomes one line, kept in a history and
-// passed to the host's echo (e.g. the console) when it sets one.
+// Stand-in for Unity's Debug console: every message becomes one line, passed to the host's echo
+// (e.g. the console) when it sets one.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public static class Debug
     {
-        internal static readonly List<string> history = new List<string>();
         internal static Action<string> echo = null;
 
         public static void Log(object message)
         {
             Emit("Log: " + Text(message));
-        }
-
-        public static void LogWarning(object message)
-        {
-            Emit("Warning: " + Text(message));
         }
 
         public static void LogError(object message)
@@ -27,11 +20,6 @@ namespace UnityEngine
 
         public static void LogException(Exception exception)
         {
-            if (exception == null)
-            {
-                Emit("Exception: Null");
-                return;
-            }
             // Where it was thrown, as the console's first stack line shows it.
             System.Diagnostics.StackFrame frame = new System.Diagnostics.StackTrace(exception).GetFrame(0);
             System.Reflection.MethodBase method = frame == null ? null : frame.GetMethod();
@@ -41,7 +29,6 @@ namespace UnityEngine
 
         internal static void Emit(string line)
         {
-            lock (history) history.Add(line);
             Action<string> target = echo;
             if (target != null) target(line);
         }

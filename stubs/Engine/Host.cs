@@ -1,6 +1,6 @@
 // The host's side of the Unity stand-in, for the start program and the tests: load the first
-// scene, step the player loop on its simulated clock, deliver taps, touches and keys, and read what
-// the screen shows (the active Texts) and the Debug log.
+// scene, step the player loop on its simulated clock, deliver taps, touches and keys, echo the
+// Debug log and read what the screen shows (the active Texts).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -53,12 +53,6 @@ namespace Stubs
         public static Action<string> Echo
         {
             set { Debug.echo = value; }
-        }
-
-        /// <summary>The Debug log so far.</summary>
-        public static List<string> Log()
-        {
-            lock (Debug.history) return new List<string>(Debug.history);
         }
 
         public static string ActiveScene
@@ -135,7 +129,7 @@ namespace Stubs
             if (method == null)
             {
                 if (button == null) return false;
-                MainThread.Run(() => button.onClick.Invoke());
+                if (button.clickTarget != null) MainThread.Run(() => CallHandler(button.clickTarget, button.clickMethod, new string[0], go));
                 return true;
             }
             Component target = HandlerOf(go, method);
@@ -169,13 +163,9 @@ namespace Stubs
         public static List<string> Texts()
         {
             List<string> lines = new List<string>();
-            foreach (GameObject root in Loop.roots.ToArray())
+            foreach (Text t in Loop.Active<Text>())
             {
-                if (!root.activeInHierarchy) continue;
-                foreach (Text t in root.GetComponentsInChildren<Text>())
-                {
-                    if (t.enabled && !string.IsNullOrEmpty(t.text) && Drawn(t.transform)) lines.Add("[" + t.name + "] " + t.text.Replace("\n", "\\n"));
-                }
+                if (t.enabled && !string.IsNullOrEmpty(t.text) && Drawn(t.transform)) lines.Add("[" + t.name + "] " + t.text.Replace("\n", "\\n"));
             }
             return lines;
         }

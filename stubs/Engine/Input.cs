@@ -5,19 +5,12 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None, Escape, Return, Space, Q, W, E, R
-    }
-
-    public enum TouchPhase
-    {
-        Began, Moved, Stationary, Ended, Canceled
+        Escape, Q, W, E, R
     }
 
     public struct Touch
     {
         public Vector2 position { get; set; }
-        public TouchPhase phase { get; set; }
-        public int fingerId { get; set; }
     }
 
     /// <summary>The device's gyroscope: a device lying still, face up.</summary>
@@ -38,11 +31,6 @@ namespace UnityEngine
         public static Vector3 mousePosition { get; private set; }
 
         public static bool GetKeyDown(KeyCode key)
-        {
-            return keysDown.Contains(key);
-        }
-
-        public static bool GetKey(KeyCode key)
         {
             return keysDown.Contains(key);
         }
@@ -71,7 +59,7 @@ namespace UnityEngine
         /// <summary>The host touches (and clicks) a screen point for the next frame.</summary>
         internal static void TouchAt(Vector2 point)
         {
-            touches.Add(new Touch { position = point, phase = TouchPhase.Began });
+            touches.Add(new Touch { position = point });
             mousePosition = point;
             mouseDown = true;
         }

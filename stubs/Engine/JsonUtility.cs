@@ -17,12 +17,17 @@ namespace UnityEngine
     {
         public static string ToJson(object obj)
         {
-            if (obj == null) return "";
+            return obj == null ? "" : Write(writer => WriteObject(writer, obj, obj.GetType()), false);
+        }
+
+        /// <summary>The JSON text that write produces (the database stand-in writes with it too).</summary>
+        internal static string Write(Action<Utf8JsonWriter> write, bool indented)
+        {
             using (var stream = new MemoryStream())
             {
-                using (var writer = new Utf8JsonWriter(stream))
+                using (var writer = new Utf8JsonWriter(stream, new JsonWriterOptions { Indented = indented }))
                 {
-                    WriteObject(writer, obj, obj.GetType());
+                    write(writer);
                 }
                 return Encoding.UTF8.GetString(stream.ToArray());
             }

@@ -13,15 +13,9 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; } = 1f / 30f;
-        public static float fixedDeltaTime { get { return deltaTime; } }
-        public static int frameCount { get; internal set; }
     }
 
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
 
@@ -31,15 +25,9 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
-        internal IEnumerator routine;
-        internal string methodName;
         internal float resumeAt;
         internal Stack<IEnumerator> nested = new Stack<IEnumerator>();
         internal Coroutine waitingFor;
@@ -76,7 +64,7 @@ namespace UnityEngine
             MainThread.Run(() =>
             {
                 object result = Call(m, target, null);
-                if (result is IEnumerator) Loop.StartCoroutine(target, (IEnumerator)result, name);
+                if (result is IEnumerator) Loop.StartCoroutine(target, (IEnumerator)result);
             });
         }
 
@@ -98,6 +86,16 @@ namespace UnityEngine
     {
         internal static readonly List<GameObject> roots = new List<GameObject>();
 
+        /// <summary>The components of type T under the active scene roots, in hierarchy order, found root by root.</summary>
+        internal static IEnumerable<T> Active<T>()
+        {
+            foreach (GameObject root in roots.ToArray())
+            {
+                if (!root.activeInHierarchy) continue;
+                foreach (T c in root.GetComponentsInChildren<T>()) yield return c;
+            }
+        }
+
         private class Invocation
         {
             public MonoBehaviour target;
@@ -108,7 +106,7 @@ namespace UnityEngine
 
         private static readonly List<Invocation> invokes = new List<Invocation>();
         private static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        private static readonly List<KeyValuePair<Object, float>> doomed = new List<KeyValuePair<Object, float>>();
+        internal static readonly List<Object> doomed = new List<Object>();
 
         // ---- activation ----
 
@@ -163,24 +161,18 @@ namespace UnityEngine
             if (mb == null || !mb.enabledSent) return;
             mb.enabledSent = false;
             // Unity stops a script's coroutines when its object is deactivated.
-            if (!mb.gameObject.activeInHierarchy) StopCoroutines(mb, null, null);
+            if (!mb.gameObject.activeInHierarchy) StopCoroutines(mb);
             Messages.Send(mb, "OnDisable");
         }
 
         // ---- destruction ----
 
-        internal static void ScheduleDestroy(Object obj, float at)
-        {
-            doomed.Add(new KeyValuePair<Object, float>(obj, at));
-        }
-
         private static void DestroyDue()
         {
-            foreach (var entry in doomed.ToArray())
+            foreach (Object obj in doomed.ToArray())
             {
-                if (entry.Value > Time.time + 1e-4f) continue;
-                doomed.Remove(entry);
-                DestroyNow(entry.Key);
+                doomed.Remove(obj);
+                DestroyNow(obj);
             }
         }
 
@@ -237,12 +229,12 @@ namespace UnityEngine
 
         internal static bool HasInvoke(MonoBehaviour target, string method)
         {
-            return invokes.Exists(i => i.target == (object)target && (method == null || i.method == method));
+            return invokes.Exists(i => i.target == (object)target && i.method == method);
         }
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            Coroutine co = new Coroutine { owner = owner, routine = routine, methodName = methodName, resumeAt = Time.time };
+            Coroutine co = new Coroutine { owner = owner, resumeAt = Time.time };
             co.nested.Push(routine);
             coroutines.Add(co);
             // Unity runs a coroutine up to its first yield at once.
@@ -250,13 +242,11 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, string methodName, IEnumerator routine)
+        internal static void StopCoroutines(MonoBehaviour owner)
         {
             foreach (Coroutine co in coroutines.ToArray())
             {
                 if (co.owner != (object)owner) continue;
-                if (methodName != null && co.methodName != methodName) continue;
-                if (routine != null && co.routine != routine) continue;
                 co.done = true;
                 coroutines.Remove(co);
             }
@@ -290,7 +280,7 @@ namespace UnityEngine
                         co.waitingFor = (Coroutine)y;
                         return;
                     }
-                    if (y is WWW || y is WaitForEndOfFrame) continue;
+                    if (y is WWW) continue;
                     // null or anything else: the next frame.
                     co.resumeAt = Time.time + 1e-6f;
                     return;
@@ -344,12 +334,7 @@ namespace UnityEngine
 
         private static void EachScript(Action<MonoBehaviour> action)
         {
-            List<MonoBehaviour> all = new List<MonoBehaviour>();
-            foreach (GameObject root in roots.ToArray())
-            {
-                if (root.activeInHierarchy) all.AddRange(root.GetComponentsInChildren<MonoBehaviour>());
-            }
-            foreach (MonoBehaviour mb in all)
+            foreach (MonoBehaviour mb in new List<MonoBehaviour>(Active<MonoBehaviour>()))
             {
                 if (!mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy) action(mb);
             }
@@ -359,7 +344,6 @@ namespace UnityEngine
         {
             Time.deltaTime = dt;
             Time.time += dt;
-            Time.frameCount++;
             MainThread.Drain();
             EachScript(mb =>
             {

@@ -43,11 +43,6 @@ namespace UnityEngine
             }
         }
 
-        internal static bool HasWork
-        {
-            get { lock (Scheduler.queue) return Scheduler.queue.Count > 0; }
-        }
-
         protected override void QueueTask(Task task)
         {
             lock (queue) queue.Enqueue(() =>

@@ -37,11 +37,6 @@ namespace UnityEngine
             return !(a == b);
         }
 
-        public static implicit operator bool(Object o)
-        {
-            return !IsNull(o);
-        }
-
         public override bool Equals(object other)
         {
             if (other == null) return IsNull(this);
@@ -53,19 +48,9 @@ namespace UnityEngine
             return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
         }
 
-        public override string ToString()
-        {
-            return name + " (" + GetType().Name + ")";
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)Instantiate((Object)original, null, false);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Instantiate((Object)original, parent, false);
         }
 
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
@@ -76,20 +61,6 @@ namespace UnityEngine
         public static Object Instantiate(Object original)
         {
             return Instantiate(original, null, false);
-        }
-
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return Instantiate(original, parent, false);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            Object copy = Instantiate(original, null, false);
-            Transform t = copy is GameObject ? ((GameObject)copy).transform : ((Component)copy).transform;
-            t.position = position;
-            t.rotation = rotation;
-            return copy;
         }
 
         public static Object Instantiate(Object original, Transform parent, bool worldPositionStays)
@@ -104,13 +75,7 @@ namespace UnityEngine
 
         public static void Destroy(Object obj)
         {
-            Destroy(obj, 0f);
-        }
-
-        public static void Destroy(Object obj, float t)
-        {
-            if (IsNull(obj)) return;
-            Loop.ScheduleDestroy(obj, Time.time + Math.Max(0f, t));
+            if (!IsNull(obj)) Loop.doomed.Add(obj);
         }
 
         public static void DontDestroyOnLoad(Object target)
@@ -129,10 +94,6 @@ namespace UnityEngine
         internal bool isAsset;
         internal bool isPlaceholder;
         internal bool kept;
-
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         public GameObject(string name) : this(name, false)
         {
@@ -157,8 +118,6 @@ namespace UnityEngine
         {
             get { return this; }
         }
-
-        public string tag { get; set; } = "Untagged";
 
         public bool activeSelf
         {
@@ -237,33 +196,9 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in components)
-            {
-                if (!c.destroyed && c.GetType().Name == type) return c;
-            }
-            return null;
-        }
-
-        public T[] GetComponents<T>()
-        {
-            List<T> found = new List<T>();
-            foreach (Component c in components)
-            {
-                if (!c.destroyed && c is T) found.Add((T)(object)c);
-            }
-            return found.ToArray();
-        }
-
         public T GetComponentInChildren<T>()
         {
-            return GetComponentInChildren<T>(false);
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            T[] all = GetComponentsInChildren<T>(includeInactive);
+            T[] all = GetComponentsInChildren<T>();
             if (all.Length > 0) return all[0];
             if (isPlaceholder) return GetComponent<T>();
             return default(T);
@@ -271,26 +206,21 @@ namespace UnityEngine
 
         public T[] GetComponentsInChildren<T>()
         {
-            return GetComponentsInChildren<T>(false);
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
             List<T> found = new List<T>();
-            Collect(this, includeInactive, found);
+            Collect(this, found);
             return found.ToArray();
         }
 
-        private static void Collect<T>(GameObject go, bool includeInactive, List<T> found)
+        private static void Collect<T>(GameObject go, List<T> found)
         {
-            if (go.destroyed || (!includeInactive && !go.activeSelf)) return;
+            if (go.destroyed || !go.activeSelf) return;
             foreach (Component c in go.components)
             {
                 if (!c.destroyed && c is T) found.Add((T)(object)c);
             }
             foreach (Transform child in go.transform.children.ToArray())
             {
-                Collect(child.gameObject, includeInactive, found);
+                Collect(child.gameObject, found);
             }
         }
 
@@ -347,45 +277,14 @@ namespace UnityEngine
             set { owner.name = value; }
         }
 
-        public string tag
-        {
-            get { return owner.tag; }
-            set { owner.tag = value; }
-        }
-
         public T GetComponent<T>()
         {
             return owner.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return owner.GetComponent(type);
-        }
-
         public T GetComponentInChildren<T>()
         {
             return owner.GetComponentInChildren<T>();
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            return owner.GetComponentInChildren<T>(includeInactive);
-        }
-
-        public T[] GetComponentsInChildren<T>()
-        {
-            return owner.GetComponentsInChildren<T>();
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
-            return owner.GetComponentsInChildren<T>(includeInactive);
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return owner.GetComponents<T>();
         }
     }
 
@@ -412,11 +311,6 @@ namespace UnityEngine
         {
             get { return isEnabled; }
             set { isEnabled = value; }
-        }
-
-        public bool isActiveAndEnabled
-        {
-            get { return isEnabled && owner != null && owner.activeInHierarchy; }
         }
     }
 
@@ -451,11 +345,6 @@ namespace UnityEngine
             Loop.CancelInvokes(this, methodName);
         }
 
-        public bool IsInvoking()
-        {
-            return Loop.HasInvoke(this, null);
-        }
-
         public bool IsInvoking(string methodName)
         {
             return Loop.HasInvoke(this, methodName);
@@ -463,38 +352,18 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            return Loop.StartCoroutine(this, routine, null);
+            return Loop.StartCoroutine(this, routine);
         }
 
         public Coroutine StartCoroutine(string methodName)
         {
             MethodInfo m = Messages.Find(GetType(), methodName);
             if (m == null) throw new MissingMethodException(GetType().Name, methodName);
-            return Loop.StartCoroutine(this, (IEnumerator)m.Invoke(this, null), methodName);
-        }
-
-        public void StopCoroutine(string methodName)
-        {
-            Loop.StopCoroutines(this, methodName, null);
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            Loop.StopCoroutines(this, null, routine);
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null) Loop.StopCoroutines(this, null, routine.routine);
-        }
-
-        public void StopAllCoroutines()
-        {
-            Loop.StopCoroutines(this, null, null);
+            return Loop.StartCoroutine(this, (IEnumerator)m.Invoke(this, null));
         }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal readonly List<Transform> children = new List<Transform>();
         private Transform parentTransform;
@@ -514,16 +383,6 @@ namespace UnityEngine
             get { return parentTransform == null ? this : parentTransform.root; }
         }
 
-        public int childCount
-        {
-            get { return children.Count; }
-        }
-
-        public Transform GetChild(int index)
-        {
-            return children[index];
-        }
-
         public Vector3 position
         {
             get { return parentTransform == null ? localPosition : parentTransform.position + localPosition; }
@@ -538,13 +397,11 @@ namespace UnityEngine
 
         public Vector3 localEulerAngles
         {
-            get { return localRotation.eulerAngles; }
             set { localRotation = Quaternion.Euler(value); }
         }
 
         public Vector3 eulerAngles
         {
-            get { return rotation.eulerAngles; }
             set { rotation = Quaternion.Euler(value); }
         }
 
@@ -553,27 +410,13 @@ namespace UnityEngine
             localRotation = localRotation * Quaternion.Euler(xAngle, yAngle, zAngle);
         }
 
-        public void Rotate(Vector3 eulers)
-        {
-            Rotate(eulers.x, eulers.y, eulers.z);
-        }
-
-        public void SetParent(Transform newParent)
-        {
-            SetParent(newParent, true);
-        }
-
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
             if (newParent == parentTransform) return;
             GameObject go = gameObject;
             bool was = go.activeInHierarchy;
             Vector3 world = position;
-            if (parentTransform != null) parentTransform.children.Remove(this);
-            else Loop.roots.Remove(go);
-            parentTransform = newParent;
-            if (newParent != null) newParent.children.Add(this);
-            else if (!go.isAsset) Loop.roots.Add(go);
+            SetParentQuietly(newParent);
             if (worldPositionStays) position = world;
             bool now = go.activeInHierarchy;
             if (!was && now) Loop.Activate(go);
@@ -609,25 +452,6 @@ namespace UnityEngine
                 t = next;
             }
             return t;
-        }
-
-        public void SetAsLastSibling()
-        {
-            if (parentTransform == null) return;
-            parentTransform.children.Remove(this);
-            parentTransform.children.Add(this);
-        }
-
-        public void SetAsFirstSibling()
-        {
-            if (parentTransform == null) return;
-            parentTransform.children.Remove(this);
-            parentTransform.children.Insert(0, this);
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return children.ToArray().GetEnumerator();
         }
     }
 }

@@ -42,11 +42,7 @@ namespace Firebase.Database
 
         public long ChildrenCount
         {
-            get
-            {
-                var dict = node as Dictionary<string, object>;
-                return dict == null ? 0 : dict.Count;
-            }
+            get { return Tree.Count(node); }
         }
 
         /// <summary>By key, or by the ordering child when the snapshot came from OrderByChild.</summary>

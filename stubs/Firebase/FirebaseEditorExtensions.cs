@@ -6,10 +6,6 @@ namespace Firebase.Unity.Editor
 {
     public static class FirebaseEditorExtensions
     {
-        public static void SetEditorDatabaseUrl(this FirebaseApp app, string url)
-        {
-        }
-
         public static void SetEditorDatabaseUrl(this FirebaseApp app, Uri url)
         {
         }

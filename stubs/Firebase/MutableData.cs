@@ -20,11 +20,7 @@ namespace Firebase.Database
 
         public long ChildrenCount
         {
-            get
-            {
-                var dict = node as System.Collections.Generic.Dictionary<string, object>;
-                return dict == null ? 0 : dict.Count;
-            }
+            get { return Tree.Count(node); }
         }
     }
 

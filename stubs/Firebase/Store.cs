@@ -121,8 +121,7 @@ namespace Firebase.Database
         private static void Post(Listener listener)
         {
             Query query = listener.Query;
-            var args = new ValueChangedEventArgs(
-                new DataSnapshot(Tree.KeyOf(query.path), listener.LastPosted, query.orderBy), null);
+            var args = new ValueChangedEventArgs(new DataSnapshot(Tree.KeyOf(query.path), listener.LastPosted, query.orderBy));
             MainThread.Post(() =>
             {
                 if (listener.Active) listener.Handler(query, args);

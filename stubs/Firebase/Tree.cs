@@ -6,8 +6,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
-using System.Text;
 using System.Text.Json;
 
 namespace Firebase.Database
@@ -54,6 +52,13 @@ namespace Firebase.Database
                 if (dict == null || !dict.TryGetValue(key, out node)) return null;
             }
             return node;
+        }
+
+        /// <summary>The number of children; 0 for a leaf or a missing node.</summary>
+        internal static long Count(object node)
+        {
+            var dict = node as Dictionary<string, object>;
+            return dict == null ? 0 : dict.Count;
         }
 
         /// <summary>The tree with value at path (null deletes); empty parents go away.</summary>
@@ -242,14 +247,7 @@ namespace Firebase.Database
 
         internal static string ToJson(object node, bool indented)
         {
-            using (var stream = new MemoryStream())
-            {
-                using (var writer = new Utf8JsonWriter(stream, new JsonWriterOptions { Indented = indented }))
-                {
-                    WriteJson(writer, ToValue(node));
-                }
-                return Encoding.UTF8.GetString(stream.ToArray());
-            }
+            return UnityEngine.JsonUtility.Write(writer => WriteJson(writer, ToValue(node)), indented);
         }
 
         private static void WriteJson(Utf8JsonWriter writer, object value)

@@ -9,20 +9,14 @@ namespace Firebase.Database
         public DataSnapshot Snapshot { get; }
         public DatabaseError DatabaseError { get; }
 
-        internal ValueChangedEventArgs(DataSnapshot snapshot, DatabaseError error)
+        internal ValueChangedEventArgs(DataSnapshot snapshot)
         {
             Snapshot = snapshot;
-            DatabaseError = error;
         }
     }
 
     public sealed class DatabaseError
     {
         public string Message { get; }
-
-        internal DatabaseError(string message)
-        {
-            Message = message;
-        }
     }
 }
