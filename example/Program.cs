@@ -53,7 +53,9 @@ public static class Program
                     Host.Step();
                     break;
                 case "key":
-                    Host.Key((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
+                    KeyCode key;
+                    if (Enum.TryParse(words[1], out key)) Host.Key(key);
+                    else Console.WriteLine("(no such key)");
                     Host.Step();
                     break;
                 case "screen":
