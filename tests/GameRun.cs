@@ -92,6 +92,13 @@ public sealed class GameRun
         }
     }
 
+    /// <summary>The radar slot of the mini-game crystal, from the log of a start.</summary>
+    public string MiniGameSlot()
+    {
+        Play("wait 3\n");
+        return System.Text.RegularExpressions.Regex.Match(Output, "Random Crystaler type = 4001 for (\\d+)").Groups[1].Value;
+    }
+
     /// <summary>The lines of the last screen printed.</summary>
     public List<string> Screen
     {

@@ -156,9 +156,7 @@ public class RadarTests
     {
         GameRun run = GameRun.ExistingPlayer();
         run.EditPlayer(p => p["EPlayerCondition"]["EHP"] = 500);
-        run.Play("wait 3\n");
-        string slot = Regex.Match(run.Output, "Random Crystaler type = 4001 for (\\d+)").Groups[1].Value;
-        run.Play(Start + Wake + "touch " + slot + "\nwait 0.5\nscreen\n");
+        run.Play(Start + Wake + "touch " + run.MiniGameSlot() + "\nwait 0.5\nscreen\n");
         Assert.DoesNotContain("fromRadarToSummonScene", run.Output);
         Assert.Contains("== screen: SummonScene", run.Output);
         Assert.Equal(510, Int(run, "EPlayerCondition", "EHP"));

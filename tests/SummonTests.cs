@@ -1,7 +1,6 @@
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
-using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>Job 10 (summon), 11 (share), 22 (mini game), 21 (rankings), 23 (summon ad retry), 24 (screenshot), 25 (AR).</summary>
@@ -122,7 +121,7 @@ public class SummonTests
         run.EditPlayer(p => p["EPlayerLeaderboard"] = new JsonObject { ["Global"] = 4, ["@Group_25-02_121-53"] = 4 });
         // Lost items live 10 s: touched at about 1.5, 6 and 8 s old they give 5, 3 and 1; a touch
         // after the 30 s round gives nothing.
-        run.Play("wait 3\ntap BoardOK\ntap GuardianMask OnClick\nwait 0.2\ntouch " + MiniGameSlot(run) + "\nwait 1.5\ntouch LostItem\nwait 5\n"
+        run.Play("wait 3\ntap BoardOK\ntap GuardianMask OnClick\nwait 0.2\ntouch " + run.MiniGameSlot() + "\nwait 1.5\ntouch LostItem\nwait 5\n"
             + "touch LostItem\nwait 2\ntouch LostItem\nwait 0.1\nscreen\nwait 25\ntouch LostItem\nscreen\ntap MiniGameOK\nwait 1\n");
         Assert.Contains("[LostItemScore] +1\n  [MiniGameScore] 9", run.Output);
         string over = run.Output.Split("> wait 25")[1];
@@ -146,7 +145,7 @@ public class SummonTests
             p["EPlayerLeaderboard"] = new JsonObject { ["Global"] = 4, ["@Group_0_0"] = 4 };
         });
         // OK at once: the totals stay 4, not 0, so the empty nickname alone refuses both boards.
-        run.Play("wait 3\ntap BoardOK\ntap GuardianMask OnClick\nwait 0.2\ntouch " + MiniGameSlot(run) + "\nwait 1\ntap MiniGame OK\nwait 1\n");
+        run.Play("wait 3\ntap BoardOK\ntap GuardianMask OnClick\nwait 0.2\ntouch " + run.MiniGameSlot() + "\nwait 1\ntap MiniGame OK\nwait 1\n");
         Assert.Contains("Error: invalid score data.\n  (and 1 times more)", run.Output);
         Assert.Null(run.Database["LeaderboardGlobal"]);
         Assert.Null(run.Database["LeaderboardLocal"]);
@@ -180,13 +179,6 @@ public class SummonTests
         run.Play("wait 4\ntap BoardOK\ntap MenuButton OnRankingButtonClick\nwait 29\nscreen\nwait 1\n");
         Assert.DoesNotContain("[NoResult]", run.Output.Split("> wait 1")[0]);
         Assert.Equal(new[] { "目前沒有排行資料" }, run.Texts("NoResult"));
-    }
-
-    /// <summary>The radar slot of the mini-game crystal, from the log of a first start.</summary>
-    private static string MiniGameSlot(GameRun run)
-    {
-        run.Play("wait 3\n");
-        return Regex.Match(run.Output, "Random Crystaler type = 4001 for (\\d+)").Groups[1].Value;
     }
 
     private static JsonObject Entry(string name, long score)
