@@ -6,7 +6,7 @@ using Xunit;
 public class CreatureTests
 {
     /// <summary>The board closed, then the menu button's handler.</summary>
-    private const string Open = "wait 4\ntap BoardOK\nwait 1\ntap MenuButton ";
+    private const string Open = "wait 4\ntap BoardOK\nwait 1\ntap ";
 
     /// <summary>
     /// An existing player who owns 聖 (EExister00001, the guardian) ×3 and 茜 (EExister00002) ×2,
@@ -44,7 +44,7 @@ public class CreatureTests
             book["EExisterSkillUsageLevel"] = 3;
             book["EExisterSkillUsageTimes"] = 40;
         });
-        run.Play(Open + "OnCharacterButtonClick\nwait 1\ntap 聖\nwait 0.5\nscreen\n");
+        run.Play(Open + "CharacterButton\nwait 1\ntap 聖\nwait 0.5\nscreen\n");
         Assert.Equal(new[] { "聖", "茜" }, run.Texts("CharacterCardName"));
         Assert.Equal(new[] { "Lv. 3", "Lv. 1" }, run.Texts("CharacterCardLevel"));
         Assert.Equal(new[] { "聖" }, run.Texts("StateName"));
@@ -66,7 +66,7 @@ public class CreatureTests
     public void SetGuardianChangesIt()
     {
         GameRun run = Owner();
-        run.Play(Open + "OnCharacterButtonClick\nwait 1\ntap 茜\nwait 0.5\ntap SetGuardianButton\nwait 0.5\n");
+        run.Play(Open + "CharacterButton\nwait 1\ntap 茜\nwait 0.5\ntap SetGuardianButton\nwait 0.5\n");
         Assert.Equal("EExister00002", (string)run.Player["EPlayerConditionGuardian"]["EGuardianID"]);
         Assert.True((double)run.Player["EPlayerConditionGuardian"]["EGuardianChangeLastUpateTime"] > GameRun.Now - 60);
     }
@@ -76,7 +76,7 @@ public class CreatureTests
     {
         GameRun run = Owner();
         run.EditPlayer(p => p["EPlayerConditionGuardian"]["EGuardianChangeLastUpateTime"] = GameRun.Now - 11 * 3600);
-        run.Play(Open + "OnCharacterButtonClick\nwait 1\ntap 聖\nwait 0.5\ntap SetGuardianButton\nscreen\n"
+        run.Play(Open + "CharacterButton\nwait 1\ntap 聖\nwait 0.5\ntap SetGuardianButton\nscreen\n"
             + "tap StateBack\nwait 1.5\ntap 茜\nwait 0.5\ntap SetGuardianButton\nscreen\n");
         Assert.Contains("[ToastText] 已經是守護神", run.Output);
         Assert.Equal(new[] { "更換守護神尚在冷卻中，請稍後再試" }, run.Texts("ToastText"));
@@ -87,7 +87,7 @@ public class CreatureTests
     public void ConvertingCreaturesGrantsTheMaterialOfTheirAttribute()
     {
         GameRun run = Owner();
-        run.Play(Open + "OnCharacterButtonClick\nwait 1\ntap 茜\nwait 0.5\ntap ReleaseButton\nwait 0.5\n"
+        run.Play(Open + "CharacterButton\nwait 1\ntap 茜\nwait 0.5\ntap ReleaseButton\nwait 0.5\n"
             + "tap DiscardPlus\ntap DiscardPlus\ntap DiscardOK\nwait 1\nscreen\n");
         Assert.Equal(0, (int)run.Player["EPlayerExisterPackage"]["EExister00002"]["EExisterCount"]);
         Assert.Equal(3, (int)run.Player["EPlayerItemPackage"]["EItem00024"]);
@@ -100,7 +100,7 @@ public class CreatureTests
     public void TheGuardianCannotBeConverted()
     {
         GameRun run = Owner();
-        run.Play(Open + "OnCharacterButtonClick\nwait 1\ntap 聖\nwait 0.5\ntap ReleaseButton\nscreen\n");
+        run.Play(Open + "CharacterButton\nwait 1\ntap 聖\nwait 0.5\ntap ReleaseButton\nscreen\n");
         Assert.Equal(new[] { "不可轉化守護者" }, run.Texts("ToastText"));
         Assert.Empty(run.Texts("DiscardTitle"));
         Assert.Equal(3, (int)run.Player["EPlayerExisterPackage"]["EExister00001"]["EExisterCount"]);
@@ -110,7 +110,7 @@ public class CreatureTests
     public void EvolvingSpendsMaterialsAndACopyAndOpensTheNextForm()
     {
         GameRun run = Owner();
-        run.Play(Open + "OnCharacterButtonClick\nwait 1\ntap 茜\nwait 0.5\ntap EvolutionButton\nwait 0.5\ntap EvolutionOK\nwait 1\nscreen\n");
+        run.Play(Open + "CharacterButton\nwait 1\ntap 茜\nwait 0.5\ntap EvolutionButton\nwait 0.5\ntap EvolutionOK\nwait 1\nscreen\n");
         JsonNode p = run.Player;
         Assert.All(Enumerable.Range(23, 5), i => Assert.Equal(0, (int)p["EPlayerItemPackage"]["EItem000" + i]));
         Assert.Equal(1, (int)p["EPlayerExisterPackage"]["EExister00002"]["EExisterCount"]);
@@ -127,7 +127,7 @@ public class CreatureTests
     {
         GameRun run = Owner();
         run.EditPlayer(p => p["EPlayerItemPackage"]["EItem00025"] = 0);
-        run.Play(Open + "OnCharacterButtonClick\nwait 1\ntap 茜\nwait 0.5\ntap EvolutionButton\nwait 0.5\n");
+        run.Play(Open + "CharacterButton\nwait 1\ntap 茜\nwait 0.5\ntap EvolutionButton\nwait 0.5\n");
         Assert.Contains("> tap EvolutionButton\n(tap not delivered)", run.Output);
         Assert.Empty(run.Texts("EvolutionCheckTitle"));
         Assert.Equal(1, (int)run.Player["EPlayerItemPackage"]["EItem00023"]);
@@ -142,7 +142,7 @@ public class CreatureTests
             p["EPlayerExisterBook"]["EExister00002"]["EExisterFoundStatus"] = 3;
             p["EPlayerExisterBook"]["EExister00003"]["EExisterFoundStatus"] = 1;
         });
-        run.Play(Open + "OnBookButtonClick\nwait 1\ntap BookCard(Clone)\nwait 0.5\nscreen\n");
+        run.Play(Open + "BookButton\nwait 1\ntap BookCard(Clone)\nwait 0.5\nscreen\n");
         // Found-and-owned (2) and converted (3) cards hide their number; seen (1) and unseen (0) show it.
         Assert.Equal(Enumerable.Range(3, 8).Select(i => "00\\n" + i.ToString("000")), run.Texts("BookCardNumber"));
         Assert.Equal(new[] { "00001" }, run.Texts("InfoNumber"));
@@ -156,7 +156,7 @@ public class CreatureTests
     {
         GameRun run = Owner();
         run.EditPlayer(p => p["EPlayerExisterBook"]["EExister00001"]["EExisterFoundStatus"] = 0);
-        run.Play(Open + "OnBookButtonClick\nwait 1\ntap BookCard(Clone)\nwait 0.5\nscreen\n");
+        run.Play(Open + "BookButton\nwait 1\ntap BookCard(Clone)\nwait 0.5\nscreen\n");
         Assert.Contains("> tap BookCard(Clone)\n(tap not delivered)", run.Output);
         Assert.Empty(run.Texts("InfoName"));
     }

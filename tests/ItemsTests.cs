@@ -20,7 +20,7 @@ public class ItemsTests
     {
         GameRun run = GameRun.ExistingPlayer();
         run.EditPlayer(p => p["ECrystalWallet"]["ECrystalCoin"] = 130);
-        run.Play(Start + "tap MenuButton OnStoreButtonClick\nscreen\ntap EStoreProduct00001\ntap BuyPlus\ntap BuyPlus\ntap BuyOK\nwait 1\n"
+        run.Play(Start + "tap StoreButton\nscreen\ntap EStoreProduct00001\ntap BuyPlus\ntap BuyPlus\ntap BuyOK\nwait 1\n"
             + "tap EStoreProduct10000\ntap BuyOK\n");
         Assert.Contains("  [StoreItemText] 願力藥水\n  [StoreItemCoin] 10\n  [StoreItemText] 魂能藥水", run.Output);
         Assert.Contains("[ToastText] 購買成功", run.Output);
@@ -41,7 +41,7 @@ public class ItemsTests
             p["ECrystalWallet"]["ECrystalCoin"] = 100;
             p["EPlayerCondition"]["EItemPackageSize"] = 10;
         });
-        run.Play(Start + "tap MenuButton OnStoreButtonClick\ntap EStoreProduct00001\nscreen\n"
+        run.Play(Start + "tap Coin\ntap EStoreProduct00001\nscreen\n"
             + "tap EStoreProduct10000\ntap BuyPlus\ntap BuyOK\nscreen\ntap BuyMinus\ntap BuyMinus\nscreen\n"
             + "tap BuyItem ButtonPressed +\nwait 8\ntap BuyItem ButtonRelease\n");
         Assert.Contains("[ToastText] " + BagFull, run.Output);
@@ -57,7 +57,7 @@ public class ItemsTests
     public void BagListsItemsAndDiscardsAtMostWhatIsHeld()
     {
         GameRun run = GameRun.ExistingPlayer();
-        run.Play(Start + "tap MenuButton OnItemButtonClick\nscreen\ntap EItem00002 OnDiscardClick\n"
+        run.Play(Start + "tap ItemButton\nscreen\ntap EItem00002 OnDiscardClick\n"
             + "tap DiscardPlus\ntap DiscardPlus\ntap DiscardPlus\ntap DiscardPlus\ntap DiscardOK\nwait 1\n"
             + "tap EItem00001 OnDiscardClick\ntap DiscardPlus\ntap DiscardPlus\ntap DiscardOK\nwait 1\n");
         Assert.Contains("  [ItemBagName] 願力藥水\n  [ItemBagAmount] 5\n  [ItemBagName] 魂能藥水\n  [ItemBagAmount] 3\n", run.Output);
@@ -76,7 +76,7 @@ public class ItemsTests
             p["EPlayerCondition"]["EHP"] = 500;
             p["EPlayerConditionUnlock"]["ECrystalUnlockTimes"] = 2;
         });
-        run.Play(Start + "tap MenuButton OnItemButtonClick\ntap EItem00001 OnUseClick\ntap EItem00003 OnUseClick\n"
+        run.Play(Start + "tap ItemButton\ntap EItem00001 OnUseClick\ntap EItem00003 OnUseClick\n"
             + "tap EItem00005 OnUseClick\ntap EItem00007 OnUseClick\nwait 1\n");
         JsonNode p2 = run.Player;
         Assert.Equal(700, (int)p2["EPlayerCondition"]["EHP"]);
@@ -104,7 +104,7 @@ public class ItemsTests
             p["EPlayerCondition"]["EItemPackageSize"] = 10;
             p["EPlayerItemPackage"]["EItem00008"] = 1;
         });
-        run.Play(Start + "tap MenuButton OnItemButtonClick\ntap EItem00001 OnUseClick\ntap EItem00002 OnUseClick\n"
+        run.Play(Start + "tap ItemButton\ntap EItem00001 OnUseClick\ntap EItem00002 OnUseClick\n"
             + "tap EItem00003 OnUseClick\ntap EItem00005 OnUseClick\ntap EItem90002 OnUseClick\ntap EItem00008 OnUseClick\n");
         Assert.Equal(new[] { 5, 3, 1, 5, 1, 1 }, new[] { "EItem00001", "EItem00002", "EItem00003", "EItem00005", "EItem90002", "EItem00008" }.Select(id => Item(run, id)));
         Assert.Equal(new[] { "1600/1600" }, run.Texts("HPText"));
@@ -122,7 +122,7 @@ public class ItemsTests
             foreach (string id in ids) p["EPlayerItemPackage"][id] = 2;
         });
         string effects = "tap EItem00009 OnUseClick\ntap EItem00010 OnUseClick\ntap EItem00011 OnUseClick\n";
-        run.Play(Start + "tap SceneControl fromRadarToSummonScene\nwait 0.1\ntap MenuButton OnItemButtonClick\nscreen\n"
+        run.Play(Start + "tap SceneControl fromRadarToSummonScene\nwait 0.1\ntap ItemButton\nscreen\n"
             + "tap EItem00008 OnUseClick\nscreen\n" + effects + effects + "wait 0.8\ntap TargetButton\nwait 0.1\nscreen\nwait 10\n");
         string[] screens = run.Output.Split("== screen:");
         Assert.Contains("[TimerText] 59.87", screens[1]);
@@ -147,7 +147,7 @@ public class ItemsTests
             db["Player"][run.UID]["EPlayerItemPackage"]["EItem90001"] = 1;
             db["Player"][run.UID]["EPlayerItemPackage"]["EItem90002"] = 1;
         });
-        run.Play(Start + "tap MenuButton OnItemButtonClick\ntap EItem90001 OnUseClick\nscreen\ntap EItem90002 OnUseClick\n");
+        run.Play(Start + "tap ItemButton\ntap EItem90001 OnUseClick\nscreen\ntap EItem90002 OnUseClick\n");
         Assert.Contains("[ToastText] 抽獎失敗", run.Output);
         Assert.Equal(1, Item(run, "EItem90001"));
         Assert.Equal(0, Item(run, "EItem90002"));
@@ -161,7 +161,8 @@ public class ItemsTests
     {
         GameRun run = GameRun.ExistingPlayer();
         run.EditPlayer(p => p["EGamePoint"]["EGamePointTotal"] = 50);
-        run.Play(Start + "tap MenuButton OnGamePointButtonClick\nscreen\ntap GamePointCard(Clone)\ntap GPBuyOK\nscreen\nwait 1\n");
+        run.Play(Start + "tap GamePointButton\nscreen\ntap GamePointCard(Clone)\ntap GPBuyOK\nscreen\nwait 1\n"
+            + "key Escape\nwait 1\ntap GamePointButton\n");
         Assert.Contains("[MedalAmount] 持有數量: 50", run.Output);
         Assert.Contains("[ToastText] 兌換成功", run.Output);
         Assert.Equal(40, (int)run.Player["EGamePoint"]["EGamePointTotal"]);
@@ -169,7 +170,7 @@ public class ItemsTests
         Assert.Single(run.Player["EGamePointUseLog"]["EGamePointReward000001"].AsObject());
         Assert.Equal(1, (int)run.Database["Collection"]["GPReward"]["GPRewardInfoCountCollection"]["GameSystem"]["EGamePointReward000001"]);
 
-        run.Play(Start + "tap MenuButton OnGamePointButtonClick\n");
+        // Closed and opened again in the same session: the panel's cards are its own.
         Assert.Equal(new[] { "魂能藥水", "驚喜禮盒" }, run.Texts("GPCardName"));
     }
 
@@ -182,7 +183,7 @@ public class ItemsTests
             p["EGamePoint"]["EGamePointTotal"] = 50;
             p["EGamePointUseLog"] = JsonNode.Parse("{\"EGamePointReward000001\":{\"20180101000000000\":10},\"EGamePointReward000002\":{\"20180101000000001\":10}}");
         });
-        run.Play(Start + "tap MenuButton OnGamePointButtonClick\ntap GamePointCard(Clone)\ntap GPBuyOK\nwait 1\n");
+        run.Play(Start + "tap GamePointButton\ntap GamePointCard(Clone)\ntap GPBuyOK\nwait 1\n");
         Assert.Equal(new[] { "驚喜禮盒" }, run.Texts("GPCardName"));
         Assert.Equal(new[] { "獲得道具：" }, run.Texts("GetItemTitle"));
         Assert.Equal(30, (int)run.Player["EGamePoint"]["EGamePointTotal"]);
@@ -195,12 +196,12 @@ public class ItemsTests
     {
         GameRun run = GameRun.ExistingPlayer();
         run.EditPlayer(p => p["EGamePoint"]["EGamePointTotal"] = 5);
-        run.Play(Start + "tap MenuButton OnGamePointButtonClick\ntap GamePointCard(Clone)\n");
+        run.Play(Start + "tap GamePointButton\ntap GamePointCard(Clone)\n");
         Assert.Equal(new[] { "徽章不足，無法兌換" }, run.Texts("ToastText"));
 
         run.Edit(db => db["Collection"] = JsonNode.Parse("{\"GPReward\":{\"GPRewardInfoCountCollection\":{\"GameSystem\":{\"EGamePointReward000003\":2}}}}"));
         run.EditPlayer(p => p["EGamePointUseLog"] = JsonNode.Parse("{\"EGamePointReward000001\":{\"20180101000000000\":10},\"EGamePointReward000002\":{\"20180101000000001\":10}}"));
-        run.Play(Start + "tap MenuButton OnGamePointButtonClick\ntap GamePointCard(Clone)\n");
+        run.Play(Start + "tap GamePointButton\ntap GamePointCard(Clone)\n");
         Assert.Contains("(tap not delivered)", run.Output);
         Assert.Equal(new[] { "商品已經兌換完畢!" }, run.Texts("GPCardStateText"));
         Assert.Equal(5, (int)run.Player["EGamePoint"]["EGamePointTotal"]);

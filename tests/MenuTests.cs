@@ -18,8 +18,8 @@ public class MenuTests
     public void MenuButtonsToggleTheirPanelsExceptBehindADialogOrInTheTutorial()
     {
         GameRun run = GameRun.ExistingPlayer();
-        run.Play("wait 4\ntap MenuButton OnWorldMapButtonClick\nscreen\nkey Escape\ntap MenuButton OnWorldMapButtonClick\nscreen\n"
-            + "tap MenuButton OnMissionButtonClick\nwait 1\nscreen\ntap MenuButton OnMissionButtonClick\n", 1);
+        run.Play("wait 4\ntap WorldMapButton\nscreen\nkey Escape\ntap WorldMapButton\nscreen\n"
+            + "tap MissionButton\nwait 1\nscreen\ntap MissionButton\n", 1);
         string[] screens = Screens(run);
         Assert.Contains("[BoardItemTitle]", screens[0]);
         Assert.DoesNotContain("[MapTitle]", screens[0]);
@@ -29,7 +29,7 @@ public class MenuTests
         Assert.Empty(run.Texts("MissionTitle"));
 
         GameRun newPlayer = new GameRun();
-        newPlayer.Play("wait 4\ntap MenuButton OnSettingButtonClick\n");
+        newPlayer.Play("wait 4\ntap SettingButton\n");
         Assert.Empty(newPlayer.Texts("SettingTitle"));
     }
 
@@ -37,9 +37,9 @@ public class MenuTests
     public void BackKeyClosesOneLayerAtATimeInItsOrderThenOffersTheQuitPanel()
     {
         GameRun run = GameRun.ExistingPlayer();
-        run.Play("wait 4\nkey Escape\ntap MenuButton OnMissionButtonClick\ntap MenuButton OnNewsButtonClick\nscreen\nkey Escape\nwait 1\nscreen\n"
-            + "key Escape\nwait 1\ntap MenuButton OnSettingButtonClick\nkey Escape\nwait 1\nscreen\n"
-            + "key Escape\nwait 1\nkey Escape\ntap MenuButton OnWorldMapButtonClick\nscreen\nkey Escape\nscreen\nkey Escape\ntap QuitGameOK\n");
+        run.Play("wait 4\nkey Escape\ntap MissionButton\ntap NewsButton\nscreen\nkey Escape\nwait 1\nscreen\n"
+            + "key Escape\nwait 1\ntap SettingButton\nkey Escape\nwait 1\nscreen\n"
+            + "key Escape\nwait 1\nkey Escape\ntap WorldMapButton\nscreen\nkey Escape\nscreen\nkey Escape\ntap QuitGameOK\n");
         string[] screens = Screens(run);
         // The mission panel goes before the board opened after it.
         Assert.Contains("[MissionTitle]", screens[0]);
@@ -62,7 +62,7 @@ public class MenuTests
     public void CopyrightPanelInTheRadarShowsOnlyClose()
     {
         GameRun run = GameRun.ExistingPlayer();
-        run.Play("wait 4\nkey Escape\ntap MenuButton OnSettingButtonClick\nscreen\ntap CopyrightClose\n");
+        run.Play("wait 4\nkey Escape\ntap SettingButton\nscreen\ntap CopyrightClose\n");
         string[] screens = Screens(run);
         Assert.Contains("[CloseLabel] 關閉", screens[0]);
         Assert.DoesNotContain("[OKLabel]", screens[0]);

@@ -19,7 +19,7 @@ public class RadarTests
     }
 
     private const string Start = "wait 3\ntap BoardOK\n";
-    private const string Wake = "tap GuardianMask OnClick\nwait 0.2\n";
+    private const string Wake = "tap GuardianMask\nwait 0.2\n";
 
     /// <summary>Sets GPS crystal 2's daily window to these minutes of the UTC+8 day.</summary>
     private static void SetWindow(GameRun run, int from, int to)

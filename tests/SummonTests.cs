@@ -121,7 +121,7 @@ public class SummonTests
         run.EditPlayer(p => p["EPlayerLeaderboard"] = new JsonObject { ["Global"] = 4, ["@Group_25-02_121-53"] = 4 });
         // Lost items live 10 s: touched at about 1.5, 6 and 8 s old they give 5, 3 and 1; a touch
         // after the 30 s round gives nothing.
-        run.Play("wait 3\ntap BoardOK\ntap GuardianMask OnClick\nwait 0.2\ntouch " + run.MiniGameSlot() + "\nwait 1.5\ntouch LostItem\nwait 5\n"
+        run.Play("wait 3\ntap BoardOK\ntap GuardianMask\nwait 0.2\ntouch " + run.MiniGameSlot() + "\nwait 1.5\ntouch LostItem\nwait 5\n"
             + "touch LostItem\nwait 2\ntouch LostItem\nwait 0.1\nscreen\nwait 25\ntouch LostItem\nscreen\ntap MiniGameOK\nwait 1\n");
         Assert.Contains("[LostItemScore] +1\n  [MiniGameScore] 9", run.Output);
         string over = run.Output.Split("> wait 25")[1];
@@ -145,7 +145,7 @@ public class SummonTests
             p["EPlayerLeaderboard"] = new JsonObject { ["Global"] = 4, ["@Group_0_0"] = 4 };
         });
         // OK at once: the totals stay 4, not 0, so the empty nickname alone refuses both boards.
-        run.Play("wait 3\ntap BoardOK\ntap GuardianMask OnClick\nwait 0.2\ntouch " + run.MiniGameSlot() + "\nwait 1\ntap MiniGame OK\nwait 1\n");
+        run.Play("wait 3\ntap BoardOK\ntap GuardianMask\nwait 0.2\ntouch " + run.MiniGameSlot() + "\nwait 1\ntap MiniGame OK\nwait 1\n");
         Assert.Contains("Error: invalid score data.\n  (and 1 times more)", run.Output);
         Assert.Null(run.Database["LeaderboardGlobal"]);
         Assert.Null(run.Database["LeaderboardLocal"]);
@@ -162,7 +162,7 @@ public class SummonTests
             db["LeaderboardGlobal"] = new JsonArray(Entry("Bo", 20), Entry("Cy", 90));
             db["LeaderboardLocal"] = new JsonObject { ["@Group_25-02_121-53"] = new JsonArray(Entry("Di", 7), Entry("Ed", 3)) };
         });
-        run.Play("wait 4\ntap BoardOK\ntap MenuButton OnRankingButtonClick\nwait 0.5\nscreen\ntap LocalRanking\nwait 0.5\n");
+        run.Play("wait 4\ntap BoardOK\ntap RankingButton\nwait 0.5\nscreen\ntap LocalRanking\nwait 0.5\n");
         Assert.Contains("[RankingRank] 1\n  [RankingNickName] Cy\n  [RankingScore] 90\n  [RankingRank] 2\n  [RankingNickName] Bo", run.Output);
         Assert.Equal(new[] { "Di", "Ed" }, run.Texts("RankingNickName"));
         Assert.Equal(new[] { "1", "2" }, run.Texts("RankingRank"));
@@ -176,7 +176,7 @@ public class SummonTests
         // An entry with only a score makes the reply fail, so no list ever arrives.
         run.Edit(db => db["LeaderboardGlobal"] = new JsonArray(new JsonObject { ["EScore"] = 5 }));
         run.ScriptsMayThrow = true;
-        run.Play("wait 4\ntap BoardOK\ntap MenuButton OnRankingButtonClick\nwait 29\nscreen\nwait 1\n");
+        run.Play("wait 4\ntap BoardOK\ntap RankingButton\nwait 29\nscreen\nwait 1\n");
         Assert.DoesNotContain("[NoResult]", run.Output.Split("> wait 1")[0]);
         Assert.Equal(new[] { "目前沒有排行資料" }, run.Texts("NoResult"));
     }

@@ -43,7 +43,7 @@ public class TutorialTests
             wait 1
             tap DialogBox
             wait 5
-            tap GuardianMask OnClick
+            tap GuardianMask
             wait 3
             screen
             touch "CRYSTAL_MODE_TYPE_EEXISTER_2(Clone)"

@@ -1,6 +1,8 @@
-// Stand-in for Unity's Instantiate: copies an object tree with its components. Scripts get their
-// public fields copied (Unity's serialized state); references into the copied tree point at the
-// copies; built-in components are copied whole. The copy gets "(Clone)" and wakes up if active.
+// Stand-in for Unity's Instantiate: copies an object tree with its components. Scripts get the
+// public fields copied that Unity serializes (numbers, strings, enums, Unity objects and structs,
+// [Serializable] classes and arrays of those); others, such as a Hashtable, keep the copy's own
+// initial value. References into the copied tree point at the copies; built-in components are
+// copied whole. The copy gets "(Clone)" and wakes up if active.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -58,10 +60,19 @@ namespace UnityEngine
                 foreach (FieldInfo f in t.GetFields(flags))
                 {
                     if ((f.IsInitOnly && script) || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
+                    if (script && !Serialized(f.FieldType)) continue;
                     f.SetValue(to, Remap(f.GetValue(from), map));
                 }
             }
             if (from is Behaviour) ((Behaviour)to).enabledQuietly = ((Behaviour)from).enabledQuietly;
+        }
+
+        private static bool Serialized(Type type)
+        {
+            if (type.IsArray) return type.GetArrayRank() == 1 && Serialized(type.GetElementType());
+            return type.IsPrimitive || type.IsEnum || type == typeof(string) || typeof(Object).IsAssignableFrom(type)
+                || (type.IsValueType && type.Namespace == typeof(Object).Namespace)
+                || (type.IsDefined(typeof(SerializableAttribute), false) && !typeof(System.Collections.IEnumerable).IsAssignableFrom(type));
         }
 
         private static object Remap(object value, Dictionary<Object, Object> map)
@@ -73,7 +84,7 @@ namespace UnityEngine
                 return map.TryGetValue(o, out mapped) ? mapped : o;
             }
             Array array = value as Array;
-            if (array != null && typeof(Object).IsAssignableFrom(array.GetType().GetElementType()))
+            if (array != null)
             {
                 Array copy = (Array)array.Clone();
                 for (int i = 0; i < copy.Length; i++) copy.SetValue(Remap(copy.GetValue(i), map), i);
