@@ -34,8 +34,6 @@ public class MainDatabase
     private EGamePointController eGamePointController;
     private EGamePointUseLogController eGamePointUseLogController;
     private EStoreLogController eStoreLogController;
-    private EStorePayLogController eStorePayLogController;
-    private ESNRewardLogController eSNRewardLogController;
     private ESurpriseRewardLogController eSurpriseRewardLogController;
 
     private EBoardTableConfig eBoardTableConfig;
@@ -47,8 +45,6 @@ public class MainDatabase
     private EGamePointEventConfig eGamePointEventConfig;
     private EGamePointRewardTableConfig eGamePointRewardTableConfig;
     private EItemTableConfig eItemTableConfig;
-    private EOwnerTableConfig eOwnerTableConfig;
-    private EPayTableConfig ePayTableConfig;
     private EPlayActionTableConfig ePlayActionTableConfig;
     private EPlayerLevelTableConfig ePlayerLevelTableConfig;
     private ESkillTableConfig eSkillTableConfig;
@@ -56,16 +52,12 @@ public class MainDatabase
     private ESummonMissionTableConfig eSummonMissionTableConfig;
     private ESurpriseRewardRandomTableConfig eSurpriseRewardRandomTableConfig;
     private ESurpriseRewardTableConfig eSurpriseRewardTableConfig;
-    private EWorldCrystalEventConfig eWorldCrystalEventConfig;
     private WorldCrystalTableConfig worldCrystalTableConfig;
     private WorldCrystalGPSTableConfig worldCrystalGPSTableConfig;
 
     private EExisterEvolutionCollection eExisterEvolutionCollection;
     private EExisterGuardianCollection eExisterGuardianCollection;
-    private EExisterSkillCollection eExisterSkillCollection;
     private EExisterSummonCollection eExisterSummonCollection;
-    private FestivalEventSummonCollection festivalEventSummonCollection;
-    private NewYear2018SummonCollection newYear2018SummonCollection;
     private GPRewardInfoCollection gPRewardInfoCollection;
     private SPRewardInfoCollection sPRewardInfoCollection;
     private ELeaderboardGlobalCollection eLeaderboardGlobalCollection;
@@ -120,8 +112,6 @@ public class MainDatabase
         eGamePointController = new EGamePointController(UID);
         eGamePointUseLogController = new EGamePointUseLogController(UID);
         eStoreLogController = new EStoreLogController(UID);
-        eStorePayLogController = new EStorePayLogController(UID);
-        eSNRewardLogController = new ESNRewardLogController(UID);
         eSurpriseRewardLogController = new ESurpriseRewardLogController(UID);
 
         eBoardTableConfig = new EBoardTableConfig(UID);
@@ -132,8 +122,6 @@ public class MainDatabase
         eGamePointEventConfig = new EGamePointEventConfig(UID);
         eGamePointRewardTableConfig = new EGamePointRewardTableConfig(UID);
         eItemTableConfig = new EItemTableConfig(UID);
-        eOwnerTableConfig = new EOwnerTableConfig(UID);
-        ePayTableConfig = new EPayTableConfig(UID);
         ePlayActionTableConfig = new EPlayActionTableConfig(UID);
         ePlayerLevelTableConfig = new EPlayerLevelTableConfig(UID);
         eSkillTableConfig = new ESkillTableConfig(UID);
@@ -141,16 +129,12 @@ public class MainDatabase
         eSummonMissionTableConfig = new ESummonMissionTableConfig();
         eSurpriseRewardRandomTableConfig = new ESurpriseRewardRandomTableConfig(UID);
         eSurpriseRewardTableConfig = new ESurpriseRewardTableConfig(UID);
-        eWorldCrystalEventConfig = new EWorldCrystalEventConfig(UID);
         worldCrystalTableConfig = new WorldCrystalTableConfig(UID);
         worldCrystalGPSTableConfig = new WorldCrystalGPSTableConfig(UID);
 
         eExisterEvolutionCollection = new EExisterEvolutionCollection();
         eExisterGuardianCollection = new EExisterGuardianCollection();
-        eExisterSkillCollection = new EExisterSkillCollection();
         eExisterSummonCollection = new EExisterSummonCollection();
-        festivalEventSummonCollection = new FestivalEventSummonCollection();
-        newYear2018SummonCollection = new NewYear2018SummonCollection();
         gPRewardInfoCollection = new GPRewardInfoCollection(UID);
         sPRewardInfoCollection = new SPRewardInfoCollection(UID);
         eLeaderboardGlobalCollection = new ELeaderboardGlobalCollection(UID);
@@ -164,14 +148,14 @@ public class MainDatabase
             ePlayerExisterPackageController.isReady, ePlayerExisterBookController.isReady,
             ePlayerLeaderboardController.isReady, ePlayerSummonMissionLogController.isReady,
             ePlaySettingController.isReady, eADInfoController.isReady, eCrystalWalletController.isReady,
-            eGamePointController.isReady, eStoreLogController.isReady, eStorePayLogController.isReady,
+            eGamePointController.isReady, eStoreLogController.isReady,
             eBoardTableConfig.isReady, eDailyRewardTableConfig.isReady, eDailyShareRewardTableConfig.isReady,
             eExisterTableConfig.isReady, eExisterSkillLevelTableConfig.isReady, eExisterSummonLevelTableConfig.isReady,
             eGamePointEventConfig.isReady, eGamePointRewardTableConfig.isReady, eItemTableConfig.isReady,
-            eOwnerTableConfig.isReady, ePayTableConfig.isReady, ePlayActionTableConfig.isReady,
+            ePlayActionTableConfig.isReady,
             ePlayerLevelTableConfig.isReady, eSkillTableConfig.isReady, eStoreTableConfig.isReady,
             eSummonMissionTableConfig.isReady, eSurpriseRewardRandomTableConfig.isReady,
-            eSurpriseRewardTableConfig.isReady, eWorldCrystalEventConfig.isReady, worldCrystalTableConfig.isReady,
+            eSurpriseRewardTableConfig.isReady, worldCrystalTableConfig.isReady,
             worldCrystalGPSTableConfig.isReady, gPRewardInfoCollection.isReady
         };
     }
@@ -352,8 +336,7 @@ public class MainDatabase
     }
 
     /// <summary>
-    /// The board entries whose start lists match now (EBoardConfig.isActive), keyed as in the
-    /// table; a new table on every call.
+    /// The whole board table, keyed as in the table; BoardScript shows only the active entries.
     /// </summary>
     public Hashtable getEBoardTable()
     {

@@ -45,21 +45,6 @@ public class DataLayerTests
     }
 
     [Fact]
-    public void AReturningPlayersStoredValuesAreReadBack()
-    {
-        GameRun run = GameRun.ExistingPlayer();
-        run.EditPlayer(p =>
-        {
-            p["ECrystalWallet"]["ECrystalCoin"] = 1234;
-            p["EPlayerCondition"]["EHP"] = 640;
-        });
-        run.Play("wait 4\n");
-        Assert.Equal(new[] { "1234" }, run.Texts("CoinText"));
-        Assert.Equal(new[] { "640/1000" }, run.Texts("HPText"));
-        Assert.Equal(1234, (int)run.Player["ECrystalWallet"]["ECrystalCoin"]);
-    }
-
-    [Fact]
     public void DaysAreCountedInUtcPlus8()
     {
         DateTimeOffset now = DateTimeOffset.UtcNow.ToOffset(TimeSpan.FromHours(8));

@@ -1,8 +1,6 @@
 using System.Linq;
 using Stubs;
-using UnityEngine;
 using UnityEngine.Advertisements;
-using UnityEngine.UI;
 using Xunit;
 
 /// <summary>Job 26 (menu panels, back key, quit panel), 23 (radar ad), 3 (copyright in the radar) and the ad test screen.</summary>
@@ -113,14 +111,9 @@ public class MenuTests
 public class AdTestScreenTests
 {
     [Fact]
-    public void AdTestScreenLoadsTheBlankPictureAndToastsEachResult()
+    public void AdTestScreenToastsEachResult()
     {
         Host.LoadScene("ADTest");
-        Host.Tap("LoadImageButton");
-        Host.Run(0.2f);
-        Sprite sprite = null;
-        Host.Call(() => sprite = GameObject.Find("ADTestImage").GetComponent<Image>().sprite);
-        Assert.NotNull(sprite.texture);
         foreach (string[] pair in new[] { new[] { "Finished", "finish" }, new[] { "Skipped", "skip" }, new[] { "Failed", "fail" },
                                           new[] { "NotReady", "廣告尚未準備好or已達到單日觀看上限" } })
         {

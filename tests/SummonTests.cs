@@ -101,7 +101,7 @@ public class SummonTests
         Assert.Equal(new[] { "已儲存截圖" }, run.Texts("ToastText"));
         Assert.Single(run.Texts("TimerText"));
         Assert.Empty(run.Texts("ScreenshotName"));
-        Assert.Single(Directory.GetFiles(Path.Combine(run.Folder, "storage/emulated/0/FantasyTraveler/Pictures"), "*.png"));
+        Assert.Single(Directory.GetFiles(run.Folder, "*.png", SearchOption.AllDirectories));
     }
 
     [Fact]

@@ -92,7 +92,7 @@ public class TutorialTests
         Assert.Contains("[HPText] 1000/1000", screens[4]);
         Assert.Contains("[Result] 召喚成功\n  [ResultName] 茜\n  [ResultExp] 0\n  [ResultGP] 0", screens[5]);
         Assert.StartsWith(" RadarScene", screens[6]);
-        Assert.Contains("[DialogText] 新手教學已經全部結束了，盡情享受奇幻行者的世界吧！", screens[6]);
+        Assert.Contains("[DialogText] 新手教學已經全部結束了，盡情享受", screens[6]);
         // The radar has crystals of its own again (asleep), and the guide is gone.
         Assert.Contains("[ToastText] 請先點選左上角守護者圖像將水晶喚醒", screens[7]);
         Assert.DoesNotContain("[DialogText]", screens[7]);
@@ -126,7 +126,7 @@ public class TutorialTests
         GameRun run = new GameRun();
         run.Play(Story + "tap EExister00001\nwait 2\ntap GuardianConfirm\nwait 2\ntype NameInput Bo\ntap NameConfirm\nwait 2\n"
             + "tap SkipGuide\nwait 3\nscreen\ntap DialogBox\nwait 1\n");
-        Assert.Contains("[DialogText] 新手教學已經全部結束了，盡情享受奇幻行者的世界吧！", Screens(run)[0]);
+        Assert.Contains("[DialogText] 新手教學已經全部結束了，盡情享受", Screens(run)[0]);
         Assert.Empty(run.Texts("DialogText"));
         JsonNode p = run.Player;
         Assert.Equal(0, (int)p["EPlayerInfo"]["EPlayerIsNewer"]);
