@@ -72,7 +72,7 @@ namespace UnityEngine
             if (type.IsArray) return type.GetArrayRank() == 1 && Serialized(type.GetElementType());
             return type.IsPrimitive || type.IsEnum || type == typeof(string) || typeof(Object).IsAssignableFrom(type)
                 || (type.IsValueType && type.Namespace == typeof(Object).Namespace)
-                || (type.IsDefined(typeof(SerializableAttribute), false) && !typeof(System.Collections.IEnumerable).IsAssignableFrom(type));
+                || JsonUtility.IsSerializableObject(type);
         }
 
         private static object Remap(object value, Dictionary<Object, Object> map)

@@ -70,7 +70,7 @@ namespace UnityEngine
             return IsSerializableObject(type);
         }
 
-        private static bool IsSerializableObject(Type type)
+        internal static bool IsSerializableObject(Type type)
         {
             return (type.IsClass || (type.IsValueType && !type.IsPrimitive && !type.IsEnum))
                 && !type.IsAbstract && !type.IsGenericType && type.Assembly != typeof(object).Assembly
