@@ -3,22 +3,19 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq.Expressions;
 using Firebase.Database;
+using Firebase.Extensions;
 using Firebase.Unity.Editor;
 using UnityEngine;
 
 /// <summary>
-/// Loads the notice-board table once per process and caches each entry under its database key as an
+/// Loads the notice-board table once per instance and caches each entry under its database key as an
 /// EBoardConfig.
 /// </summary>
 public class EBoardTableConfig
 {
     //Table Name
     static string EBoardTableConfig_TAG = MainDatabase.rootTable + "Config/EBoardTableConfig";
-    /// <summary>
-    /// Static, so only the first instance ever issues the fetch; later instances skip the request
-    /// and their table and ready flag are never filled.
-    /// </summary>
-    static DatabaseReference EBoardTableConfig_DatabaseReference = null;
+    DatabaseReference EBoardTableConfig_DatabaseReference = null;
 
     delegate void UpdatePlayActionUI ();
     UpdatePlayActionUI updatePlayActionUI;
@@ -49,12 +46,14 @@ public class EBoardTableConfig
         if (EBoardTableConfig_DatabaseReference == null)
         {
             EBoardTableConfig_DatabaseReference = FirebaseDatabase.DefaultInstance.GetReference(EBoardTableConfig_TAG);
-			// ContinueWith runs on a task thread, not Unity's main thread, so the refresh callback
-			// below also runs off the main thread.
-			EBoardTableConfig_DatabaseReference.GetValueAsync().ContinueWith(task =>
+			EBoardTableConfig_DatabaseReference.GetValueAsync().ContinueWithOnMainThread(task =>
             {
-                // Reading Result on a faulted or cancelled task throws inside the continuation, so
-                // this check never sees a failed fetch.
+                if (task.IsFaulted || task.IsCanceled)
+                {
+                    Debug.LogError("EBoardTableConfig read failed: " + task.Exception);
+                    return;
+                }
+
                 if (task.Result == null)
                 {
                     Debug.LogError("EBoardTableConfig task.Result is null");

@@ -3,20 +3,18 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq.Expressions;
 using Firebase.Database;
+using Firebase.Extensions;
 using Firebase.Unity.Editor;
 using UnityEngine;
 
 /// <summary>
-/// Loads the daily login reward table once per process, keyed by day number as a string.
+/// Loads the daily login reward table once per instance, keyed by day number as a string.
 /// </summary>
 public class EDailyRewardTableConfig
 {
     //Table Name
     static string EDailyRewardTableConfig_TAG = MainDatabase.rootTable + "Config/EDailyRewardTableConfig";
-    /// <summary>
-    /// Static, so only the first instance fetches; every later instance keeps an empty table.
-    /// </summary>
-    static DatabaseReference EDailyRewardTableConfig_DatabaseReference = null;
+    DatabaseReference EDailyRewardTableConfig_DatabaseReference = null;
 
     delegate void UpdatePlayActionUI ();
     UpdatePlayActionUI updatePlayActionUI;
@@ -45,9 +43,14 @@ public class EDailyRewardTableConfig
         if (EDailyRewardTableConfig_DatabaseReference == null)
         {
             EDailyRewardTableConfig_DatabaseReference = FirebaseDatabase.DefaultInstance.GetReference(EDailyRewardTableConfig_TAG);
-            // This continuation runs off the Unity main thread.
-            EDailyRewardTableConfig_DatabaseReference.GetValueAsync().ContinueWith(task =>
+            EDailyRewardTableConfig_DatabaseReference.GetValueAsync().ContinueWithOnMainThread(task =>
             {
+                if (task.IsFaulted || task.IsCanceled)
+                {
+                    Debug.LogError("EDailyRewardTableConfig read failed: " + task.Exception);
+                    return;
+                }
+
                 if (task.Result == null)
                 {
                     Debug.LogError("EDailyRewardTableConfig task.Result is null");

@@ -3,20 +3,18 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq.Expressions;
 using Firebase.Database;
+using Firebase.Extensions;
 using Firebase.Unity.Editor;
 using UnityEngine;
 
 /// <summary>
-/// Loads the daily share reward table once per process as a flat key-to-value map.
+/// Loads the daily share reward table once per instance as a flat key-to-value map.
 /// </summary>
 public class EDailyShareRewardTableConfig
 {
     //Table Name
     static string EDailyShareRewardTableConfig_TAG = MainDatabase.rootTable + "Config/EDailyShareRewardTableConfig";
-    /// <summary>
-    /// Static, so later instances never fetch and their table stays empty.
-    /// </summary>
-    static DatabaseReference EDailyShareRewardTableConfig_DatabaseReference = null;
+    DatabaseReference EDailyShareRewardTableConfig_DatabaseReference = null;
 
     delegate void UpdatePlayActionUI ();
     UpdatePlayActionUI updatePlayActionUI;
@@ -45,9 +43,14 @@ public class EDailyShareRewardTableConfig
         if (EDailyShareRewardTableConfig_DatabaseReference == null)
         {
             EDailyShareRewardTableConfig_DatabaseReference = FirebaseDatabase.DefaultInstance.GetReference(EDailyShareRewardTableConfig_TAG);
-			// This continuation runs off the Unity main thread.
-			EDailyShareRewardTableConfig_DatabaseReference.GetValueAsync().ContinueWith(task =>
+			EDailyShareRewardTableConfig_DatabaseReference.GetValueAsync().ContinueWithOnMainThread(task =>
             {
+                if (task.IsFaulted || task.IsCanceled)
+                {
+                    Debug.LogError("EDailyShareRewardTableConfig read failed: " + task.Exception);
+                    return;
+                }
+
                 if (task.Result == null)
                 {
                     Debug.LogError("EDailyShareRewardTableConfig task.Result is null");

@@ -1,4 +1,5 @@
 using Firebase.Database;
+using Firebase.Extensions;
 using Firebase.Unity.Editor;
 using System;
 using UnityEngine;
@@ -8,7 +9,7 @@ using UnityEngine;
 /// </summary>
 public class EGamePointEventConfig
 {
-    private static DatabaseReference EGamePointEventConfig_DatabaseReference = null;
+    private DatabaseReference EGamePointEventConfig_DatabaseReference = null;
     private EGamePointConfig EGamePointConfig;
     private const int kMaxLogSize = 16382;
     private Firebase.FirebaseApp app;
@@ -25,12 +26,17 @@ public class EGamePointEventConfig
         app = Firebase.FirebaseApp.DefaultInstance;
         if (app.Options.DatabaseUrl != null)
             app.SetEditorDatabaseUrl(app.Options.DatabaseUrl);
-        // Static reference: only the first instance loads data; later ones stay not ready.
         if (EGamePointEventConfig_DatabaseReference == null)
         {
             EGamePointEventConfig_DatabaseReference = FirebaseDatabase.DefaultInstance.GetReference(EPlayAction_Tag);
-            EGamePointEventConfig_DatabaseReference.GetValueAsync().ContinueWith(task =>
+            EGamePointEventConfig_DatabaseReference.GetValueAsync().ContinueWithOnMainThread(task =>
             {
+                if (task.IsFaulted || task.IsCanceled)
+                {
+                    Debug.LogError("EGamePointEventConfig read failed: " + task.Exception);
+                    return;
+                }
+
                 if (task.Result == null)
                 {
                     Debug.LogError("EGamePointEventConfig task.Result is null");

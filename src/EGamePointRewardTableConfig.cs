@@ -1,4 +1,5 @@
 using Firebase.Database;
+using Firebase.Extensions;
 using Firebase.Unity.Editor;
 using System;
 using System.Collections;
@@ -10,7 +11,7 @@ using UnityEngine;
 /// </summary>
 public class EGamePointRewardTableConfig
 {
-    private static DatabaseReference EGamePointRewardConfig_DatabaseReference = null;
+    private DatabaseReference EGamePointRewardConfig_DatabaseReference = null;
     private const int kMaxLogSize = 16382;
     private Firebase.FirebaseApp app;
     private static string EPlayAction_Tag = MainDatabase.rootTable + "Config/EGamePointRewardTableConfig";
@@ -28,12 +29,17 @@ public class EGamePointRewardTableConfig
         app = Firebase.FirebaseApp.DefaultInstance;
         if (app.Options.DatabaseUrl != null)
             app.SetEditorDatabaseUrl(app.Options.DatabaseUrl);
-        // Static reference: only the first instance loads data; later ones stay not ready.
         if (EGamePointRewardConfig_DatabaseReference == null)
         {
             EGamePointRewardConfig_DatabaseReference = FirebaseDatabase.DefaultInstance.GetReference(EPlayAction_Tag);
-            EGamePointRewardConfig_DatabaseReference.GetValueAsync().ContinueWith(task =>
+            EGamePointRewardConfig_DatabaseReference.GetValueAsync().ContinueWithOnMainThread(task =>
             {
+                if (task.IsFaulted || task.IsCanceled)
+                {
+                    Debug.LogError("EGamePointRewardTableConfig read failed: " + task.Exception);
+                    return;
+                }
+
                 if (task.Result == null)
                 {
                     Debug.LogError("EGamePointRewardConfig task.Result is null");

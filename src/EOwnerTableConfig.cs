@@ -1,4 +1,5 @@
 using Firebase.Database;
+using Firebase.Extensions;
 using Firebase.Unity.Editor;
 using System;
 using System.Collections;
@@ -13,7 +14,7 @@ public class EOwnerTableConfig
     private const int kMaxLogSize = 16382;
     private Firebase.FirebaseApp app;
     private static string EOwnerTableConfig_TAG = MainDatabase.rootTable + "Config/EOwnerTableConfig";
-    private static DatabaseReference EOwnerTableConfig_DatabaseReference = null;
+    private DatabaseReference EOwnerTableConfig_DatabaseReference = null;
 
     private bool isReceived = false;
     private Hashtable EOwnerConfigHashtable = new Hashtable();
@@ -29,13 +30,18 @@ public class EOwnerTableConfig
 
         if (app.Options.DatabaseUrl != null)
             app.SetEditorDatabaseUrl(app.Options.DatabaseUrl);
-        // Static reference: only the first instance loads data; later ones stay not ready.
         if (EOwnerTableConfig_DatabaseReference == null)
         {
             EOwnerTableConfig_DatabaseReference = FirebaseDatabase.DefaultInstance.GetReference(EOwnerTableConfig_TAG);
 
-            EOwnerTableConfig_DatabaseReference.GetValueAsync().ContinueWith(task =>
+            EOwnerTableConfig_DatabaseReference.GetValueAsync().ContinueWithOnMainThread(task =>
             {
+                if (task.IsFaulted || task.IsCanceled)
+                {
+                    Debug.LogError("EOwnerTableConfig read failed: " + task.Exception);
+                    return;
+                }
+
                 if (task.Result == null)
                 {
                     Debug.LogError("ExisterTableConfigtask.Result is null");

@@ -1,4 +1,5 @@
 using Firebase.Database;
+using Firebase.Extensions;
 using Firebase.Unity.Editor;
 using System;
 using System.Collections;
@@ -12,7 +13,7 @@ using UnityEngine;
 public class EPlayActionTableConfig
 {
     private static string slash = "/";
-    private static DatabaseReference EPlayActionTableConfig_DatabaseReference = null;
+    private DatabaseReference EPlayActionTableConfig_DatabaseReference = null;
     private UpdatePlayActionUI updatePlayActionUI;
     public EPlayActionConfig EPlayActionConfig;
     private const int kMaxLogSize = 16382;
@@ -32,14 +33,17 @@ public class EPlayActionTableConfig
         app = Firebase.FirebaseApp.DefaultInstance;
         if (app.Options.DatabaseUrl != null)
             app.SetEditorDatabaseUrl(app.Options.DatabaseUrl);
-        // Static reference: only the first instance loads data; later instances keep default
-        // values and never become ready.
         if (EPlayActionTableConfig_DatabaseReference == null)
         {
             EPlayActionTableConfig_DatabaseReference = FirebaseDatabase.DefaultInstance.GetReference(EPlayAction_Tag);
-            // The callback runs off the main thread, and so does the UI notification inside it.
-            EPlayActionTableConfig_DatabaseReference.GetValueAsync().ContinueWith(task =>
+            EPlayActionTableConfig_DatabaseReference.GetValueAsync().ContinueWithOnMainThread(task =>
             {
+                if (task.IsFaulted || task.IsCanceled)
+                {
+                    Debug.LogError("EPlayActionTableConfig read failed: " + task.Exception);
+                    return;
+                }
+
                 if (task.Result == null)
                 {
                     Debug.LogError("EPlayActionTableConfig task.Result is null");

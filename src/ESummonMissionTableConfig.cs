@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Firebase.Unity.Editor;
 using Firebase.Database;
+using Firebase.Extensions;
 using Firebase;
 using UnityEngine;
 using System;
@@ -12,7 +13,7 @@ using System;
 /// </summary>
 public class ESummonMissionTableConfig
 {
-    private static DatabaseReference ESummonMissionConfig_DatabaseReference = null;
+    private DatabaseReference ESummonMissionConfig_DatabaseReference = null;
     private static string ESummonMission_Tag = MainDatabase.rootTable + "Config/ESummonMissionTableConfig";
     
     private const int kMaxLogSize = 16382;
@@ -31,12 +32,17 @@ public class ESummonMissionTableConfig
         app = FirebaseApp.DefaultInstance;
         if (app.Options.DatabaseUrl != null) app.SetEditorDatabaseUrl(app.Options.DatabaseUrl);
 
-        // The reference is static, so only the first instance fetches. Later instances stay empty.
         if (ESummonMissionConfig_DatabaseReference == null)
         {
             ESummonMissionConfig_DatabaseReference = FirebaseDatabase.DefaultInstance.GetReference(ESummonMission_Tag);
-            ESummonMissionConfig_DatabaseReference.GetValueAsync().ContinueWith(task =>
+            ESummonMissionConfig_DatabaseReference.GetValueAsync().ContinueWithOnMainThread(task =>
             {
+                if (task.IsFaulted || task.IsCanceled)
+                {
+                    Debug.LogError("ESummonMissionTableConfig read failed: " + task.Exception);
+                    return;
+                }
+
                 // A node that does not exist still counts as received here, with zero missions
                 // loaded.
                 if (task.Result != null)

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Firebase.Unity.Editor;
 using Firebase.Database;
+using Firebase.Extensions;
 using Firebase;
 using UnityEngine;
 using System;
@@ -13,7 +14,7 @@ using System;
 public class ESurpriseRewardRandomTableConfig
 {
     private static string EPlayAction_Tag = MainDatabase.rootTable + "Config/ESurpriseRewardRandomTableConfig";
-    private static DatabaseReference ESurpriseRewardRandomConfig_DatabaseReference = null;
+    private DatabaseReference ESurpriseRewardRandomConfig_DatabaseReference = null;
 
     private Hashtable ESurpriseRewardRandomConfigHashtable = new Hashtable();
 
@@ -31,12 +32,17 @@ public class ESurpriseRewardRandomTableConfig
         app = FirebaseApp.DefaultInstance;
         if (app.Options.DatabaseUrl != null) app.SetEditorDatabaseUrl(app.Options.DatabaseUrl);
 
-        // The reference is static, so only the first instance performs the fetch.
         if (ESurpriseRewardRandomConfig_DatabaseReference == null)
         {
             ESurpriseRewardRandomConfig_DatabaseReference = FirebaseDatabase.DefaultInstance.GetReference(EPlayAction_Tag);
-            ESurpriseRewardRandomConfig_DatabaseReference.GetValueAsync().ContinueWith(task =>
+            ESurpriseRewardRandomConfig_DatabaseReference.GetValueAsync().ContinueWithOnMainThread(task =>
             {
+                if (task.IsFaulted || task.IsCanceled)
+                {
+                    Debug.LogError("ESurpriseRewardRandomTableConfig read failed: " + task.Exception);
+                    return;
+                }
+
                 if (task.Result == null)
                 {
                     Debug.LogError("ESurpriseRewardRandomConfig task.Result is null");

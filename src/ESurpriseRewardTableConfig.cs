@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Firebase.Unity.Editor;
 using Firebase.Database;
+using Firebase.Extensions;
 using Firebase;
 using UnityEngine;
 using System;
@@ -11,7 +12,7 @@ using System;
 /// </summary>
 public class ESurpriseRewardTableConfig
 {
-    private static DatabaseReference ESurpriseRewardConfig_DatabaseReference = null;
+    private DatabaseReference ESurpriseRewardConfig_DatabaseReference = null;
     private static string EPlayAction_Tag = MainDatabase.rootTable + "Config/ESurpriseRewardTableConfig";
 
     private const int kMaxLogSize = 16382;
@@ -30,12 +31,17 @@ public class ESurpriseRewardTableConfig
         app = FirebaseApp.DefaultInstance;
         if (app.Options.DatabaseUrl != null) app.SetEditorDatabaseUrl(app.Options.DatabaseUrl);
 
-        // The reference is static, so only the first instance fetches. Later instances stay empty.
         if (ESurpriseRewardConfig_DatabaseReference == null)
         {
             ESurpriseRewardConfig_DatabaseReference = FirebaseDatabase.DefaultInstance.GetReference(EPlayAction_Tag);
-            ESurpriseRewardConfig_DatabaseReference.GetValueAsync().ContinueWith(task =>
+            ESurpriseRewardConfig_DatabaseReference.GetValueAsync().ContinueWithOnMainThread(task =>
             {
+                if (task.IsFaulted || task.IsCanceled)
+                {
+                    Debug.LogError("ESurpriseRewardTableConfig read failed: " + task.Exception);
+                    return;
+                }
+
                 if (task.Result == null)
                 {
                     Debug.LogError("ESurpriseRewardConfig task.Result is null");

@@ -1,5 +1,6 @@
 using Firebase.Unity.Editor;
 using Firebase.Database;
+using Firebase.Extensions;
 using Firebase;
 using UnityEngine;
 using System;
@@ -10,7 +11,7 @@ using System;
 public class EWorldCrystalEventConfig
 {
     private static string EPlayAction_Tag = MainDatabase.rootTable + "Config/EWorldCrystalEventConfig";
-    private static DatabaseReference EWorldCrystalEventConfig_DatabaseReference = null;
+    private DatabaseReference EWorldCrystalEventConfig_DatabaseReference = null;
 
     private const int kMaxLogSize = 16382;
     FirebaseApp app;
@@ -28,13 +29,17 @@ public class EWorldCrystalEventConfig
         app = FirebaseApp.DefaultInstance;
         if (app.Options.DatabaseUrl != null) app.SetEditorDatabaseUrl(app.Options.DatabaseUrl);
 
-        // The reference is static, so only the first instance fetches. For later instances the
-        // config stays null.
         if (EWorldCrystalEventConfig_DatabaseReference == null)
         {
             EWorldCrystalEventConfig_DatabaseReference = FirebaseDatabase.DefaultInstance.GetReference(EPlayAction_Tag);
-            EWorldCrystalEventConfig_DatabaseReference.GetValueAsync().ContinueWith(task =>
+            EWorldCrystalEventConfig_DatabaseReference.GetValueAsync().ContinueWithOnMainThread(task =>
             {
+                if (task.IsFaulted || task.IsCanceled)
+                {
+                    Debug.LogError("EWorldCrystalEventConfig read failed: " + task.Exception);
+                    return;
+                }
+
                 if (task.Result == null)
                 {
                     Debug.LogError("EWorldCrystalEventConfig task.Result is null");

@@ -1,5 +1,6 @@
 using Firebase;
 using Firebase.Database;
+using Firebase.Extensions;
 using Firebase.Unity.Editor;
 using System.Collections;
 using UnityEngine;
@@ -11,7 +12,7 @@ using UnityEngine;
 public class WorldCrystalGPSTableConfig
 {
     private static string WorldCrystalGPSTableCongfig_TAG = MainDatabase.rootTable + "WorldCrystalGPS";
-    private static DatabaseReference WorldCrystalGPS_DatabaseReference = null;
+    private DatabaseReference WorldCrystalGPS_DatabaseReference = null;
 
     FirebaseApp app;
     bool isReceived = false;
@@ -29,12 +30,18 @@ public class WorldCrystalGPSTableConfig
         if (app.Options.DatabaseUrl != null)
             app.SetEditorDatabaseUrl(app.Options.DatabaseUrl);
 
-        // Static reference: only the first instance reads; a missing node leaves isReady false.
+        // A missing node leaves isReady false.
         if (WorldCrystalGPS_DatabaseReference == null)
         {
             WorldCrystalGPS_DatabaseReference = FirebaseDatabase.DefaultInstance.GetReference(WorldCrystalGPSTableCongfig_TAG);
-            WorldCrystalGPS_DatabaseReference.GetValueAsync().ContinueWith(task =>
+            WorldCrystalGPS_DatabaseReference.GetValueAsync().ContinueWithOnMainThread(task =>
             {
+                if (task.IsFaulted || task.IsCanceled)
+                {
+                    Debug.LogError("WorldCrystalGPSTableConfig read failed: " + task.Exception);
+                    return;
+                }
+
                 if (task.Result == null)
                 {
                     Debug.LogError("WorldCrystalGPSTableConfig task.Result is null");

@@ -1,5 +1,6 @@
 using Firebase;
 using Firebase.Database;
+using Firebase.Extensions;
 using Firebase.Unity.Editor;
 using System.Collections;
 using System.Collections.Generic;
@@ -9,7 +10,7 @@ using UnityEngine.UI;
 
 public class WorldCrystalTableConfig {
     private static string WorldCrystalTableCongfig_TAG = MainDatabase.rootTable + "WorldCrystal";
-    private static DatabaseReference WorldCrystal_DatabaseReference = null;
+    private DatabaseReference WorldCrystal_DatabaseReference = null;
 
     private delegate void UpdateCrystalWalletUI();
     UpdateCrystalWalletUI updateCrystalWalletUI;
@@ -33,7 +34,12 @@ public class WorldCrystalTableConfig {
 
         if (WorldCrystal_DatabaseReference == null) {
             WorldCrystal_DatabaseReference = FirebaseDatabase.DefaultInstance.GetReference(WorldCrystalTableCongfig_TAG);
-            WorldCrystal_DatabaseReference.GetValueAsync().ContinueWith(task => {
+            WorldCrystal_DatabaseReference.GetValueAsync().ContinueWithOnMainThread(task => {
+                if (task.IsFaulted || task.IsCanceled) {
+                    Debug.LogError("WorldCrystalTableConfig read failed: " + task.Exception);
+                    return;
+                }
+
                 if (task.Result == null) {
                     Debug.LogError("WorldCrystalTableConfig task.Result is null");
                     return;

@@ -150,4 +150,12 @@ public class DataLayerTests
         Assert.False(board(((now.Hour + 3) % 24).ToString(), now.Month).isActive());
         Assert.False(board(now.Hour.ToString(), now.Month % 12 + 1).isActive());
     }
+
+    [Fact]
+    public void AConfigBuiltAfterTheGamesOwnLoadsItsTableToo()
+    {
+        EDailyRewardTableConfig again = game.Do(() => new EDailyRewardTableConfig("ann"));
+        Assert.True(again.isReady());
+        Assert.Equal(db.getEDailyRewardConfig(1).EDescription, again.getEDailyReward(1).EDescription);
+    }
 }
