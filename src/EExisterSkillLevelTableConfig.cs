@@ -3,21 +3,21 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq.Expressions;
 using Firebase.Database;
+using Firebase.Extensions;
 using Firebase.Unity.Editor;
 using UnityEngine;
 
 /// <summary>
-/// Loads the skill level table once per process, keyed by level number as a string.
+/// Loads the skill level table once per instance, keyed by level number as a string.
 /// </summary>
 public class EExisterSkillLevelTableConfig
 {
     //Table Name
     static string EExisterSkillLevelTableConfig_TAG = MainDatabase.rootTable + "Config/EExisterSkillLevelTableConfig";
     /// <summary>
-    /// Static, so only the first instance fetches; later instances stay empty and never become
-    /// ready.
+    /// Held per instance, so each instance fetches its own table.
     /// </summary>
-    static DatabaseReference EExisterSkillLevelTableConfig_DatabaseReference = null;
+    DatabaseReference EExisterSkillLevelTableConfig_DatabaseReference = null;
 
     delegate void UpdatePlayActionUI ();
     UpdatePlayActionUI updatePlayActionUI;
@@ -46,9 +46,14 @@ public class EExisterSkillLevelTableConfig
         if (EExisterSkillLevelTableConfig_DatabaseReference == null)
         {
             EExisterSkillLevelTableConfig_DatabaseReference = FirebaseDatabase.DefaultInstance.GetReference(EExisterSkillLevelTableConfig_TAG);
-			// This continuation runs off the Unity main thread, and so does the UI callback.
-			EExisterSkillLevelTableConfig_DatabaseReference.GetValueAsync().ContinueWith(task =>
+			// This continuation runs on the Unity main thread, and so does the UI callback.
+			EExisterSkillLevelTableConfig_DatabaseReference.GetValueAsync().ContinueWithOnMainThread(task =>
             {
+                if (task.IsFaulted || task.IsCanceled)
+                {
+                    Debug.LogError("EExisterSkillLevelTableConfig read failed: " + task.Exception);
+                    return;
+                }
                 if (task.Result == null)
                 {
                     Debug.LogError("EExisterSkillLevelTableConfig task.Result is null");
@@ -105,11 +110,11 @@ public class EExisterSkillLevelTableConfig
                         
                     }
 
+                    isReceived = true;
                     if (updatePlayActionUI != null)
                     {
                         updatePlayActionUI();
                     }
-                    isReceived = true;
                 }
                 else
                 {

@@ -3,21 +3,21 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq.Expressions;
 using Firebase.Database;
+using Firebase.Extensions;
 using Firebase.Unity.Editor;
 using UnityEngine;
 
 /// <summary>
-/// Loads the summon level table once per process, keyed by level number as a string.
+/// Loads the summon level table once per instance, keyed by level number as a string.
 /// </summary>
 public class EExisterSummonLevelTableConfig
 {
     //Table Name
     static string EExisterSummonLevelTableConfig_TAG = MainDatabase.rootTable + "Config/EExisterSummonLevelTableConfig";
     /// <summary>
-    /// Static, so only the first instance fetches; later instances stay empty and never become
-    /// ready.
+    /// Held per instance, so each instance fetches its own table.
     /// </summary>
-    static DatabaseReference EExisterSummonLevelTableConfig_DatabaseReference = null;
+    DatabaseReference EExisterSummonLevelTableConfig_DatabaseReference = null;
 
     delegate void UpdatePlayActionUI ();
     UpdatePlayActionUI updatePlayActionUI;
@@ -46,9 +46,14 @@ public class EExisterSummonLevelTableConfig
         if (EExisterSummonLevelTableConfig_DatabaseReference == null)
         {
             EExisterSummonLevelTableConfig_DatabaseReference = FirebaseDatabase.DefaultInstance.GetReference(EExisterSummonLevelTableConfig_TAG);
-			// This continuation runs off the Unity main thread, and so does the UI callback.
-			EExisterSummonLevelTableConfig_DatabaseReference.GetValueAsync().ContinueWith(task =>
+			// This continuation runs on the Unity main thread, and so does the UI callback.
+			EExisterSummonLevelTableConfig_DatabaseReference.GetValueAsync().ContinueWithOnMainThread(task =>
             {
+                if (task.IsFaulted || task.IsCanceled)
+                {
+                    Debug.LogError("EExisterSummonLevelTableConfig read failed: " + task.Exception);
+                    return;
+                }
                 if (task.Result == null)
                 {
                     Debug.LogError("EExisterSummonLevelTableConfig task.Result is null");
@@ -101,11 +106,11 @@ public class EExisterSummonLevelTableConfig
                         
                     }
 
+                    isReceived = true;
                     if (updatePlayActionUI != null)
                     {
                         updatePlayActionUI();
                     }
-                    isReceived = true;
                 }
                 else
                 {

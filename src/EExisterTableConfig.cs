@@ -1,4 +1,5 @@
 using Firebase.Database;
+using Firebase.Extensions;
 using Firebase.Unity.Editor;
 using System;
 using System.Collections;
@@ -14,7 +15,7 @@ public class EExisterTableConfig
     private const int kMaxLogSize = 16382;
     private Firebase.FirebaseApp app;
     private static string ExisterTableCongfig_TAG = MainDatabase.rootTable + "Config/EExisterTableConfig";
-    private static DatabaseReference EExisterTableConfig_DatabaseReference = null;
+    private DatabaseReference EExisterTableConfig_DatabaseReference = null;
 
     private bool isReceived = false;
     public Hashtable EExisterConfigHashtable = new Hashtable();
@@ -31,18 +32,21 @@ public class EExisterTableConfig
 
         if (app.Options.DatabaseUrl != null)
             app.SetEditorDatabaseUrl(app.Options.DatabaseUrl);
-        // The reference is static, so only the first instance ever starts a read; later instances
-        // keep empty tables and never become ready.
+        // Each instance holds its own reference and starts its own read.
         if (EExisterTableConfig_DatabaseReference == null)
         {
             EExisterTableConfig_DatabaseReference = FirebaseDatabase.DefaultInstance.GetReference(ExisterTableCongfig_TAG);
 
-            // ContinueWith runs off the Unity main thread, so no Unity objects may be touched
-            // inside this callback.
-            EExisterTableConfig_DatabaseReference.GetValueAsync().ContinueWith(task =>
+            // The continuation runs on the Unity main thread, which polls these tables.
+            EExisterTableConfig_DatabaseReference.GetValueAsync().ContinueWithOnMainThread(task =>
             {
-                // Reading Result throws if the task faulted or was cancelled, so this check only
-                // covers a completed task with no snapshot.
+                // Reading Result throws if the task faulted or was cancelled, so that is checked
+                // first; the null check covers a completed task with no snapshot.
+                if (task.IsFaulted || task.IsCanceled)
+                {
+                    Debug.LogError("EExisterTableConfig read failed: " + task.Exception);
+                    return;
+                }
                 if (task.Result == null)
                 {
                     Debug.LogError("ExisterTableConfig task.Result is null");

@@ -1,4 +1,5 @@
 using Firebase.Database;
+using Firebase.Extensions;
 using Firebase.Unity.Editor;
 using System;
 using System.Collections;
@@ -13,7 +14,7 @@ public class EItemTableConfig
     private const int kMaxLogSize = 16382;
     private Firebase.FirebaseApp app;
     private static string ExisterTableCongfig_TAG = MainDatabase.rootTable + "Config/EItemTableConfig";
-    private static DatabaseReference EItemTableConfig_DatabaseReference = null;
+    private DatabaseReference EItemTableConfig_DatabaseReference = null;
 
     private bool isReceived = false;
     public Hashtable EItemConfigHashtable = new Hashtable();
@@ -29,13 +30,18 @@ public class EItemTableConfig
 
         if (app.Options.DatabaseUrl != null)
             app.SetEditorDatabaseUrl(app.Options.DatabaseUrl);
-        // Static reference: only the first instance loads data; later ones stay not ready.
+        // Each instance holds its own reference and loads its own data.
         if (EItemTableConfig_DatabaseReference == null)
         {
             EItemTableConfig_DatabaseReference = FirebaseDatabase.DefaultInstance.GetReference(ExisterTableCongfig_TAG);
 
-            EItemTableConfig_DatabaseReference.GetValueAsync().ContinueWith(task =>
+            EItemTableConfig_DatabaseReference.GetValueAsync().ContinueWithOnMainThread(task =>
             {
+                if (task.IsFaulted || task.IsCanceled)
+                {
+                    Debug.LogError("EItemTableConfig read failed: " + task.Exception);
+                    return;
+                }
                 if (task.Result == null)
                 {
                     Debug.LogError("EPlayerExisterTableConfig task.Result is null");

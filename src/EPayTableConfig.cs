@@ -1,4 +1,5 @@
 using Firebase.Database;
+using Firebase.Extensions;
 using Firebase.Unity.Editor;
 using System;
 using System.Collections;
@@ -13,7 +14,7 @@ public class EPayTableConfig
     private const int kMaxLogSize = 16382;
     private Firebase.FirebaseApp app;
     private static string EPayTableConfig_TAG = MainDatabase.rootTable + "Config/EPayTableConfig";
-    private static DatabaseReference EPayTableConfig_DatabaseReference = null;
+    private DatabaseReference EPayTableConfig_DatabaseReference = null;
 
     private bool isReceived = false;
     public Hashtable EPayConfigHashtable = new Hashtable();
@@ -29,13 +30,18 @@ public class EPayTableConfig
 
         if (app.Options.DatabaseUrl != null)
             app.SetEditorDatabaseUrl(app.Options.DatabaseUrl);
-        // Static reference: only the first instance loads data; later ones stay not ready.
+        // Each instance holds its own reference and loads its own data.
         if (EPayTableConfig_DatabaseReference == null)
         {
             EPayTableConfig_DatabaseReference = FirebaseDatabase.DefaultInstance.GetReference(EPayTableConfig_TAG);
 
-            EPayTableConfig_DatabaseReference.GetValueAsync().ContinueWith(task =>
+            EPayTableConfig_DatabaseReference.GetValueAsync().ContinueWithOnMainThread(task =>
             {
+                if (task.IsFaulted || task.IsCanceled)
+                {
+                    Debug.LogError("EPayTableConfig read failed: " + task.Exception);
+                    return;
+                }
                 if (task.Result == null)
                 {
                     Debug.LogError("EPlayerExisterTableConfig task.Result is null");

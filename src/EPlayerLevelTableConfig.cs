@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Firebase.Unity.Editor;
 using Firebase.Database;
+using Firebase.Extensions;
 using Firebase;
 using UnityEngine;
 using System;
@@ -13,7 +14,7 @@ using System;
 public class EPlayerLevelTableConfig
 {
     private static string EPlayerLevelTableConfig_TAG = MainDatabase.rootTable + "Config/EPlayerLevelTableConfig";
-    private static DatabaseReference EPlayerLevelTableConfig_DatabaseReference = null;
+    private DatabaseReference EPlayerLevelTableConfig_DatabaseReference = null;
 
     private delegate void UpdatePlayActionUI();
     private UpdatePlayActionUI updatePlayActionUI;
@@ -34,15 +35,18 @@ public class EPlayerLevelTableConfig
         app = FirebaseApp.DefaultInstance;
         if (app.Options.DatabaseUrl != null) app.SetEditorDatabaseUrl(app.Options.DatabaseUrl);
 
-        // The reference is static, so only the first instance created starts the fetch. A second
-        // instance keeps an empty table and isReady() stays false for it.
+        // Each instance holds its own reference and starts its own fetch.
         if (EPlayerLevelTableConfig_DatabaseReference == null)
         {
             EPlayerLevelTableConfig_DatabaseReference = FirebaseDatabase.DefaultInstance.GetReference(EPlayerLevelTableConfig_TAG);
-            // ContinueWith runs off the Unity main thread, so the registered callback also runs
-            // there, not on the main thread.
-            EPlayerLevelTableConfig_DatabaseReference.GetValueAsync().ContinueWith(task =>
+            // The continuation, and so the registered callback, runs on the Unity main thread.
+            EPlayerLevelTableConfig_DatabaseReference.GetValueAsync().ContinueWithOnMainThread(task =>
             {
+                if (task.IsFaulted || task.IsCanceled)
+                {
+                    Debug.LogError("EPlayerLevelTableConfig read failed: " + task.Exception);
+                    return;
+                }
                 if (task.Result == null)
                 {
                     Debug.LogError("EPlayerExisterTableConfig task.Result is null");
@@ -97,10 +101,10 @@ public class EPlayerLevelTableConfig
                                     EPlayerLevelConfigHashtable.Add(data.Key, EPlayLevelConfigTemp);
                                 }
                             }
-                            // The callback fires before isReceived is set, so a poll of isReady()
-                            // inside the callback still sees false.
-                            if (updatePlayActionUI != null) updatePlayActionUI();
+                            // isReceived is set first, so a poll of isReady() inside the
+                            // callback sees true.
                             isReceived = true;
+                            if (updatePlayActionUI != null) updatePlayActionUI();
                         }
                         else
                         {

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Firebase.Unity.Editor;
 using Firebase.Database;
+using Firebase.Extensions;
 using Firebase;
 using UnityEngine;
 using System;
@@ -12,7 +13,7 @@ using System;
 public class ESkillTableConfig
 {
     private static string ESkillTableConfig_TAG = MainDatabase.rootTable + "Config/ESkillTableConfig";
-    private static DatabaseReference ESkillTableConfig_DatabaseReference = null;
+    private DatabaseReference ESkillTableConfig_DatabaseReference = null;
 
     private Hashtable ESkillConfigHashtable = new Hashtable();
 
@@ -30,13 +31,17 @@ public class ESkillTableConfig
         app = FirebaseApp.DefaultInstance;
         if (app.Options.DatabaseUrl != null) app.SetEditorDatabaseUrl(app.Options.DatabaseUrl);
 
-        // The reference is static, so only the first instance performs the fetch. Later instances
-        // stay empty and never report ready.
+        // Each instance holds its own reference and performs its own fetch.
         if (ESkillTableConfig_DatabaseReference == null)
         {
             ESkillTableConfig_DatabaseReference = FirebaseDatabase.DefaultInstance.GetReference(ESkillTableConfig_TAG);
-            ESkillTableConfig_DatabaseReference.GetValueAsync().ContinueWith(task =>
+            ESkillTableConfig_DatabaseReference.GetValueAsync().ContinueWithOnMainThread(task =>
             {
+                if (task.IsFaulted || task.IsCanceled)
+                {
+                    Debug.LogError("ESkillTableConfig read failed: " + task.Exception);
+                    return;
+                }
                 if (task.Result == null)
                 {
                     Debug.LogError("EPlayerExisterTableConfig task.Result");

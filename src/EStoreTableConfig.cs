@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Firebase.Unity.Editor;
 using Firebase.Database;
+using Firebase.Extensions;
 using Firebase;
 using UnityEngine;
 using System;
@@ -13,7 +14,7 @@ using System;
 public class EStoreTableConfig
 {
     private static string EStoreTableConfig_TAG = MainDatabase.rootTable + "Config/EStoreTableConfig";
-    private static DatabaseReference EStoreTableConfig_DatabaseReference = null;
+    private DatabaseReference EStoreTableConfig_DatabaseReference = null;
 
     public Hashtable EStoreConfigHashtable = new Hashtable();
 
@@ -31,13 +32,17 @@ public class EStoreTableConfig
         app = FirebaseApp.DefaultInstance;
         if (app.Options.DatabaseUrl != null) app.SetEditorDatabaseUrl(app.Options.DatabaseUrl);
 
-        // The reference is static, so only the first instance fetches. Later instances remain
-        // empty.
+        // Each instance holds its own reference and fetches its own table.
         if (EStoreTableConfig_DatabaseReference == null)
         {
             EStoreTableConfig_DatabaseReference = FirebaseDatabase.DefaultInstance.GetReference(EStoreTableConfig_TAG);
-            EStoreTableConfig_DatabaseReference.GetValueAsync().ContinueWith(task =>
+            EStoreTableConfig_DatabaseReference.GetValueAsync().ContinueWithOnMainThread(task =>
             {
+                if (task.IsFaulted || task.IsCanceled)
+                {
+                    Debug.LogError("EStoreTableConfig read failed: " + task.Exception);
+                    return;
+                }
                 if (task.Result == null)
                 {
                     Debug.LogError("EPlayerExisterTableConfig task.Result is null");

@@ -111,6 +111,18 @@ public class DataLayerTests
     }
 
     [Fact]
+    public void ALevelTableIsReadyWhenItsCallbackRuns()
+    {
+        bool readyInCallback = false;
+        game.Do(() =>
+        {
+            EExisterSummonLevelTableConfig table = new EExisterSummonLevelTableConfig(game.Files.UID);
+            table.registerUpdateUI(() => readyInCallback = table.isReady());
+        });
+        Assert.True(readyInCallback);
+    }
+
+    [Fact]
     public void TheGlobalLeaderboardKeepsTheHighestScorePerPlayerInOrder()
     {
         ELeaderboardGlobalCollection ann = new ELeaderboardGlobalCollection("ann");
