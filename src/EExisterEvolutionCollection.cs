@@ -5,8 +5,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Increments a stored evolution counter for one character ID by reading it and then writing the
-/// value plus one.
+/// Increments a stored evolution counter for one character ID through a transaction that writes the
+/// stored value plus one.
 /// </summary>
 public class EExisterEvolutionCollection
 {
@@ -14,8 +14,8 @@ public class EExisterEvolutionCollection
     private static string slash = "/";
     private static string EExisterEvolutionCollectionTableReferenceRoot = MainDatabase.rootTable + "Collection/EExisterEvolution/";
     /// <summary>
-    /// Shared by all instances; while a read is in flight, further requests are silently dropped
-    /// because the reference is not null.
+    /// Shared by all instances; each request points it at its character's node and runs the
+    /// transaction on it at once.
     /// </summary>
     private static DatabaseReference EExisterEvolutionCollection_DatabaseReference = null;
     private FirebaseApp app;///< the instance of Firebase App
@@ -29,33 +29,16 @@ public class EExisterEvolutionCollection
         if (app.Options.DatabaseUrl != null)
             app.SetEditorDatabaseUrl(app.Options.DatabaseUrl);
 
-        if (EExisterEvolutionCollection_DatabaseReference == null)
-        {
-            // The path is root plus the character ID plus a slash, so an empty ID points at the
-            // whole evolution table.
-            EExisterEvolutionCollection_DatabaseReference = FirebaseDatabase.DefaultInstance
-                .GetReference(EExisterEvolutionCollectionTableReferenceRoot + EExisterID + slash);
-            EExisterEvolutionCollection_DatabaseReference.GetValueAsync().ContinueWith(task => {
-                int times = 0;
-                // A missing node still yields a snapshot with a null Value, which Convert.ToInt32
-                // turns into 0, so a first write stores 1.
-                if (task.Result == null)
-                {
-                    times = 0;
-                }
-                else
-                {
-                    times = Convert.ToInt32(task.Result.Value);
-                    times++;
-                    // This runs on a background continuation and must finish before the reference
-                    // is cleared below, since the write goes through it.
-                    addEExisterIDCollection(times);
-                }
-                // Clearing the reference lets the next request start; a faulted read throws on
-                // task.Result and never reaches this line, blocking later requests.
-                EExisterEvolutionCollection_DatabaseReference = null;
-            });
-        }
+        // The path is root plus the character ID plus a slash, so an empty ID points at the
+        // whole evolution table.
+        EExisterEvolutionCollection_DatabaseReference = FirebaseDatabase.DefaultInstance
+            .GetReference(EExisterEvolutionCollectionTableReferenceRoot + EExisterID + slash);
+        // The transaction adds one on the server, so requests made back to back, or by two
+        // clients at once, all count; a missing node reads as null, which converts to 0.
+        EExisterEvolutionCollection_DatabaseReference.RunTransaction(data => {
+            data.Value = Convert.ToInt32(data.Value) + 1;
+            return TransactionResult.Success(data);
+        });
     }
     public void implementAddEExisterIDCollection(string EExisterID)
     {

@@ -5,8 +5,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Increments a stored skill counter for one character ID by reading it and then writing the value
-/// plus one.
+/// Increments a stored skill counter for one character ID through a transaction that writes the
+/// stored value plus one.
 /// </summary>
 public class EExisterSkillCollection
 {
@@ -14,8 +14,8 @@ public class EExisterSkillCollection
     private static string slash = "/";
     private static string EExisterSkillCollectionTableReferenceRoot = MainDatabase.rootTable + "Collection/EExisterSkill/";
     /// <summary>
-    /// Shared by all instances; while a read is in flight, further requests are silently dropped
-    /// because the reference is not null.
+    /// Shared by all instances; each request points it at its character's node and runs the
+    /// transaction on it at once.
     /// </summary>
     private static DatabaseReference EExisterSkillCollection_DatabaseReference = null;
     private string EExisterID;///< Should use uid
@@ -30,33 +30,16 @@ public class EExisterSkillCollection
         if (app.Options.DatabaseUrl != null)
             app.SetEditorDatabaseUrl(app.Options.DatabaseUrl);
 
-        if (EExisterSkillCollection_DatabaseReference == null)
-        {
-            // The path is root plus the character ID plus a slash, so an empty ID points at the
-            // whole skill table.
-            EExisterSkillCollection_DatabaseReference = FirebaseDatabase.DefaultInstance
-                .GetReference(EExisterSkillCollectionTableReferenceRoot + EExisterID + slash);
-            EExisterSkillCollection_DatabaseReference.GetValueAsync().ContinueWith(task => {
-                int times = 0;
-                // A missing node still yields a snapshot with a null Value, which Convert.ToInt32
-                // turns into 0, so a first write stores 1.
-                if (task.Result == null)
-                {
-                    times = 0;
-                }
-                else
-                {
-                    times = Convert.ToInt32(task.Result.Value);
-                    times++;
-                    // The write goes through the shared reference, so it has to run before that
-                    // reference is cleared below.
-                    addEExisterIDCollection(times);
-                }
-                // Clearing the reference lets the next request start; a faulted read throws on
-                // task.Result and never reaches this line.
-                EExisterSkillCollection_DatabaseReference = null;
-            });
-        }
+        // The path is root plus the character ID plus a slash, so an empty ID points at the
+        // whole skill table.
+        EExisterSkillCollection_DatabaseReference = FirebaseDatabase.DefaultInstance
+            .GetReference(EExisterSkillCollectionTableReferenceRoot + EExisterID + slash);
+        // The transaction adds one on the server, so requests made back to back, or by two
+        // clients at once, all count; a missing node reads as null, which converts to 0.
+        EExisterSkillCollection_DatabaseReference.RunTransaction(data => {
+            data.Value = Convert.ToInt32(data.Value) + 1;
+            return TransactionResult.Success(data);
+        });
     }
     public void implementAddEExisterIDCollection(string EExisterID)
     {

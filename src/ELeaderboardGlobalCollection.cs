@@ -1,5 +1,6 @@
 using Firebase;
 using Firebase.Database;
+using Firebase.Extensions;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -58,12 +59,15 @@ public class ELeaderboardGlobalCollection {
             // Children arrive in ascending score order, so counting from the start gives the
             // position from the lowest score.
             ELeaderboardGlobal_DatabaseReference.OrderByChild(ELeaderboardGlobalTag.EScore)
-                .GetValueAsync().ContinueWith(task => {
+                .GetValueAsync().ContinueWithOnMainThread(task => {
+                    if (task.IsFaulted || task.IsCanceled) {
+                        Debug.LogError("ELeaderboardGlobalCollection read failed: " + task.Exception);
+                        return;
+                    }
                     if (task.Result == null) {
                         Debug.Log("task Result null");
                     }
                     else {
-                        leaderBoardArrayList.Clear();
                         if (task.Result.ChildrenCount > 0) {
                             foreach (DataSnapshot data in task.Result.Children) {
                                 // Intercept the data
@@ -86,8 +90,6 @@ public class ELeaderboardGlobalCollection {
                                 }
                             }
                         }
-                        // This callback runs on the Firebase continuation thread, so the UI it
-                        // touches may need to hop back to Unity's main thread.
                         if (updateELeaderboardGlobalRankUI != null) {
                             updateELeaderboardGlobalRankUI();
                         }
@@ -115,7 +117,11 @@ public class ELeaderboardGlobalCollection {
         public void inquireLeaderboardGlobalFromServer() {
             ELeaderboardGlobal_DatabaseReference = FirebaseDatabase.DefaultInstance.GetReference(ELeaderboardGlobalRoot);
             ELeaderboardGlobal_DatabaseReference.OrderByChild(ELeaderboardGlobalTag.EScore)
-                .GetValueAsync().ContinueWith(task => {
+                .GetValueAsync().ContinueWithOnMainThread(task => {
+                if (task.IsFaulted || task.IsCanceled) {
+                    Debug.LogError("ELeaderboardGlobalCollection read failed: " + task.Exception);
+                    return;
+                }
                 if (task.Result == null) {
 
                 }
@@ -176,7 +182,7 @@ public class ELeaderboardGlobalCollection {
             this.ENickName = ENickName;
             this.EUID = EUID;
             DatabaseReference leaderBoard_DatabaseReference = FirebaseDatabase.DefaultInstance.GetReference(ELeaderboardGlobalRoot);
-            leaderBoard_DatabaseReference.RunTransaction(AddScoreTransaction).ContinueWith(task =>
+            leaderBoard_DatabaseReference.RunTransaction(AddScoreTransaction).ContinueWithOnMainThread(task =>
             {
                 // Check for errors first.
                 if (task.Exception != null)

@@ -4,6 +4,7 @@ using Firebase.Unity.Editor;
 using System.Collections;
 using System.Collections.Generic;
 using Firebase.Database;
+using Firebase.Extensions;
 using LitJson;
 using System;
 
@@ -73,7 +74,11 @@ public class ELeaderboardLocalCollection {
 		playerRank = 0;
 		// Children arrive in ascending score order, so counting up to the player's entry gives a
 		// position from the bottom.
-		ELeaderboardLocal_DatabaseReference.OrderByChild (ELeaderboardLocalTag.EScore).GetValueAsync().ContinueWith (task => {
+		ELeaderboardLocal_DatabaseReference.OrderByChild (ELeaderboardLocalTag.EScore).GetValueAsync().ContinueWithOnMainThread (task => {
+			if (task.IsFaulted || task.IsCanceled) {
+				Debug.LogError ("ELeaderboardLocalCollection read failed: " + task.Exception);
+				return;
+			}
 			
 			if (task.Result == null) {
 				Debug.Log ("task Result null");
@@ -81,7 +86,6 @@ public class ELeaderboardLocalCollection {
 				return;
 			}
 			
-			leaderBoardArrayList.Clear();
 			Debug.LogError("count task.Result.ChildrenCount = " + task.Result.ChildrenCount); 
 			Debug.LogError("count task.Result = " + task.Result); 
 			if (task.Result.ChildrenCount>0) {
@@ -133,7 +137,11 @@ public class ELeaderboardLocalCollection {
 		ELeaderboardLocal_DatabaseReference = Firebase.Database.FirebaseDatabase.DefaultInstance.GetReference (ELeaderboardLocalRoot + location);
 		// The query returns scores in ascending order. Inserting each one at index 0 leaves the
 		// list in descending order.
-		ELeaderboardLocal_DatabaseReference.OrderByChild (ELeaderboardLocalTag.EScore).GetValueAsync().ContinueWith (task => {
+		ELeaderboardLocal_DatabaseReference.OrderByChild (ELeaderboardLocalTag.EScore).GetValueAsync().ContinueWithOnMainThread (task => {
+			if (task.IsFaulted || task.IsCanceled) {
+				Debug.LogError ("ELeaderboardLocalCollection read failed: " + task.Exception);
+				return;
+			}
 			if (task.Result == null) {
 				Debug.Log ("task Result null");
 				ELeaderboardLocal_DatabaseReference = null;
@@ -193,7 +201,7 @@ public class ELeaderboardLocalCollection {
 		DatabaseReference postRef = Firebase.Database.FirebaseDatabase.DefaultInstance.GetReference (ELeaderboardLocalRoot + location);
 
 		postRef.RunTransaction (AddScoreTransaction)
-			.ContinueWith (task => {
+			.ContinueWithOnMainThread (task => {
 			if (task.Exception != null) {
 				Debug.LogError (task.Exception.ToString ());
 			} else if (task.IsCompleted) {

@@ -13,8 +13,7 @@ public class FestivalEventSummonCollection{
 	private static string FestivalEventSummonTableReferenceRoot = MainDatabase.rootTable + "Collection/FestivalEventSummon/";
 
 	/// <summary>
-	/// Static, so a call made while another read is pending is silently dropped by the null check
-	/// below.
+	/// Static; each call points it at its node and runs the transaction on it at once.
 	/// </summary>
 	private static DatabaseReference FestivalEventSummon_DatabaseReference = null;
 
@@ -35,25 +34,13 @@ public class FestivalEventSummonCollection{
 		if (app.Options.DatabaseUrl != null)
 			app.SetEditorDatabaseUrl (app.Options.DatabaseUrl);
 		// Get the root reference location of the database.
-		if(FestivalEventSummon_DatabaseReference == null){
-			FestivalEventSummon_DatabaseReference = FirebaseDatabase.DefaultInstance.GetReference(FestivalEventSummonTableReferenceRoot + EExisterLocation+slash);
-			FestivalEventSummon_DatabaseReference.GetValueAsync ().ContinueWith (task => {
-				int intValue = 0;
-				// On a null result nothing is written, so the counter is not created.
-				if(task.Result == null){
-					intValue = 0;
-				}
-				else{
-					// A missing node gives a null Value, which converts to 0 and is then written
-					// as 1. This read-then-write is not a transaction, so concurrent clients can
-					// lose increments.
-					intValue = System.Convert.ToInt32(task.Result.Value);
-					intValue++;
-					addEExisterIDCollection(intValue);
-				}
-				FestivalEventSummon_DatabaseReference = null;
-			});
-		}
+		FestivalEventSummon_DatabaseReference = FirebaseDatabase.DefaultInstance.GetReference(FestivalEventSummonTableReferenceRoot + EExisterLocation+slash);
+		// The transaction adds one on the server, so calls made back to back, or by two clients at
+		// once, all count; a missing node reads as null, which converts to 0 and is written as 1.
+		FestivalEventSummon_DatabaseReference.RunTransaction (data => {
+			data.Value = System.Convert.ToInt32(data.Value) + 1;
+			return TransactionResult.Success(data);
+		});
 	}
 
 

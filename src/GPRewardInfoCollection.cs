@@ -94,6 +94,10 @@ public class GPRewardInfoCollection{
 
 	private void addEPlayerRewardInfoCount(string rewardUnit, string rewardEvent){
 		EGPRewardInfo_DatabaseReference.Child (rewardUnit).GetValueAsync ().ContinueWith (task => {
+			if(task.IsFaulted || task.IsCanceled){
+				Debug.LogError("GPRewardInfoCollection read failed: " + task.Exception);
+				return;
+			}
 			if(task.Result == null){
 				Debug.Log("null!");
 			}else if (!task.Result.HasChildren) {

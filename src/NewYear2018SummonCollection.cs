@@ -13,8 +13,7 @@ public class NewYear2018SummonCollection {
 	private static string NewYear2018SummonTableReferenceRoot = MainDatabase.rootTable + "Collection/NewYear2018Summon/";
 
 	/// <summary>
-	/// Static, so a call made while another read is pending is silently dropped by the null check
-	/// below.
+	/// Static; each call points it at its node and runs the transaction on it at once.
 	/// </summary>
 	private static DatabaseReference NewYear2018Summon_DatabaseReference = null;
 
@@ -37,25 +36,13 @@ public class NewYear2018SummonCollection {
 		if (app.Options.DatabaseUrl != null)
 			app.SetEditorDatabaseUrl (app.Options.DatabaseUrl);
 		// Get the root reference location of the database.
-		if(NewYear2018Summon_DatabaseReference == null){
-			NewYear2018Summon_DatabaseReference = FirebaseDatabase.DefaultInstance.GetReference(NewYear2018SummonTableReferenceRoot + EExisterMac+slash);
-			NewYear2018Summon_DatabaseReference.GetValueAsync ().ContinueWith (task => {
-				int intValue = 0;
-				// On a null result nothing is written, so the counter is not created.
-				if(task.Result == null){
-					intValue = 0;
-				}
-				else{
-					// A missing node gives a null Value, which converts to 0 and is then written
-					// as 1. This read-then-write is not a transaction, so concurrent increments
-					// can be lost.
-					intValue = System.Convert.ToInt32(task.Result.Value);
-					intValue++;
-					addEExisterIDCollection(intValue);
-				}
-				NewYear2018Summon_DatabaseReference = null;
-			});
-		}
+		NewYear2018Summon_DatabaseReference = FirebaseDatabase.DefaultInstance.GetReference(NewYear2018SummonTableReferenceRoot + EExisterMac+slash);
+		// The transaction adds one on the server, so calls made back to back, or by two clients at
+		// once, all count; a missing node reads as null, which converts to 0 and is written as 1.
+		NewYear2018Summon_DatabaseReference.RunTransaction (data => {
+			data.Value = System.Convert.ToInt32(data.Value) + 1;
+			return TransactionResult.Success(data);
+		});
 	}
 
 	public void implementAddEExisterIDCollection(string EExisterMac){

@@ -1,3 +1,4 @@
+using UnityEngine;
 using Firebase.Database;
 using Firebase.Unity.Editor;
 
@@ -47,6 +48,11 @@ public class SPRewardInfoCollection
     {
         ESPRewardInfo_DatabaseReference.Child(rewardUnit).Child(rewardEvent).GetValueAsync().ContinueWith(task =>
         {
+            if (task.IsFaulted || task.IsCanceled)
+            {
+                Debug.LogError("SPRewardInfoCollection read failed: " + task.Exception);
+                return;
+            }
             if (task.Result == null)
             {
                 return;

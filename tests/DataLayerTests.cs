@@ -111,6 +111,17 @@ public class DataLayerTests
     }
 
     [Fact]
+    public void TwoCountsInARowBothCount()
+    {
+        game.Do(() =>
+        {
+            db.getEExisterSummonCollection().implementAddEExisterIDCollection("EExister00006");
+            db.getEExisterSummonCollection().implementAddEExisterIDCollection("EExister00006");
+        });
+        Assert.Equal(2, (int)game.Files.Database["Collection"]["EExisterSummon"]["EExister00006"]);
+    }
+
+    [Fact]
     public void TheGlobalLeaderboardKeepsTheHighestScorePerPlayerInOrder()
     {
         ELeaderboardGlobalCollection ann = new ELeaderboardGlobalCollection("ann");
@@ -124,6 +135,22 @@ public class DataLayerTests
         game.Do(() => ann.inquireLeaderboardGlobalFromServer());
         var board = ann.getLeaderBoardArrayList().Cast<ELeaderboardGlobalContent>().Select(c => (c.EUID, c.EScore)).ToList();
         Assert.Equal(new[] { ("ann", 700L), ("bob", 500L) }, board.Where(e => e.EUID == "ann" || e.EUID == "bob"));
+    }
+
+    [Fact]
+    public void AskingTheRankKeepsTheLoadedBoards()
+    {
+        ELeaderboardGlobalCollection global = new ELeaderboardGlobalCollection("cy");
+        ELeaderboardLocalCollection local = new ELeaderboardLocalCollection("cy");
+        string time = DatabaseUtility.getUpateTimeString();
+        game.Do(() => global.saveGlobalScore(40, time, "c@example.com", "Cy", "Cy", "cy"));
+        game.Do(() => local.saveLocalScore("@Group_1_1", 40, time, "c@example.com", "Cy", "Cy", "cy"));
+        game.Do(() => global.inquireLeaderboardGlobalFromServer());
+        game.Do(() => local.inquireLeaderboardLocalFromServer("@Group_1_1"));
+        game.Do(() => global.inquireLeaderboardGlobalRankFromServer());
+        game.Do(() => local.getLeaderboardLocalRankFromServer("@Group_1_1"));
+        Assert.Contains(global.getLeaderBoardArrayList().Cast<ELeaderboardGlobalContent>(), c => c.EUID == "cy");
+        Assert.Equal(new[] { "cy" }, local.getLeaderBoardArrayList().Cast<ELeaderboardLocalContent>().Select(c => c.EUID));
     }
 
     [Fact]
