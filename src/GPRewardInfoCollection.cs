@@ -24,7 +24,7 @@ public class GPRewardInfoCollection{
 	private static DatabaseReference EGPRewardMailInfo_DatabaseReference = null;
 
 	private static string GPRewardInfoCountReferenceRoot = MainDatabase.rootTable + "Collection/GPReward/GPRewardInfoCountCollection" + slash;
-	private static DatabaseReference EGPRewardInfoCount_DatabaseReference = null;
+	private DatabaseReference EGPRewardInfoCount_DatabaseReference = null;
 
 	private const int kMaxLogSize = 16382;
 	private Firebase.FirebaseApp app;
@@ -54,8 +54,6 @@ public class GPRewardInfoCollection{
 		}
 		if(EGPRewardInfoCount_DatabaseReference == null){
 			EGPRewardInfoCount_DatabaseReference = FirebaseDatabase.DefaultInstance.GetReference(GPRewardInfoCountReferenceRoot);
-			// The listener is attached only when the static reference is null, so only the first
-			// instance ever registers it. Later instances never get isReceived set to true.
 			EGPRewardInfoCount_DatabaseReference.ValueChanged += (object sender2, ValueChangedEventArgs e2) => {
 				if (e2.DatabaseError != null) {
 					return;
@@ -94,6 +92,10 @@ public class GPRewardInfoCollection{
 
 	private void addEPlayerRewardInfoCount(string rewardUnit, string rewardEvent){
 		EGPRewardInfo_DatabaseReference.Child (rewardUnit).GetValueAsync ().ContinueWith (task => {
+			if(task.IsFaulted || task.IsCanceled){
+				Debug.LogError("GPRewardInfoCollection read failed: " + task.Exception);
+				return;
+			}
 			if(task.Result == null){
 				Debug.Log("null!");
 			}else if (!task.Result.HasChildren) {

@@ -105,8 +105,11 @@ public class DataLayerTests
     [Fact]
     public void ACollectionCounterCountsEachSummon()
     {
-        game.Do(() => db.getEExisterSummonCollection().implementAddEExisterIDCollection("EExister00005"));
-        game.Do(() => db.getEExisterSummonCollection().implementAddEExisterIDCollection("EExister00005"));
+        game.Do(() =>
+        {
+            db.getEExisterSummonCollection().implementAddEExisterIDCollection("EExister00005");
+            db.getEExisterSummonCollection().implementAddEExisterIDCollection("EExister00005");
+        });
         Assert.Equal(2, (int)game.Files.Database["Collection"]["EExisterSummon"]["EExister00005"]);
     }
 
@@ -136,6 +139,22 @@ public class DataLayerTests
         game.Do(() => ann.inquireLeaderboardGlobalFromServer());
         var board = ann.getLeaderBoardArrayList().Cast<ELeaderboardGlobalContent>().Select(c => (c.EUID, c.EScore)).ToList();
         Assert.Equal(new[] { ("ann", 700L), ("bob", 500L) }, board.Where(e => e.EUID == "ann" || e.EUID == "bob"));
+    }
+
+    [Fact]
+    public void AskingTheRankKeepsTheLoadedBoards()
+    {
+        ELeaderboardGlobalCollection global = new ELeaderboardGlobalCollection("cy");
+        ELeaderboardLocalCollection local = new ELeaderboardLocalCollection("cy");
+        string time = DatabaseUtility.getUpateTimeString();
+        game.Do(() => global.saveGlobalScore(40, time, "c@example.com", "Cy", "Cy", "cy"));
+        game.Do(() => local.saveLocalScore("@Group_1_1", 40, time, "c@example.com", "Cy", "Cy", "cy"));
+        game.Do(() => global.inquireLeaderboardGlobalFromServer());
+        game.Do(() => local.inquireLeaderboardLocalFromServer("@Group_1_1"));
+        game.Do(() => global.inquireLeaderboardGlobalRankFromServer());
+        game.Do(() => local.getLeaderboardLocalRankFromServer("@Group_1_1"));
+        Assert.Contains(global.getLeaderBoardArrayList().Cast<ELeaderboardGlobalContent>(), c => c.EUID == "cy");
+        Assert.Equal(new[] { "cy" }, local.getLeaderBoardArrayList().Cast<ELeaderboardLocalContent>().Select(c => c.EUID));
     }
 
     [Fact]
