@@ -8,7 +8,7 @@ using UnityEngine.UI;
 public class EADInfoController {
     private static string slash = "/";
     private static string PlayerReferenceRoot = MainDatabase.rootTable + "Player" + slash;
-    private static DatabaseReference EADInfo_DatabaseReference = null;
+    private DatabaseReference EADInfo_DatabaseReference = null;
     private static string EADInfo_Tag = "EADInfo" + slash;
 
     private delegate void UpdateADInfoUI();

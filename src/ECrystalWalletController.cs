@@ -7,7 +7,7 @@ using UnityEngine.UI;
 public class ECrystalWalletController {
     private static string slash = "/";
     private static string PlayerReferenceRoot = MainDatabase.rootTable + "Player" + slash;
-    private static DatabaseReference ECrystalWallet_DatabaseReference = null;
+    private DatabaseReference ECrystalWallet_DatabaseReference = null;
     private static string ECrystalWallet_Tag = "ECrystalWallet" + slash;
 
     private delegate void UpdateCrystalWalletUI();

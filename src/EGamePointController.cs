@@ -8,7 +8,7 @@ using UnityEngine.UI;
 public class EGamePointController {
     private static string slash = "/";
     private static string PlayerReferenceRoot = MainDatabase.rootTable + "Player" + slash;
-    private static DatabaseReference EGamePoint_DatabaseReference = null;
+    private DatabaseReference EGamePoint_DatabaseReference = null;
     private static string EGamePoint_Tag = "EGamePoint" + slash;
 
     private delegate void UpdateGamePointUI();

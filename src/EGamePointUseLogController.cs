@@ -1,4 +1,5 @@
 using Firebase.Database;
+using Firebase.Extensions;
 using Firebase.Unity.Editor;
 using System;
 using System.Collections;
@@ -13,10 +14,9 @@ public class EGamePointUseLogController {
     private static string slash = "/";
     private static string PlayerReferenceRoot = MainDatabase.rootTable + "Player" + slash;
     /// <summary>
-    /// Static, so it is shared by every instance: once set, later instances for a different UID
-    /// still read and write the first UID's path.
+    /// Held per instance, so each controller reads and writes its own UID's path.
     /// </summary>
-    private static DatabaseReference EGamePointUse_DatabaseReference = null;
+    private DatabaseReference EGamePointUse_DatabaseReference = null;
 
     private static string EGamePointUse_Tag = "EGamePointUseLog" + slash;
 
@@ -40,15 +40,18 @@ public class EGamePointUseLogController {
             app.SetEditorDatabaseUrl(app.Options.DatabaseUrl);
 
         PlayerReference = PlayerReferenceRoot + UID + slash;
-        // Only the first instance builds the reference, so PlayerReference computed above does not
-        // change the path after that.
+        // Built on the first call; the re-reads after each append reuse it.
         if (EGamePointUse_DatabaseReference == null) {
 
             EGamePointUse_DatabaseReference = FirebaseDatabase.DefaultInstance.GetReference(PlayerReference + EGamePointUse_Tag);
         }
 
         EGamePointUse_DatabaseReference
-. GetValueAsync().ContinueWith(task => {
+. GetValueAsync().ContinueWithOnMainThread(task => {
+    if (task.IsFaulted || task.IsCanceled) {
+        Debug.LogError("EGamePointUseLogController read failed: " + task.Exception);
+        return;
+    }
     if (task.Result == null)
         return;
 

@@ -15,9 +15,9 @@ public class EPlaySettingController {
     static string PlayerReferenceRoot = MainDatabase.rootTable + "Player" + slash;
 
     /// <summary>
-    /// Static and bound once: later instances keep using the first UID's settings node.
+    /// Held per instance and bound once, to this UID's settings node.
     /// </summary>
-    static DatabaseReference EPlaySetting_DatabaseReference = null;
+    DatabaseReference EPlaySetting_DatabaseReference = null;
 
     static string EPlaySetting_Tag = "EPlaySetting" + slash;
 

@@ -11,10 +11,9 @@ public class EPlayerConditionController {
     private static string slash = "/";
     private static string PlayerReferenceRoot = MainDatabase.rootTable + "Player" + slash;
     /// <summary>
-    /// Static and subscribed once, so only the first UID's node is ever watched, and
-    /// HandleValueChanged is bound to the first instance.
+    /// Held per instance and subscribed once, so each instance watches its own UID's node.
     /// </summary>
-    private static DatabaseReference EPlayerCondition_DatabaseReference = null;
+    private DatabaseReference EPlayerCondition_DatabaseReference = null;
 
     private static string EPlayerCondition_Tag = "EPlayerCondition" + slash;
 

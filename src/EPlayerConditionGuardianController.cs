@@ -11,9 +11,9 @@ public class EPlayerConditionGuardianController
 	private static string slash = "/";
 	private static string PlayerReferenceRoot = MainDatabase.rootTable + "Player" + slash;
 	/// <summary>
-	/// Static and subscribed once, so only the first UID's node is watched.
+	/// Held per instance and subscribed once, so each instance watches its own UID's node.
 	/// </summary>
-	private static DatabaseReference EPlayerConditionGuardian_DatabaseReference = null;
+	private DatabaseReference EPlayerConditionGuardian_DatabaseReference = null;
 
 	private static string EPlayerConditionGuardian_Tag = "EPlayerConditionGuardian" + slash;
 

@@ -10,9 +10,9 @@ public class EPlayerConditionUnlockController {
     private static string slash = "/";
     private static string PlayerReferenceRoot = MainDatabase.rootTable + "Player" + slash;
     /// <summary>
-    /// Static and subscribed once, so every instance shares the first UID's node.
+    /// Held per instance and subscribed once, so each instance watches its own UID's node.
     /// </summary>
-    private static DatabaseReference EPlayerConditionUnlock_DatabaseReference = null;
+    private DatabaseReference EPlayerConditionUnlock_DatabaseReference = null;
 
     private static string EPlayerConditionUnlock_Tag = "EPlayerConditionUnlock" + slash;
 

@@ -18,10 +18,9 @@ public class EPlayerConditionUsageController {
 	
 	string PlayerReference = string.Empty;
 	/// <summary>
-	/// Static, so the first instance's UID fixes the path and listener for all later instances; a
-	/// second player in the same process reuses the first player's node.
+	/// Held per instance, so each instance has the path and listener of its own UID.
 	/// </summary>
-	static Firebase.Database.DatabaseReference EPlayerConditionUsage_DatabaseReference = null;
+	Firebase.Database.DatabaseReference EPlayerConditionUsage_DatabaseReference = null;
 	static string EPlayerConditionUsage_Tag = "EPlayerConditionUsage" + slash;
 	
 	public EPlayerConditionUsageController(string UID) {
@@ -37,8 +36,6 @@ public class EPlayerConditionUsageController {
 		
 		PlayerReference = PlayerReferenceRoot + UID + slash;
 
-		// Only the first construction subscribes; later instances never get ValueChanged and their
-		// EPlayerConditionUsage stays null until an update method sets a field on it.
 		if (EPlayerConditionUsage_DatabaseReference == null) {
 			EPlayerConditionUsage_DatabaseReference = Firebase.Database.FirebaseDatabase.DefaultInstance
 				.GetReference (PlayerReference + EPlayerConditionUsage_Tag);

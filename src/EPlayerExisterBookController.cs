@@ -17,16 +17,15 @@ public class EPlayerExisterBookController
 	static string PlayerReferenceRoot = MainDatabase.rootTable + "Player" + slash;
 	string PlayerReference = string.Empty;
 	/// <summary>
-	/// Static like the other controllers: one path and one listener per process, set by the first
-	/// UID.
+	/// Held per instance: one path and one listener per controller, set by its UID.
 	/// </summary>
-	static Firebase.Database.DatabaseReference EPlayerExisterBook_DatabaseReference = null;
+	Firebase.Database.DatabaseReference EPlayerExisterBook_DatabaseReference = null;
 	static string EPlayerExisterBook_TAG = "EPlayerExisterBook" + slash;
 	/// <summary>
-	/// Written from the listener, from background threads and from the update methods; Hashtable
-	/// gives no safety for concurrent writers.
+	/// Written from the listener, from background threads and from the update methods, so it is
+	/// synchronized: Hashtable alone gives no safety for concurrent writers.
 	/// </summary>
-	public Hashtable EPlayerExisterBookHashtable = new Hashtable ();
+	public Hashtable EPlayerExisterBookHashtable = Hashtable.Synchronized (new Hashtable ());
 	private EExisterTableConfig EExisterTableConfig;
 	
 	public EPlayerExisterBookController (string UID, EExisterTableConfig EExisterTableConfig)
@@ -94,7 +93,7 @@ public class EPlayerExisterBookController
 							initialExisterBookData(result.Key);
 						}
 					}
-					// The config check runs once per process, on the first snapshot, in a
+					// The config check runs once per controller, on the first snapshot, in a
 					// background thread because it blocks until the config is ready.
 					if(isReceived == false) {
 						Thread checkThread = new Thread (checkAddEExisterConfig);

@@ -16,9 +16,9 @@ public class EPlayerExisterPackageController
 	static string PlayerReferenceRoot = MainDatabase.rootTable + "Player" + slash;
 	string PlayerReference = string.Empty;
 	/// <summary>
-	/// Static: one path and one listener per process, fixed by the first UID.
+	/// Held per instance: one path and one listener per controller, fixed by its UID.
 	/// </summary>
-	static Firebase.Database.DatabaseReference EPlayerExisterPackage_DatabaseReference = null;
+	Firebase.Database.DatabaseReference EPlayerExisterPackage_DatabaseReference = null;
 	static string EPlayerExisterPackage_TAG = "EPlayerExisterPackage" + slash;
 	public Hashtable EPlayerExisterPackageHashtable = new Hashtable ();
 	
@@ -55,8 +55,6 @@ public class EPlayerExisterPackageController
 						if (result.HasChildren) {
 							var childIterator = e2.Snapshot.Child(result.Key).Children;
 							EExisterInfo EExisterInfo_temp = new EExisterInfo();
-							// Only count, found status and the two usage totals are read; levels
-							// stay at their defaults.
 							foreach (var child in childIterator) {
 								if (child.Key == EExisterInfoTag.EExisterCount) {
 									EExisterInfo_temp.EExisterCount = Convert.ToInt32(child.Value);
@@ -64,8 +62,14 @@ public class EPlayerExisterPackageController
 								else if (child.Key == EExisterInfoTag.EExisterFoundStatus) {
 									EExisterInfo_temp.EExisterFoundStatus = Convert.ToInt32(child.Value);
 								}
+								else if(child.Key == EExisterInfoTag.EExisterSkillUsageLevel){
+									EExisterInfo_temp.EExisterSkillUsageLevel = Convert.ToInt32(child.Value);
+								}
 								else if(child.Key == EExisterInfoTag.EExisterSkillUsageTimes){
 									EExisterInfo_temp.EExisterSkillUsageTimes = Convert.ToInt32(child.Value);
+								}
+								else if(child.Key == EExisterInfoTag.EExisterSummonUsageLevel){
+									EExisterInfo_temp.EExisterSummonUsageLevel = Convert.ToInt32(child.Value);
 								}
 								else if(child.Key == EExisterInfoTag.EExisterSummonUsageTimes){
 									EExisterInfo_temp.EExisterSummonUsageTimes = Convert.ToInt32(child.Value);
@@ -91,8 +95,8 @@ public class EPlayerExisterPackageController
 	}
 	
 	/// <summary>
-	/// Writes the whole entry, replacing any fields stored on the server that the local object
-	/// lacks.
+	/// Writes the whole entry from the local object, which the listener fills with every stored
+	/// field.
 	/// </summary>
 	public void update_EExisterCount(string EExister_Tag, int value){
 		if (EPlayerExisterPackageHashtable.ContainsKey (EExister_Tag)) {

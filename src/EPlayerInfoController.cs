@@ -25,18 +25,16 @@ public class EPlayerInfoController
     static string PlayerReferenceRoot = MainDatabase.rootTable + "Player" + slash;
     private string PlayerReference = string.Empty;
     /// <summary>
-    /// Static, so only the first instance ever subscribes; later instances, even for another UID,
-    /// reuse this reference and never get a listener.
+    /// Held per instance, so each instance subscribes to its own UID's node.
     /// </summary>
-    private static DatabaseReference EPlayerInfo_DatabaseReference = null;
+    private DatabaseReference EPlayerInfo_DatabaseReference = null;
     private static string EPlayerInfo_Tag = "EPlayerInfo" + slash;
     
     /// <summary>
-    /// Static and set once, so the first-login answer is fixed for the rest of the process, even
-    /// across instances.
+    /// Set once per instance, so the first-login answer is fixed for this player's controller.
     /// </summary>
-    private static bool isFirstCheck = false;
-    private static bool isFirstLoginInToday = false;
+    private bool isFirstCheck = false;
+    private bool isFirstLoginInToday = false;
     private bool isReceived = false;
 
     public EPlayerInfoController(string UID)
@@ -55,8 +53,6 @@ public class EPlayerInfoController
         PlayerReference = PlayerReferenceRoot + UID + slash;
         if (EPlayerInfo_DatabaseReference == null)
         {
-            // Created only on the first instance, so a later instance whose reference already
-            // exists keeps EPlayerInfo null until addNewPlayer replaces it.
             EPlayerInfo = new EPlayerInfo();
             EPlayerInfo_DatabaseReference = FirebaseDatabase.DefaultInstance.GetReference(PlayerReference + EPlayerInfo_Tag);
             EPlayerInfo_DatabaseReference.ValueChanged +=
@@ -231,15 +227,15 @@ public class EPlayerInfoController
         {
             isFirstLoginInToday = !DatabaseUtility.isSameDay(EPlayerInfo.ELastLoginTime);
             isFirstCheck = true;
-        }
 
-        // Every call that returns true writes both daily flags as 1 again.
-        if (isFirstLoginInToday)
-        {
-            setEPlayerDailyFirstSummonGet(1);
-            setEPlayerDailyFirstItemGet(1);
+            // Only the call that decides the answer writes both daily flags as 1, so a later call
+            // does not give back a daily reward already claimed.
+            if (isFirstLoginInToday)
+            {
+                setEPlayerDailyFirstSummonGet(1);
+                setEPlayerDailyFirstItemGet(1);
+            }
         }
-            
 
         return isFirstLoginInToday;
     }

@@ -19,10 +19,9 @@ public class EPlayerInfoLogController
     static string PlayerReferenceRoot = MainDatabase.rootTable + "Player" + "/";
     string PlayerReference = string.Empty;
     /// <summary>
-    /// Static, so only the first instance creates and subscribes the reference; later instances for
-    /// any UID share it.
+    /// Held per instance, so each instance creates and subscribes the reference of its own UID.
     /// </summary>
-    private static DatabaseReference EPlayerInfoLog_DatabaseReference = null;
+    private DatabaseReference EPlayerInfoLog_DatabaseReference = null;
     static string EPlayerInfoLog_Tag = "EPlayerInfoLog" + "/";
 
     public EPlayerInfoLog EPlayerInfoLog;

@@ -24,9 +24,9 @@ public class EPlayerItemPackageController
     static string PlayerReferenceRoot = MainDatabase.rootTable + "Player" + slash;
     private string PlayerReference = string.Empty;
     /// <summary>
-    /// Static and assigned once, so the first UID's path is used for every later instance.
+    /// Held per instance and assigned once, to this UID's path.
     /// </summary>
-    private static DatabaseReference EPlayerItemPackage_DatabaseReference = null;
+    private DatabaseReference EPlayerItemPackage_DatabaseReference = null;
     private static string EPlayerItemPackage_TAG = "EPlayerItemPackage" + slash;
 
     public EPlayerItemPackage EPlayerItemPackage;

@@ -25,7 +25,7 @@ public class EPlayerLeaderboardController
     private static string EPlayerLeaderboard_Tag = "EPlayerLeaderboard" + slash;
     private static string EPlayerLeaderboardGlobal_Tag = "Global";
     private string PlayerReference = string.Empty;
-    private static DatabaseReference EPlayerLeaderboardController_DatabaseReference = null;
+    private DatabaseReference EPlayerLeaderboardController_DatabaseReference = null;
 
     private bool isReceived = false;
 

@@ -16,11 +16,9 @@ public class EPlayerSummonMissionLogController {
     static string PlayerReferenceRoot = MainDatabase.rootTable + "Player" + slash;
 
     /// <summary>
-    /// Static, so it is shared by every instance: only the first constructed controller picks the
-    /// player path, and later instances with another UID keep listening to and writing under the
-    /// first player's node.
+    /// Held per instance, so each controller listens to and writes under its own player's node.
     /// </summary>
-    static DatabaseReference EPlayerSummonMissionLog_DatabaseReference = null;
+    DatabaseReference EPlayerSummonMissionLog_DatabaseReference = null;
 
     static string EPlayerSummonMissionLog_Tag = "EPlayerSummonMissionLog" + slash;
 
@@ -54,8 +52,7 @@ public class EPlayerSummonMissionLogController {
 
         PlayerReference = PlayerReferenceRoot + UID + slash;
 
-        // The listener is attached only once per process because the reference is static; a second
-        // instance adds no second handler.
+        // The listener is attached once per instance, when its reference is made.
         if (EPlayerSummonMissionLog_DatabaseReference == null) {
             EPlayerSummonMissionLog_DatabaseReference = FirebaseDatabase.DefaultInstance
             .GetReference(PlayerReference + EPlayerSummonMissionLog_Tag);

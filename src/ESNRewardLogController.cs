@@ -13,9 +13,9 @@ public class ESNRewardLogController {
     static string PlayerReferenceRoot = MainDatabase.rootTable + "Player" + slash;
 
     /// <summary>
-    /// Static and bound once, so every instance logs under the first UID given.
+    /// Held per instance and bound once, so each instance logs under its own UID.
     /// </summary>
-    static DatabaseReference ESNReward_DatabaseReference = null;
+    DatabaseReference ESNReward_DatabaseReference = null;
 
     static string ESNReward_Tag = "ESNRewardLog" + slash;
 

@@ -12,7 +12,7 @@ public class EStoreLogController {
 
     static string PlayerReferenceRoot = MainDatabase.rootTable + "Player" + slash;
 
-    static DatabaseReference EStoreLog_DatabaseReference = null;
+    DatabaseReference EStoreLog_DatabaseReference = null;
 
     static string EStoreLog_Tag = "EStoreLog" + slash;
 
@@ -36,8 +36,7 @@ public class EStoreLogController {
 
         PlayerReference = PlayerReferenceRoot + UID + slash;
 
-        // isReceived is set only when this instance creates the shared reference; later instances
-        // report false from isReady.
+        // isReceived is set when this instance creates its reference.
         if (EStoreLog_DatabaseReference == null) {
             EStoreLog_DatabaseReference = FirebaseDatabase.DefaultInstance
             .GetReference(PlayerReference + EStoreLog_Tag);

@@ -11,7 +11,7 @@ public class EStorePayLogController {
 
     static string PlayerReferenceRoot = MainDatabase.rootTable + "Player" + slash;
 
-    static DatabaseReference EStorePayLog_DatabaseReference = null;
+    DatabaseReference EStorePayLog_DatabaseReference = null;
 
     static string EStorePayLog_Tag = "EStorePayLog" + slash;
 
@@ -35,8 +35,7 @@ public class EStorePayLogController {
 
         PlayerReference = PlayerReferenceRoot + UID + slash;
 
-        // Only the first instance binds the shared reference and marks itself ready; later ones
-        // report not ready.
+        // Each instance binds its own reference and marks itself ready.
         if (EStorePayLog_DatabaseReference == null) {
             EStorePayLog_DatabaseReference = FirebaseDatabase.DefaultInstance
             .GetReference(PlayerReference + EStorePayLog_Tag);

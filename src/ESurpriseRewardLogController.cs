@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using Firebase.Database;
+using Firebase.Extensions;
 using Firebase.Unity.Editor;
 using Firebase;
 
@@ -15,7 +16,7 @@ public class ESurpriseRewardLogController {
 
     static string PlayerReferenceRoot = MainDatabase.rootTable + "Player" + slash;
 
-    static DatabaseReference ESurpriseReward_DatabaseReference = null;
+    DatabaseReference ESurpriseReward_DatabaseReference = null;
 
     static string ESurpriseReward_Tag = "ESurpriseRewardLog" + slash;
 
@@ -53,9 +54,14 @@ public class ESurpriseRewardLogController {
 
         }
 
-        // One-shot read, repeated after each append; the continuation may run off the main thread
-        // and mutate the table there.
-        ESurpriseReward_DatabaseReference.GetValueAsync().ContinueWith(task => {
+        // One-shot read, repeated after each append; the continuation runs on the main thread, as
+        // the appends that also change the table do.
+        ESurpriseReward_DatabaseReference.GetValueAsync().ContinueWithOnMainThread(task => {
+
+            if (task.IsFaulted || task.IsCanceled) {
+                UnityEngine.Debug.LogError("ESurpriseRewardLogController read failed: " + task.Exception);
+                return;
+            }
 
             // A null result leaves the previous table contents as they are.
             if (task.Result == null) {

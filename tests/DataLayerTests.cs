@@ -103,6 +103,41 @@ public class DataLayerTests
     }
 
     [Fact]
+    public void AControllerForAnotherPlayerLoadsAndWritesItsOwnNode()
+    {
+        game.Do(() => Firebase.Database.FirebaseDatabase.DefaultInstance.GetReference("Player/other/ECrystalWallet/ECrystalCoin").SetValueAsync(40));
+        ECrystalWalletController other = game.Do(() => new ECrystalWalletController("other"));
+        Assert.Equal(40, other.ECrystalWallet.ECrystalCoin);
+        int mine = db.getECrystalWallet().ECrystalCoin;
+        game.Do(() => other.update_ECrystalCoin(45));
+        Assert.Equal(45, (int)game.Files.Database["Player"]["other"]["ECrystalWallet"]["ECrystalCoin"]);
+        Assert.Equal(mine, (int)Saved("ECrystalWallet")["ECrystalCoin"]);
+    }
+
+    [Fact]
+    public void ACountUpdateKeepsTheStoredLevelsOfAPackageEntry()
+    {
+        string entry = "Player/" + game.Files.UID + "/EPlayerExisterPackage/EExister00019";
+        game.Do(() => Firebase.Database.FirebaseDatabase.DefaultInstance.GetReference(entry).SetRawJsonValueAsync(
+            "{\"EExisterCount\":1,\"EExisterFoundStatus\":2,\"EExisterSkillUsageLevel\":3,\"EExisterSummonUsageLevel\":4}"));
+        game.Do(() => db.getEPlayerExisterPackageController().update_EExisterCount("EExister00019", 2));
+        JsonNode saved = Saved("EPlayerExisterPackage")["EExister00019"];
+        Assert.Equal((2, 3, 4), ((int)saved["EExisterCount"], (int)saved["EExisterSkillUsageLevel"], (int)saved["EExisterSummonUsageLevel"]));
+    }
+
+    [Fact]
+    public void TheDailyFlagsAreSetOnlyOnTheFirstCheckOfTheDay()
+    {
+        game.Do(() => Firebase.Database.FirebaseDatabase.DefaultInstance.GetReference("Player/daily/EPlayerInfo/ELastLoginTime").SetValueAsync(GameRun.Now - 86400));
+        EPlayerInfoController daily = game.Do(() => new EPlayerInfoController("daily"));
+        Assert.True(game.Do(() => daily.todayIsFirstLogin()));
+        game.Do(() => daily.setEPlayerDailyFirstSummonGet(0));
+        game.Do(() => daily.todayIsFirstLogin());
+        JsonNode info = game.Files.Database["Player"]["daily"]["EPlayerInfo"];
+        Assert.Equal((0, 1), ((int)info["EPlayerIsDailyFirstSummonGet"], (int)info["EPlayerIsDailyFirstItemGet"]));
+    }
+
+    [Fact]
     public void ACollectionCounterCountsEachSummon()
     {
         game.Do(() => db.getEExisterSummonCollection().implementAddEExisterIDCollection("EExister00005"));
