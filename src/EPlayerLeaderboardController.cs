@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using Firebase.Database;
+using Firebase.Extensions;
 using Firebase.Unity.Editor;
 
 public class EPlayerLeaderboardController
@@ -142,11 +143,10 @@ public class EPlayerLeaderboardController
 
         if (EPlayerLeaderboardController_DatabaseReference != null)
         {
-            EPlayerLeaderboardController_DatabaseReference.Child(location).SetValueAsync(score).ContinueWith(task =>
+            EPlayerLeaderboardController_DatabaseReference.Child(location).SetValueAsync(score).ContinueWithOnMainThread(task =>
             {
-                // Task.IsCompleted is also true for faulted or cancelled tasks, so the total is
-                // recomputed after a failed write too.
-                if (task.IsCompleted)
+                // Task.IsCompleted is also true for faulted or cancelled tasks, so those are left out.
+                if (task.IsCompleted && !task.IsFaulted && !task.IsCanceled)
                 {
                     updateEPlayerLeaderboardGlobalScore();
                     Debug.Log("saveEPlayerLeaderboardScore IsCompleted");

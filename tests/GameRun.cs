@@ -9,8 +9,8 @@ using System.Text.Json.Nodes;
 
 /// <summary>
 /// Plays the game through its start program (example/) in a child process, on a working copy of
-/// the database of its own. Every controller keeps its database reference in a static field, so one
-/// process holds one player and one MainDatabase; each run is a fresh start of the game.
+/// the database of its own. MainDatabase is built once per process, so one process holds one
+/// player; each run is a fresh start of the game.
 /// </summary>
 public sealed class GameRun
 {

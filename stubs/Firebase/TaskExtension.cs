@@ -12,5 +12,10 @@ namespace Firebase.Extensions
         {
             return task.ContinueWith(continuation, MainThread.Scheduler);
         }
+
+        public static Task ContinueWithOnMainThread(this Task task, Action<Task> continuation)
+        {
+            return task.ContinueWith(continuation, MainThread.Scheduler);
+        }
     }
 }
