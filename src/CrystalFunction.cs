@@ -249,10 +249,9 @@ public class CrystalFunction : MonoBehaviour
         while (enumerator.MoveNext()){
             string key = enumerator.Key.ToString();
 
-            // Returns from the whole method, which also skips the Wi-Fi pass and
-            // addRandomCrystaler.
+            // A key already in the list is skipped; the other entries are still added.
             if(crystalObjectListContainMac(key)){
-                return;
+                continue;
             }
             WorldCrystal world = (WorldCrystal)needToAddWorldCrystalInGPS[key];
 
@@ -314,7 +313,7 @@ public class CrystalFunction : MonoBehaviour
 		while (enumeratorWiFi.MoveNext()){
 			string key = enumeratorWiFi.Key.ToString();
 			if(crystalObjectListContainMac(key)){
-                return;
+                continue;
             }
 			WorldCrystal world = (WorldCrystal)needToAddWorldCrystalInWiFi[key];
 			

@@ -68,7 +68,7 @@ public class EnergyBar : MonoBehaviour
             {
                 isMpFull = false;
                 // Entering the not-full state starts one Invoke chain; the isMpFull flag keeps a
-                // second chain from starting.
+                // second chain from starting, and MpRecoveryFirstTime drops any pending call.
                 MpRecoveryFirstTime();
             }
         }
@@ -138,6 +138,8 @@ public class EnergyBar : MonoBehaviour
         // The time stamp is reset after the catch-up grant so the same elapsed time is not counted
         // again.
         MainDatabase.getInstance().getEPlayerConditionController().update_EMPLastUpateTime();
+        // A call still pending from the chain that ran before MP was full is dropped.
+        CancelInvoke("MpRecovery");
         Invoke("MpRecovery", (int)mpRecoveryCycle);
     }
 

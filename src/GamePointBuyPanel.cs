@@ -37,9 +37,12 @@ public class GamePointBuyPanel : MonoBehaviour {
 
     /// <summary>
     /// Buy runs before the close animation starts, so the trade is granted even if the panel is
-    /// closed early.
+    /// closed early. A tap while the panel is already closing buys nothing.
     /// </summary>
     public void OK (){
+        if (anime.clip.name == "ItemPanelDisappear") {
+            return;
+        }
         card.GetComponent<GamePointCard>().Buy();
         ClosePanel();
     }

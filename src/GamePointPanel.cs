@@ -17,6 +17,12 @@ public class GamePointPanel : MonoBehaviour {
         medalAmountText.text = "持有數量: " + MainDatabase.getInstance().getEGamePoint().EGamePointTotal;
 
 
+        // Cards from an earlier enable are dropped, so the list is built afresh.
+        foreach (GameObject oldCard in cardHashtable.Values) {
+            Destroy (oldCard);
+        }
+        cardHashtable.Clear();
+
         // 取得兌換清單
         Hashtable notCompleteGamePointReward = MainDatabase.getInstance().getEGamePointRewardTableConfig().getNotCompleteEGamePointRewardConfigHashtable();
         // 讀取兌換清單的兌換物品id
@@ -63,8 +69,6 @@ public class GamePointPanel : MonoBehaviour {
                     // 實例化兌換卡
                     GameObject card = Instantiate (gamePointCard, this.transform,false);
                     card.GetComponent<GamePointCard> ().SetCard (key, rewardConfig);
-                    // Hashtable.Add throws on a duplicate key. If cards from an earlier enable
-                    // were kept, re-enabling would hit this.
                     cardHashtable.Add(key, card);
                 } 
             }

@@ -18,8 +18,12 @@ public class GuardianUnlock : MonoBehaviour {
 	
 	void Update () {
 		if(MainDatabase.getInstance().isReady()){
-			UnlockFullCheck();
-			DrawUnlock();
+			// Countdown runs on the timer's thread; the lock keeps it from changing cdTime and the
+			// charges while this frame does.
+			lock(timerLock){
+				UnlockFullCheck();
+				DrawUnlock();
+			}
 		}
 	}
 
@@ -57,6 +61,7 @@ public class GuardianUnlock : MonoBehaviour {
 	private bool isTimerSet;													//設定用計時器
 	private bool isNewerClick = false;
 	private System.Timers.Timer timer;
+	private object timerLock = new object();
 
 
 	/*解除執行續檢查*/
@@ -123,7 +128,9 @@ public class GuardianUnlock : MonoBehaviour {
 				CrystalFunction.view_Radar_Particle(true);
 				CrystalFunction.clockRefresh();
 				CrystalFunction.isActive = true;
-				GameControler.UseUnlock(1);
+				lock(timerLock){
+					GameControler.UseUnlock(1);
+				}
 				// Restarts the idle hint loop so the animation waits a full interval after a
 				// wake-up.
 				CancelInvoke();
@@ -140,11 +147,13 @@ public class GuardianUnlock : MonoBehaviour {
 
 	/*計時器*/
 	private void Countdown(object source, ElapsedEventArgs e){
-		if(!this.isUnlockFull){
-			if(cdTime > 0){ 
-				cdTime = cdTime - 1;
-			}else{
-				Recovery();
+		lock(timerLock){
+			if(!this.isUnlockFull){
+				if(cdTime > 0){ 
+					cdTime = cdTime - 1;
+				}else{
+					Recovery();
+				}
 			}
 		}
 	}
@@ -156,6 +165,10 @@ public class GuardianUnlock : MonoBehaviour {
 			timer.Dispose();
 			timer = null;
 		}
+	}
+
+	void OnDestroy(){
+		CloseTimer();
 	}
 
 	/*畫倒數圓形*/

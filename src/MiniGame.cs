@@ -131,6 +131,8 @@ public class MiniGame : MonoBehaviour
         scoreText.text = score.ToString();
         leftTime = 60;
         run = true;
+        // A CreateItem still pending from the last round is dropped, so one chain spawns items.
+        CancelInvoke("CreateItem");
         // run has to be true before this call, or CreateItem would not reschedule itself.
         Invoke("CreateItem", 0);
         gameOverText.SetActive(false);

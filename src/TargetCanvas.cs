@@ -153,7 +153,8 @@ public class TargetCanvas : MonoBehaviour {
 			int cost = (int)(hpCost * Mathf.Clamp((100 + extraHpCost) * 0.01f , 0 , float.MaxValue));
 			if(MainDatabase.getInstance().getEPlayerCondition().EHP >= cost){
 				SEControl.Play(Resources.Load<AudioClip>(SEControl.clickSummonPath));
-				// The pointer pauses for one second after a paid tap, then pointerRun restarts it.
+				// The pointer pauses for one second after a paid tap, then pointerRun restarts it
+				// unless the summon has ended.
 				NewSummonBar.run = false;
 				StartCoroutine(pointerRun());
 
@@ -196,14 +197,15 @@ public class TargetCanvas : MonoBehaviour {
 			
 		}else{
 			
-			// A tap while the pointer is stopped only restarts it, at no cost.
-			NewSummonBar.run = true;
+			// A tap while the pointer is paused only restarts it, at no cost, unless the summon has
+			// ended.
+			NewSummonBar.run = Timer.run;
 		}
 	}
 
 	IEnumerator pointerRun(){
 			yield return new WaitForSeconds(1);
-			NewSummonBar.run = true;
+			NewSummonBar.run = Timer.run;
 	}
 
 	public void GainEnergyBySkill(int energy){

@@ -175,6 +175,17 @@ public class ItemsTests
     }
 
     [Fact]
+    public void GamePointConfirmTappedAgainWhileClosingBuysOnce()
+    {
+        GameRun run = GameRun.ExistingPlayer();
+        run.EditPlayer(p => p["EGamePoint"]["EGamePointTotal"] = 50);
+        run.Play(Start + "tap GamePointButton\ntap GamePointCard(Clone)\ntap GPBuyOK\ntap GPBuyOK\nwait 1\n");
+        Assert.Equal(40, (int)run.Player["EGamePoint"]["EGamePointTotal"]);
+        Assert.Equal(8, Item(run, "EItem00001"));
+        Assert.Single(run.Player["EGamePointUseLog"]["EGamePointReward000001"].AsObject());
+    }
+
+    [Fact]
     public void GamePointDrawRewardOpensADraw()
     {
         GameRun run = GameRun.ExistingPlayer();
@@ -239,5 +250,16 @@ public class SkillTests
         Assert.Contains("[ToastText] 魂能不足", Host.Texts());
         Host.LoadScene("RadarScene");
         Host.Run(1);
+    }
+
+    [Fact]
+    public void GamePointPanelDisabledAndEnabledAgainListsItsCardsOnce()
+    {
+        GameObject panel = game.Do(() => Object.Instantiate(Resources.Load<GameObject>("Prefabs/common/GamePoint/GamePointPanel"),
+            GameObject.Find("Menu Canvas").transform, false));
+        int cards = panel.GetComponentsInChildren<GamePointCard>().Length;
+        game.Do(() => { panel.SetActive(false); panel.SetActive(true); });
+        Assert.Equal(cards, panel.GetComponentsInChildren<GamePointCard>().Length);
+        game.Do(() => Object.Destroy(panel));
     }
 }

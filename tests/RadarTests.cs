@@ -65,6 +65,21 @@ public class RadarTests
     }
 
     [Fact]
+    public void WorldCrystalsKeyedLikeASlotLeaveTheOtherCrystalsOnTheRadar()
+    {
+        GameRun run = AtTheWorldCrystals();
+        run.Settings["GAME_WIFI_SCAN"] += ";6,8";
+        run.Edit(db =>
+        {
+            db["WorldCrystalGPS"]["5"] = db["WorldCrystalGPS"]["EWorldCrystalGPS000001"].DeepClone();
+            db["WorldCrystal"]["6"] = db["WorldCrystal"]["AA:BB:CC:DD:EE:03"].DeepClone();
+        });
+        run.Play(Start + "touch AA:BB:CC:DD:EE:03\n");
+        Assert.DoesNotContain("(nothing to touch)", run.Output);
+        Assert.Contains("Random Crystaler type", run.Output);
+    }
+
+    [Fact]
     public void GpsCrystalsBeyond100mOrOutsideTheirWindowStayAway()
     {
         GameRun run = AtTheWorldCrystals("25.0339,121.5654");

@@ -149,4 +149,18 @@ public class SoundTests
         Assert.True(se.isPlaying);
         Assert.Equal(1, (int)game.Files.Player["EPlaySetting"]["EAudioSound"]);
     }
+    [Fact]
+    public void MpThatFillsAndDropsBeforeTheNextRecoveryComesBackOnceEvery30Seconds()
+    {
+        GameRun run = GameRun.ExistingPlayer();
+        run.EditPlayer(p =>
+        {
+            p["EPlayerCondition"]["EMP"] = 990;
+            p["EPlayerCondition"]["EMPLastUpateTime"] = GameRun.Now;
+            p["EPlayerItemPackage"]["EItem00004"] = 1;
+        });
+        // MP is full after 30 s, with the next recovery still due; the charm then raises the max.
+        run.Play("wait 4\ntap BoardOK\nwait 31\ntap ItemButton\ntap EItem00004 OnUseClick\nwait 32\n");
+        Assert.Equal(new[] { "1010/1600" }, run.Texts("MPText"));
+    }
 }

@@ -1,6 +1,8 @@
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
+using Stubs;
+using UnityEngine;
 using Xunit;
 
 /// <summary>Job 10 (summon), 11 (share), 22 (mini game), 21 (rankings), 23 (summon ad retry), 24 (screenshot), 25 (AR).</summary>
@@ -36,6 +38,16 @@ public class SummonTests
         Assert.Equal(new[] { "5" }, run.Texts("ResultGP"));
         Assert.Equal(150, (int)run.Player["EPlayerCondition"]["EExp"]);
         Assert.Equal(55, (int)run.Player["EGamePoint"]["EGamePointTotal"]);
+    }
+
+    [Fact]
+    public void TapsAfterTheSummonEndedCostNothing()
+    {
+        GameRun run = GameRun.ExistingPlayer();
+        // The second tap ends the summon; the pointer stays stopped, so later taps neither restart
+        // it nor cost HP.
+        run.Play(Summon + "tap TargetButton\nwait 0.1\ntap TargetButton\n");
+        Assert.Equal(900, (int)run.Player["EPlayerCondition"]["EHP"]);
     }
 
     [Fact]
@@ -188,5 +200,34 @@ public class SummonTests
             ["EScore"] = score, ["EUpdateTime"] = "t", ["EMail"] = name + "@example.com",
             ["ELoginName"] = name, ["ENickName"] = name, ["EUID"] = name,
         };
+    }
+}
+
+/// <summary>
+/// The mini game's items are counted on its objects, so it runs in the test process's game, in the
+/// summon scene, which then goes back to the radar.
+/// </summary>
+[Collection("in-process game")]
+public class MiniGameAgainTests
+{
+    public MiniGameAgainTests(InProcessGame game)
+    {
+    }
+
+    [Fact]
+    public void AgainRightAfterGameOverSpawnsAtTheUsualRate()
+    {
+        MiniGame.isMiniGameOn = true;
+        Host.LoadScene("SummonScene");
+        // Again as soon as the round is over, while its next item is still to come.
+        Assert.True(Host.RunUntil(() => GameObject.Find("MiniGameAgain") != null, 31));
+        Assert.True(Host.Tap("MiniGameAgain"));
+        // One item every 0.5 to 1.5 s, each living 10 s: about 10 on screen, not about 20.
+        Host.Run(12);
+        int items = 0;
+        Host.Call(() => items = GameObject.Find("MiniGame").GetComponentsInChildren<LostItem>().Length);
+        Assert.InRange(items, 1, 15);
+        Host.LoadScene("RadarScene");
+        Host.Run(1);
     }
 }
