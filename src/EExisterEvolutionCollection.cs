@@ -44,11 +44,6 @@ public class EExisterEvolutionCollection
     {
         iniEExisterIDLogCollection(EExisterID);
     }
-    //Step three, update the accumulation time of EExister evolution
-    private void addEExisterIDCollection(int times)
-    {
-        EExisterEvolutionCollection_DatabaseReference.SetValueAsync(times);
-    }
     //is the manager ready for a request
     public bool isReady()
     {

@@ -45,11 +45,6 @@ public class EExisterGuardianCollection
     {
         iniEExisterIDLogCollection(EExisterID);
     }
-    //Step three, update the accumulation time of EExister guardian
-    private void addEExisterIDCollection(int times)
-    {
-        EExisterGuardianCollection_DatabaseReference.SetValueAsync(times);
-    }
     //is the manager ready for a request
     public bool isReady()
     {

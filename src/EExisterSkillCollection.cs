@@ -45,11 +45,6 @@ public class EExisterSkillCollection
     {
         iniEExisterIDLogCollection(EExisterID);
     }
-    //Step three, update the accumulation time of EExister skill
-    private void addEExisterIDCollection(int times)
-    {
-        EExisterSkillCollection_DatabaseReference.SetValueAsync(times);
-    }
     //is the manager ready for a request
     public bool isReady()
     {

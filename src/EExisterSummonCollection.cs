@@ -44,11 +44,6 @@ public class EExisterSummonCollection
     {
         iniEExisterIDLogCollection(EExisterID);
     }
-    //Step three, update the accumulation time of EExister summon
-    private void addEExisterIDCollection(int times)
-    {
-        EExisterSummonCollection_DatabaseReference.SetValueAsync(times);
-    }
     //is the manager ready for a request
     public bool isReady()
     {

@@ -48,10 +48,6 @@ public class FestivalEventSummonCollection{
 		iniFestivalEventSummonLogCollection(EExisterLocation);
 	}
 
-	private void addEExisterIDCollection(int times){
-		FestivalEventSummon_DatabaseReference.SetValueAsync (times);
-	}
-
 	public bool isReady(){
 		return isReceived;
 	}

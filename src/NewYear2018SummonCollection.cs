@@ -49,10 +49,6 @@ public class NewYear2018SummonCollection {
 		iniNewYear2018SummonLogCollection(EExisterMac);
 	}
 
-	private void addEExisterIDCollection(int times){
-		NewYear2018Summon_DatabaseReference.SetValueAsync (times);
-	}
-
 	public bool isReady(){
 		return isReceived;
 	}
