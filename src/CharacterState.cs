@@ -340,23 +340,23 @@ public class CharacterState : MonoBehaviour
         switch (character.SummonAttribute)
         {
             // Attributes 1 to 5 map to the same five materials that evolution consumes.
-            case 1:
+            case Attribute.FIRE:
                 itemID = "EItem00023";
                 break;
 
-            case 2:
+            case Attribute.WATER:
                 itemID = "EItem00024";
                 break;
 
-            case 3:
+            case Attribute.WOOD:
                 itemID = "EItem00025";
                 break;
 
-            case 4:
+            case Attribute.LIGHT:
                 itemID = "EItem00026";
                 break;
 
-            case 5:
+            case Attribute.DARK:
                 itemID = "EItem00027";
                 break;
 
@@ -374,7 +374,7 @@ public class CharacterState : MonoBehaviour
         {
             Destroy(GameObject.Find(character.SummonName));
 
-            MainDatabase.getInstance().getEPlayerExisterBookController().update_EExisterFoundStatus(key, 3);
+            MainDatabase.getInstance().getEPlayerExisterBookController().update_EExisterFoundStatus(key, EExisterInfo.EXISTER_NO_ONE);
 
             Back();
         }
