@@ -136,7 +136,7 @@ public class CharacterState : MonoBehaviour
         mpImage.fillAmount = (character.SummonPara2 * (1 + levelRate)) / 1000;
 
         //set exist skill info
-        ESkillConfig skill = MainDatabase.getInstance().getESkillConfig(character.SummonSkill) as ESkillConfig;
+        ESkillConfig skill = MainDatabase.getInstance().getESkillConfig(character.SummonSkill);
         int skillUsageTime = exist_info.EExisterSkillUsageTimes;
         int skillUsageMin = MainDatabase.getInstance().getEExisterSkillLevelConfig(exist_info.EExisterSkillUsageLevel - 1).UsageMax;
         int skillUsageMax = MainDatabase.getInstance().getEExisterSkillLevelConfig(exist_info.EExisterSkillUsageLevel).UsageMax;

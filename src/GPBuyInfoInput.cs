@@ -26,7 +26,7 @@ public class GPBuyInfoInput : MonoBehaviour {
         this.name = "GPBuyInfoInput";
         IsPanelsOnBoard.gpBuyInfoInput = true;
         // Shows a notice every time the form opens. The notice is parented to this form.
-        GameObject warninging =  Instantiate(warningPanel, this.transform,false);
+        Instantiate(warningPanel, this.transform,false);
         // Saved player details fill the default texts. Null fields keep the prefab's default text.
         if(MainDatabase.getInstance().getEPlayerInfoLogController().EPlayerInfoLog != null){
                 if(MainDatabase.getInstance().getEPlayerInfoLogController().EPlayerInfoLog.PlayerName != null )

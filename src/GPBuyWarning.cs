@@ -14,6 +14,6 @@ public class GPBuyWarning : MonoBehaviour {
     }
 
     public void Privacy(){
-        GameObject privacy = Instantiate(privacyPanel, GameObject.Find("Menu Canvas").transform,false);
+        Instantiate(privacyPanel, GameObject.Find("Menu Canvas").transform,false);
     }
 }

@@ -154,7 +154,6 @@ public class Item_Skill : MonoBehaviour
                     // A usage flag of 0 means the boost is not active. Setting it to 1 blocks a
                     // second boost while one is running.
                     if (MainDatabase.getInstance().getEPlayerConditionUsage().EHP_Usage == 0) {
-                        int MaxHP = MainDatabase.getInstance().getEPlayerCondition().EMaxHP;
                         MainDatabase.getInstance().getEPlayerConditionUsageController().update_EHP_Usage(1);
                         MainDatabase.getInstance().getEPlayerConditionUsageController().update_EHP_Limit(500);
                         GameObject.Find("InformationBar").GetComponent<EnergyBar>().HpMpChangedCheck();
@@ -165,7 +164,6 @@ public class Item_Skill : MonoBehaviour
                 //Increase MP Max Temporary
                 case "C_MaxMP30Min":
                     if (MainDatabase.getInstance().getEPlayerConditionUsage().EMP_Usage == 0) {
-                        int MaxMP = MainDatabase.getInstance().getEPlayerCondition().EMaxMP;
                         MainDatabase.getInstance().getEPlayerConditionUsageController().update_EMP_Usage(1);
                         MainDatabase.getInstance().getEPlayerConditionUsageController().update_EMP_Limit(500);
                         // When MP is already at the old maximum, its last update time is refreshed
@@ -212,7 +210,7 @@ public class Item_Skill : MonoBehaviour
                 //Reset Guardian Change Time
                 case "C_GuardianTimeReset":
                     // A stored time of 0 lets the guardian be changed again right away.
-                    MainDatabase.getInstance().getEPlayerConditionGuardianController().update_EGuardianChangeLastUpateTime((double)0);
+                    MainDatabase.getInstance().getEPlayerConditionGuardianController().update_EGuardianChangeLastUpateTime(0);
                     useSuccess = true;
                     break;
 

@@ -257,8 +257,7 @@ public class TargetCanvas : MonoBehaviour {
 	/// </summary>
 	public void SummonFail(){
 		Stop();
-		ResultPanel resultPanel_r = resultPanel.GetComponent<ResultPanel>();
-		resultPanel_r.SummonFail(targetKey);
+		resultPanel.GetComponent<ResultPanel>().SummonFail(targetKey);
 		resultPanel.SetActive(true);
 	}
 
