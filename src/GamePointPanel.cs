@@ -27,10 +27,10 @@ public class GamePointPanel : MonoBehaviour {
         Hashtable notCompleteGamePointReward = MainDatabase.getInstance().getEGamePointRewardTableConfig().getNotCompleteEGamePointRewardConfigHashtable();
         // 讀取兌換清單的兌換物品id
         MainDatabase.getInstance().getGPRewardInfoCollection().registerUpdateUI(() => updateCardUI());
-        ArrayList equipmentKeyList = new ArrayList(notCompleteGamePointReward.Keys);
+        ArrayList rewardKeyList = new ArrayList(notCompleteGamePointReward.Keys);
         // The keys are sorted so cards appear in a stable order by reward ID.
-        equipmentKeyList.Sort();
-        foreach (string key in equipmentKeyList){
+        rewardKeyList.Sort();
+        foreach (string key in rewardKeyList){
             EGamePointRewardConfig rewardConfig = (EGamePointRewardConfig)notCompleteGamePointReward[key];
             int rewardTime = MainDatabase.getInstance().getEGamePointUseLogController().getEGamePointRewardTimes(rewardConfig.EGamePointRewardID);
 
@@ -40,9 +40,9 @@ public class GamePointPanel : MonoBehaviour {
 
                 // 兩者合計只能兌換兩次
                 if (key == "EGamePointReward000001" || key == "EGamePointReward000002"){
-                    int yistTimes1 =  MainDatabase.getInstance().getEGamePointUseLogController().getEGamePointRewardTimes("EGamePointReward000001");
-                    int twoTimes = MainDatabase.getInstance().getEGamePointUseLogController().getEGamePointRewardTimes("EGamePointReward000002");
-                    if(yistTimes1 + twoTimes >= 2){
+                    int firstTimes =  MainDatabase.getInstance().getEGamePointUseLogController().getEGamePointRewardTimes("EGamePointReward000001");
+                    int secondTimes = MainDatabase.getInstance().getEGamePointUseLogController().getEGamePointRewardTimes("EGamePointReward000002");
+                    if(firstTimes + secondTimes >= 2){
                         continue;
                     }
                 }

@@ -144,14 +144,14 @@ public class MiniGame : MonoBehaviour
 
         // The round's score is added to the stored totals, so leaderboards grow with each game and
         // hold cumulative sums.
-        long localMax = MainDatabase.getInstance().getEPlayerLeaderboardController().getEPlayerLeaderboardScoreByLocation(GPSUtility.getLocationSingleString()) + score;
-        long localGroupMax = MainDatabase.getInstance().getEPlayerLeaderboardController().getEPlayerLeaderboardScoreByLocation(GPSUtility.getLocationGroupString()) + score;
-        long globalMax = MainDatabase.getInstance().getEPlayerLeaderboardController().getEPlayerLeaderboardScoreByGlobal() + score;
-        MainDatabase.getInstance().getEPlayerLeaderboardController().saveEPlayerLeaderboardScore(GPSUtility.getLocationSingleString(), localMax);
-        MainDatabase.getInstance().getEPlayerLeaderboardController().saveEPlayerLeaderboardScore(GPSUtility.getLocationGroupString(), localGroupMax);
+        long localTotal = MainDatabase.getInstance().getEPlayerLeaderboardController().getEPlayerLeaderboardScoreByLocation(GPSUtility.getLocationSingleString()) + score;
+        long localGroupTotal = MainDatabase.getInstance().getEPlayerLeaderboardController().getEPlayerLeaderboardScoreByLocation(GPSUtility.getLocationGroupString()) + score;
+        long globalTotal = MainDatabase.getInstance().getEPlayerLeaderboardController().getEPlayerLeaderboardScoreByGlobal() + score;
+        MainDatabase.getInstance().getEPlayerLeaderboardController().saveEPlayerLeaderboardScore(GPSUtility.getLocationSingleString(), localTotal);
+        MainDatabase.getInstance().getEPlayerLeaderboardController().saveEPlayerLeaderboardScore(GPSUtility.getLocationGroupString(), localGroupTotal);
         EPlayerInfo eplayerInfo = MainDatabase.getInstance().getEPlayerInfo();
-        MainDatabase.getInstance().getELeaderboardGlobalCollection().saveGlobalScore(globalMax, DatabaseUtility.getUpateTimeString(), eplayerInfo.EPlayerEmail, eplayerInfo.ELoginName, eplayerInfo.ENickName, eplayerInfo.EUID);
-        MainDatabase.getInstance().getELeaderboardLocalCollection().saveLocalScore(GPSUtility.getLocationGroupString(), localGroupMax, DatabaseUtility.getUpateTimeString(), eplayerInfo.EPlayerEmail, eplayerInfo.ELoginName, eplayerInfo.ENickName, eplayerInfo.EUID);
+        MainDatabase.getInstance().getELeaderboardGlobalCollection().saveGlobalScore(globalTotal, DatabaseUtility.getUpateTimeString(), eplayerInfo.EPlayerEmail, eplayerInfo.ELoginName, eplayerInfo.ENickName, eplayerInfo.EUID);
+        MainDatabase.getInstance().getELeaderboardLocalCollection().saveLocalScore(GPSUtility.getLocationGroupString(), localGroupTotal, DatabaseUtility.getUpateTimeString(), eplayerInfo.EPlayerEmail, eplayerInfo.ELoginName, eplayerInfo.ENickName, eplayerInfo.EUID);
 
 
         GameObject.Find("SceneControl").GetComponent<SceneControl>().fromSummonToRadarScene();

@@ -79,20 +79,20 @@ public class RankingPanel : MonoBehaviour
         CleanRankingList();
         for(int i=0; i<globalRankingList.Count; i++){
             ELeaderboardGlobalContent data = (ELeaderboardGlobalContent)globalRankingList[i];
-            GameObject introCard = Instantiate(Resources.Load<GameObject>("Prefabs/common/Ranking/RankingCard"), content.transform, false);
+            GameObject card = Instantiate(Resources.Load<GameObject>("Prefabs/common/Ranking/RankingCard"), content.transform, false);
             // Ranks are 1-based from list order, so the server list must already be sorted; the
             // score is cast to int for display.
-            introCard.GetComponent<RankingCard>().SetCard(i+1, data.ENickName, (int)data.EScore);
-            RankingCardList.Add(introCard);
+            card.GetComponent<RankingCard>().SetCard(i+1, data.ENickName, (int)data.EScore);
+            RankingCardList.Add(card);
         }
     }
     private void ShowLocalRanking(){
         CleanRankingList();
         for(int i=0; i<localRankingList.Count; i++){
             ELeaderboardLocalContent data = (ELeaderboardLocalContent)localRankingList[i];
-            GameObject introCard = Instantiate(Resources.Load<GameObject>("Prefabs/common/Ranking/RankingCard"), content.transform, false);
-            introCard.GetComponent<RankingCard>().SetCard(i+1, data.ENickName, (int)data.EScore);
-            RankingCardList.Add(introCard);
+            GameObject card = Instantiate(Resources.Load<GameObject>("Prefabs/common/Ranking/RankingCard"), content.transform, false);
+            card.GetComponent<RankingCard>().SetCard(i+1, data.ENickName, (int)data.EScore);
+            RankingCardList.Add(card);
         }
     }
 

@@ -21,7 +21,7 @@ public class TargetCanvas : MonoBehaviour {
 	private int hpCost = 100;
 	public GameObject comboImage;
 	public GameObject targetObject;
-	private float objectLvevl = 10;
+	private float objectLevel = 10;
 	private int gainEnergyRatio = 100;
 	private int extraHpCost = 0;
 	private SummonProcess process;
@@ -79,7 +79,7 @@ public class TargetCanvas : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update(){ 
-		if(targetLevel != objectLvevl){
+		if(targetLevel != objectLevel){
 			DrawTargetLevel();
 		}
 		// The flags are set elsewhere and handled here once per frame. Each flag is cleared first,
@@ -117,13 +117,13 @@ public class TargetCanvas : MonoBehaviour {
 	public void DrawTargetLevel(){
 		targetLevel = Mathf.Clamp(targetLevel, 1 ,10);
 		// Snap to the goal once close, so Update stops calling this.
-		if(Mathf.Abs(targetLevel - objectLvevl) < 0.0001f){
-			objectLvevl = targetLevel;
+		if(Mathf.Abs(targetLevel - objectLevel) < 0.0001f){
+			objectLevel = targetLevel;
         }else{
 			// Eases 40% of the gap per frame, e.g. 10 toward 5 goes 8, then 6.8. Depth z = 10 +
 			// (10 − level), so level 10 gives z 10 and level 1 gives z 19.
-			objectLvevl = Mathf.Lerp(objectLvevl, targetLevel ,0.4f);
-            this.gameObject.transform.position = new Vector3(0, 0, 10 + (10 - objectLvevl));
+			objectLevel = Mathf.Lerp(objectLevel, targetLevel ,0.4f);
+            this.gameObject.transform.position = new Vector3(0, 0, 10 + (10 - objectLevel));
             SetSummonBar();
     	}
 
@@ -131,13 +131,13 @@ public class TargetCanvas : MonoBehaviour {
 
 	public void SetSummonBar(){
 		// Above 6 uses bar 0, above 3 up to 6 uses bar 1, and 3 or below uses bar 2.
-		if(objectLvevl > 6){
+		if(objectLevel > 6){
             NewSummonBar.DrawDifficulty(0);
 
-		}else if(objectLvevl <= 6 && objectLvevl > 3){
+		}else if(objectLevel <= 6 && objectLevel > 3){
             NewSummonBar.DrawDifficulty(1);
 
-		}else if(objectLvevl <= 3){
+		}else if(objectLevel <= 3){
             NewSummonBar.DrawDifficulty(2);
 
 		}			
