@@ -2,7 +2,7 @@ using System.Linq;
 using System.Text.Json.Nodes;
 using Xunit;
 
-/// <summary>Jobs 14 (creature list and details), 15 (guardian), 16 (conversion), 17 (evolution), 18 (book).</summary>
+/// <summary>The creature list and details, the guardian, conversion, evolution and the book.</summary>
 public class CreatureTests
 {
     /// <summary>The board closed, then the menu button's handler.</summary>

@@ -4,7 +4,7 @@ using Stubs;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 19 (store), 13 (item bag), 12 (item use), 20 (game-point exchange) and the draw.</summary>
+/// <summary>The store, the item bag, item use, the game-point exchange and the draw.</summary>
 public class ItemsTests
 {
     private const string Start = "wait 4\ntap BoardOK\n";

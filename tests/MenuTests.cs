@@ -3,7 +3,7 @@ using Stubs;
 using UnityEngine.Advertisements;
 using Xunit;
 
-/// <summary>Job 26 (menu panels, back key, quit panel), 23 (radar ad), 3 (copyright in the radar) and the ad test screen.</summary>
+/// <summary>The menu panels, the back key, the quit panel, the radar's ad, the copyright in the radar and the ad test screen.</summary>
 public class MenuTests
 {
     /// <summary>The screens the last Play printed, each with the log that follows it.</summary>

@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using Xunit;
 
-/// <summary>Job 8 (radar: crystals, waking, refresh, charges) and 9 (touching a crystal).</summary>
+/// <summary>The radar (crystals, waking, refresh, charges) and touching a crystal.</summary>
 public class RadarTests
 {
     private const string Asleep = "請先點選左上角守護者圖像將水晶喚醒";

@@ -5,7 +5,7 @@ using Stubs;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Start-up (1), status gate (2), copyright consent (3), daily reward (5), board (6), HUD (7).</summary>
+/// <summary>Start-up, the status gate, copyright consent, the daily reward, the board and the HUD.</summary>
 public class StartUpTests
 {
     private static string Scene(string screenHeader)
@@ -118,7 +118,7 @@ public class StartUpTests
     }
 }
 
-/// <summary>Sound (27): the BGM and SE follow the player's settings.</summary>
+/// <summary>Sound: the BGM and SE follow the player's settings.</summary>
 [Collection("in-process game")]
 public class SoundTests
 {

@@ -5,7 +5,7 @@ using Stubs;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 10 (summon), 11 (share), 22 (mini game), 21 (rankings), 23 (summon ad retry), 24 (screenshot), 25 (AR).</summary>
+/// <summary>The summon, the share, the mini game, the rankings, the summon's ad retry, the screenshot and AR.</summary>
 public class SummonTests
 {
     // The radar, then the summon scene of the default target (EExister00001: 100 energy, 3 × 20 s).

@@ -2,7 +2,7 @@ using System.Linq;
 using System.Text.Json.Nodes;
 using Xunit;
 
-/// <summary>Job 4 (the new-player tutorial).</summary>
+/// <summary>The new-player tutorial.</summary>
 public class TutorialTests
 {
     /// <summary>The story's two lines (each typed in about 3 s), to the guardian choice.</summary>
