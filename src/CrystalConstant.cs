@@ -116,7 +116,7 @@ public class CrystalConstant : MonoBehaviour {
 		// Upper bound is exclusive, so only indices 0-4, the five normal modes, are drawn with
 		// equal odds.
 		int CrystalOddsGroup = Random.Range(0,5);
-		int Crystal_Mode = CRYSTAL_MODE_GROUP[(CrystalOddsGroup)];
+		int Crystal_Mode = CRYSTAL_MODE_GROUP[CrystalOddsGroup];
 
 		if(Crystal_Mode == CRYSTAL_MODE_NORMAL_001) 
 			return (GameObject)Instantiate(Resources.Load("Prefabs/Radar/CrystalMode/CRYSTAL_MODE_TYPE_NORMAL_1"));
@@ -134,7 +134,7 @@ public class CrystalConstant : MonoBehaviour {
 		// Draws indices 15-19, the five surprise modes; the final else is reached only if the
 		// group order changes.
 		int CrystalOddsGroup = Random.Range(15,20);
-		int Crystal_Mode = CRYSTAL_MODE_GROUP[(CrystalOddsGroup)];
+		int Crystal_Mode = CRYSTAL_MODE_GROUP[CrystalOddsGroup];
 
 		if(Crystal_Mode == CRYSTAL_MODE_SURPRISE_001){
 			return (GameObject)Instantiate(Resources.Load("Prefabs/Radar/CrystalMode/CRYSTAL_MODE_TYPE_EGG_1"));

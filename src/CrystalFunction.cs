@@ -471,16 +471,16 @@ public class CrystalFunction : MonoBehaviour
 		{
 			if(i>=crystalScriptList.Count)
 			{
-				CrystalScript temp = (CrystalScript)UnityEngine.Object.Instantiate(instance);
-                temp.transform.parent = radar_Map.transform;
+				CrystalScript cs = UnityEngine.Object.Instantiate(instance);
+                cs.transform.parent = radar_Map.transform;
 
-				temp.setCrystalObject ((CrystalObject)crystalObjectList [i]);
-				temp.initialCrystalCurrentPosition();
+				cs.setCrystalObject ((CrystalObject)crystalObjectList [i]);
+				cs.initialCrystalCurrentPosition();
 
-				crystalScriptList.Add(temp as CrystalScript);
+				crystalScriptList.Add(cs);
                 // During the guide, new crystals are pulled to z = -5.
                 if (MainDatabase.getInstance().getEPlayerInfo().EPlayerIsNewer==1){
-                    temp.transform.localPosition = new Vector3(temp.transform.localPosition.x,temp.transform.localPosition.y,-5f);
+                    cs.transform.localPosition = new Vector3(cs.transform.localPosition.x,cs.transform.localPosition.y,-5f);
                 }
 			}
 			else
@@ -568,8 +568,7 @@ public class CrystalFunction : MonoBehaviour
 		// set until Unity treats it as null.
 		if (visible) {
 			if (radar_Energy == null) {
-				UnityEngine.Object t = (GameObject)UnityEngine.Object.Instantiate (Resources.Load ("Prefabs/Radar/Radar Energy"));
-				radar_Energy = t as GameObject;
+				radar_Energy = (GameObject)UnityEngine.Object.Instantiate (Resources.Load ("Prefabs/Radar/Radar Energy"));
 				radar_Energy.transform.parent = GameObject.Find ("Main Camera").transform;				
 				radar_Energy.transform.localPosition = new Vector3 (0, -4.05f, 8.89f);
 			}

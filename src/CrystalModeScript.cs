@@ -28,7 +28,7 @@ public class CrystalModeScript : MonoBehaviour {
 		if (Input.touchCount > 0) {
             if (MainDatabase.getInstance().getEPlayerInfo().EPlayerIsNewer == 0){
                 if (crystalScript != null && !ButtonScript.IsPanelBlock() && !ButtonScript.IsMenuPanelBlock()) {
-                    Ray ray = Camera.main.ScreenPointToRay((Vector3)Input.GetTouch(0).position);
+                    Ray ray = Camera.main.ScreenPointToRay(Input.GetTouch(0).position);
                     RaycastHit hit;
                     if (Physics.Raycast(ray, out hit)) {
                         if (hit.transform.gameObject.name == crystalScript.crystal_mode.name) {
@@ -55,7 +55,7 @@ public class CrystalModeScript : MonoBehaviour {
             }else{
                 // Guide path skips the panel checks and the touch lock.
                 if (Input.touchCount > 0) {
-                    Ray ray = Camera.main.ScreenPointToRay((Vector3)Input.GetTouch(0).position);
+                    Ray ray = Camera.main.ScreenPointToRay(Input.GetTouch(0).position);
                     RaycastHit hit;
                     if (Physics.Raycast(ray, out hit))
                     {
@@ -90,7 +90,7 @@ public class CrystalModeScript : MonoBehaviour {
             if(ItemPanel.CountItem()<= MainDatabase.getInstance().getEPlayerCondition().EItemPackageSize){
                 ESurpriseRewardConfig sr = Lottery.DrawLottery(MainDatabase.getInstance().getEPlayActionConfig().ESurpriseRewardRandomUse);
                 if(sr!=null){
-                    GameObject getItem = (GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/common/GetItemPanel"), GameObject.Find("Menu Canvas").transform, false);
+                    GameObject getItem = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/common/GetItemPanel"), GameObject.Find("Menu Canvas").transform, false);
                     getItem.GetComponent<GetItemPanel>().SetDrawItem(sr, crystalScript.crystalObject.eowner);
                 }else{
                     ToastScript.BuildToast("抽獎失敗");
@@ -136,12 +136,12 @@ public class CrystalModeScript : MonoBehaviour {
                             eitem = dic.Key.ToString();
                         }
                         GameControler.GetItem(eitem, 1);
-                        GameObject getItemCard = (GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/common/GetItemCard"), GameObject.Find("GetItemArea").transform, false);
+                        GameObject getItemCard = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/common/GetItemCard"), GameObject.Find("GetItemArea").transform, false);
                         getItemCard.GetComponent<GetItemCard>().SetCard(eitem);
 
                         GameControler.GainGp(MainDatabase.getInstance().getEGamePointConfig().ECrystalTouch);
 
-                        GameObject getGPCard = (GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/common/GetItemCard"), GameObject.Find("GetItemArea").transform, false);
+                        GameObject getGPCard = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/common/GetItemCard"), GameObject.Find("GetItemArea").transform, false);
                         getGPCard.GetComponent<GetItemCard>().SetCard("EItem20000");
                     }else{
                         ToastScript.BuildToast("道具持有超過上限，請先整理道具或擴充背包");

@@ -59,7 +59,7 @@ public class GameControler : MonoBehaviour
                 // New players get the tutorial; the flag stops it being created twice.
                 if (MainDatabase.getInstance().getEPlayerInfo().EPlayerIsNewer == 1 && !isGuide)
                 {
-                    guideCanvas = Instantiate(guideCanvas) as GameObject;
+                    guideCanvas = Instantiate(guideCanvas);
                     guideCanvas.name = "GuideCanvas";
                     DontDestroyOnLoad(guideCanvas);
 

@@ -174,7 +174,7 @@ public class GuardianUnlock : MonoBehaviour {
 	/*畫倒數圓形*/
 	private void DrawUnlock(){
 		//每單位圓餅 25%
-		float unlockAmount =(float) MainDatabase.getInstance().getEPlayerConditionUnlock().ECrystalUnlockTimes * 0.25f;
+		float unlockAmount = MainDatabase.getInstance().getEPlayerConditionUnlock().ECrystalUnlockTimes * 0.25f;
 		// The partial slice assumes a 900-second cycle regardless of recoveryCycle; cdTime 300
 		// fills (600/900)*0.25 ≈ 0.167 of the circle.
 		float widthPercent = (900 - cdTime);

@@ -66,8 +66,8 @@ public class UnlockEmptyPanel : MonoBehaviour {
 
 	private void InitialAdCountdown(){
 		double dbTime = DatabaseUtility.getUpateTime();
-		double intervalTime = (double)MainDatabase.getInstance().getEPlayActionConfig().AD_RadarUnlockIntervalTime;
-		double setupTime = (double)MainDatabase.getInstance().getEADInfoController().EADInfo.EADClick_RadarUnlockTimeI;
+		double intervalTime = MainDatabase.getInstance().getEPlayActionConfig().AD_RadarUnlockIntervalTime;
+		double setupTime = MainDatabase.getInstance().getEADInfoController().EADInfo.EADClick_RadarUnlockTimeI;
 
 		// Seconds until the ad unlocks: last watch time plus interval minus now; zero or less
 		// enables the button.
