@@ -30,7 +30,7 @@ public class CrystalRefreshCheck : MonoBehaviour
     public void OK()
     {
         // The work is done by GuardianUnlock on the object named "GuardianMask".
-        GameObject.Find("GuardianMask").GetComponent<GuardianUnlock>().implementClearCrytalstal();
+        GameObject.Find("GuardianMask").GetComponent<GuardianUnlock>().implementClearCrystal();
 
         ClosePanel();
     }

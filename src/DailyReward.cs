@@ -28,12 +28,12 @@ public class DailyReward : MonoBehaviour
         title.text = "連續第" + loginDays + "天登入，獲得獎勵道具：";
         // Maps the streak onto config days 1 to 10: day 10 gives 10, day 11 gives 1, day 20 gives
         // 10.
-        int why = loginDays % 10;
-        if (why == 0)
+        int rewardDay = loginDays % 10;
+        if (rewardDay == 0)
         {
-            why = 10;
+            rewardDay = 10;
         }
-        EDailyRewardConfig config = MainDatabase.getInstance().getEDailyRewardConfig(why);
+        EDailyRewardConfig config = MainDatabase.getInstance().getEDailyRewardConfig(rewardDay);
         // Same grant rules as the bonus panel; a quantity that does not parse as an int throws
         // after earlier items were granted.
         foreach (DictionaryEntry item in config.RewardHashtable)

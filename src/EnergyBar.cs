@@ -147,25 +147,25 @@ public class EnergyBar : MonoBehaviour
     public static void SetHpMax()
     {
         int hp = MainDatabase.getInstance().getELevelConfig(MainDatabase.getInstance().getEPlayerCondition().ELevel).HPMax;
-        int temp = MainDatabase.getInstance().getEPlayerConditionUsage().EHP_Limit;
+        int hpLimit = MainDatabase.getInstance().getEPlayerConditionUsage().EHP_Limit;
         int para1 = MainDatabase.getInstance().getExisterConfig(MainDatabase.getInstance().getEPlayerConditionGuardian().EGuardianID).SummonPara1;
         EExisterInfo exister = (EExisterInfo)MainDatabase.getInstance().getEPlayerExisterBook()[
         MainDatabase.getInstance().getEPlayerConditionGuardian().EGuardianID];
         // The rate is a percentage; 20 becomes 0.2, so a SummonPara1 of 100 adds 120.
         float multiple = MainDatabase.getInstance().getEExisterSummonLevelConfig(exister.EExisterSummonUsageLevel).HPPlusRate * 0.01f;
         // Max HP is the level base plus the guardian bonus plus the boost limit, truncated to int.
-        MainDatabase.getInstance().getEPlayerConditionController().update_EMaxHP((int)(hp + para1 * (1 + multiple) + temp));
+        MainDatabase.getInstance().getEPlayerConditionController().update_EMaxHP((int)(hp + para1 * (1 + multiple) + hpLimit));
     }
 
     public static void SetMpMax()
     {
         int mp = MainDatabase.getInstance().getELevelConfig(MainDatabase.getInstance().getEPlayerCondition().ELevel).MPMax;
-        int temp = MainDatabase.getInstance().getEPlayerConditionUsage().EMP_Limit;
+        int mpLimit = MainDatabase.getInstance().getEPlayerConditionUsage().EMP_Limit;
         int para2 = MainDatabase.getInstance().getExisterConfig(MainDatabase.getInstance().getEPlayerConditionGuardian().EGuardianID).SummonPara2;
         EExisterInfo exister = (EExisterInfo)MainDatabase.getInstance().getEPlayerExisterBook()[
         MainDatabase.getInstance().getEPlayerConditionGuardian().EGuardianID];
         float multiple = MainDatabase.getInstance().getEExisterSummonLevelConfig(exister.EExisterSummonUsageLevel).MPPlusRate * 0.01f;
-        MainDatabase.getInstance().getEPlayerConditionController().update_EMaxMP((int)(mp + para2 * (1 + multiple) + temp));
+        MainDatabase.getInstance().getEPlayerConditionController().update_EMaxMP((int)(mp + para2 * (1 + multiple) + mpLimit));
     }
 
 

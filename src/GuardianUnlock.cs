@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using System.Timers;
-using UnityEngine.Advertisements;
 
 public class GuardianUnlock : MonoBehaviour {
 
@@ -51,7 +50,7 @@ public class GuardianUnlock : MonoBehaviour {
 		Instantiate(Resources.Load<GameObject>("Prefabs/common/CrystalRefreshPanel"),GameObject.Find("Menu Canvas").transform,false);
 	}
 
-	public void implementClearCrytalstal(){
+	public void implementClearCrystal(){
 		CrystalFunction.clearAllCrystalScript();
 		CrystalFunction.autoCheckRefresh();
 	}
