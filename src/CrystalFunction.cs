@@ -22,7 +22,7 @@ public class CrystalFunction : MonoBehaviour
 	
 	public CrystalScript instance;
 	public bool needToRefresh;
-    private static bool isClockRefresh = false;
+    private static bool isRefreshLocked = false;
 
     public GameObject radar_Map;
 
@@ -117,7 +117,7 @@ public class CrystalFunction : MonoBehaviour
     /// frame when no lock is set.
     /// </summary>
     public void autoAddCrystal(){
-        if(!isClockRefresh){
+        if(!isRefreshLocked){
             updateCrystalListByGPS();
             needToRefresh = true;
         }
@@ -154,14 +154,14 @@ public class CrystalFunction : MonoBehaviour
     }
 
     /// <summary>
-    /// Refresh waits for the database and is blocked for new players and while clockRefresh is set;
+    /// Refresh waits for the database and is blocked for new players and while locked;
     /// needToRefresh is dropped when the database is not ready.
     /// </summary>
     void Update(){
         if(MainDatabase.getInstance().isReady()){
             if(MainDatabase.getInstance().getEPlayerInfo().EPlayerIsNewer == 0){
                 if(needToRefresh) {
-                    if(!isClockRefresh){
+                    if(!isRefreshLocked){
                         updateCrystalListAll();
                         crystal_deal();
                         needToRefresh = false;
@@ -189,7 +189,7 @@ public class CrystalFunction : MonoBehaviour
             visibleSonar();
 
 			view_Radar_Particle(false);
-            unclockRefresh();
+            unlockRefresh();
             isActive = false;
             SEControl.Play(Resources.Load<AudioClip>(SEControl.refreshCrystalPath));
 		}
@@ -550,12 +550,12 @@ public class CrystalFunction : MonoBehaviour
         }
     }
 
-    public static void clockRefresh(){
-        isClockRefresh = true;
+    public static void lockRefresh(){
+        isRefreshLocked = true;
     }
 
-    public static void unclockRefresh(){
-        isClockRefresh = false;
+    public static void unlockRefresh(){
+        isRefreshLocked = false;
     }
 
     public static void view_Radar_Particle(bool visible)

@@ -125,7 +125,7 @@ public class GuardianUnlock : MonoBehaviour {
 				CrystalFunction.invisibleSonar();
 				CrystalFunction.activeAllCrystal();
 				CrystalFunction.view_Radar_Particle(true);
-				CrystalFunction.clockRefresh();
+				CrystalFunction.lockRefresh();
 				CrystalFunction.isActive = true;
 				lock(timerLock){
 					GameControler.UseUnlock(1);
