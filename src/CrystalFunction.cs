@@ -137,7 +137,7 @@ public class CrystalFunction : MonoBehaviour
 	void receiveWiFiObjectArrayList(string message){
         if (MainDatabase.getInstance().getEPlayerInfo().EPlayerIsNewer==0){
             WiFi_API.getInstance().receiveWiFiObjectArrayList(message);
-            updateCrystalList(WiFi_API.getInstance().getVisibleWiFiObjectlList());
+            updateCrystalList(WiFi_API.getInstance().getVisibleWiFiObjectList());
         }
 	}
 
@@ -428,7 +428,7 @@ public class CrystalFunction : MonoBehaviour
 
                 WorldCrystal wc = MainDatabase.getInstance().getWorldCrystalTableConfig().getWorldCrystal(mac);
 
-                wc.EMode = wifi.single_Level;
+                wc.EMode = wifi.signal_Level;
 				needToAddWorldCrystalInWiFi.Add(mac,wc);
 
                 Debug.LogError("WorldCrystalWiFi = " + mac + " : mode = " + wc.EMode);

@@ -287,7 +287,7 @@ public class TargetCanvas : MonoBehaviour {
 		WiFi_API.getInstance().receiveWiFiObjectArrayList(message);
 		// Only non-new players have the level driven by Wi-Fi data.
 		if(MainDatabase.getInstance().getEPlayerInfo().EPlayerIsNewer == 0){
-			targetLevel = WiFi_API.getInstance().getSpecifyWiFiSingleLevel(targetMAC);
+			targetLevel = WiFi_API.getInstance().getSpecifyWiFiSignalLevel(targetMAC);
 		}
 	}
 }

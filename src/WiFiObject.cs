@@ -4,5 +4,5 @@
 public class WiFiObject
 {
     public string mac;
-    public int single_Level;
+    public int signal_Level;
 }

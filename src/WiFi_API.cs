@@ -28,13 +28,13 @@ public class WiFi_API
             string[] parts = entry.Split(',');
             WiFiObject wifi = new WiFiObject();
             wifi.mac = parts[0].Trim();
-            wifi.single_Level = int.Parse(parts[1].Trim());
+            wifi.signal_Level = int.Parse(parts[1].Trim());
             list.Add(wifi);
         }
         visibleWiFiObjectList = list;
     }
 
-    public List<WiFiObject> getVisibleWiFiObjectlList()
+    public List<WiFiObject> getVisibleWiFiObjectList()
     {
         return visibleWiFiObjectList;
     }
@@ -42,13 +42,13 @@ public class WiFi_API
     /// <summary>
     /// The level of that network in the last scan, case-insensitive; 0 when it was not seen.
     /// </summary>
-    public int getSpecifyWiFiSingleLevel(string mac)
+    public int getSpecifyWiFiSignalLevel(string mac)
     {
         foreach (WiFiObject wifi in visibleWiFiObjectList)
         {
             if (mac != null && wifi.mac.ToUpper() == mac.ToUpper())
             {
-                return wifi.single_Level;
+                return wifi.signal_Level;
             }
         }
         return 0;
