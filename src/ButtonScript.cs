@@ -237,10 +237,10 @@ public class ButtonScript : MonoBehaviour
                 // Records the ad click, which feeds the cooldown read by InitialAdButton on the
                 // next enable.
                 MainDatabase.getInstance().getEADInfoController().update_EADClick_RadarCountImplement();
-                GameObject getGPPanel = Instantiate(Resources.Load<GameObject>("Prefabs/common/GetItemPanel"),
+                GameObject getItemPanel = Instantiate(Resources.Load<GameObject>("Prefabs/common/GetItemPanel"),
                                                     GameObject.Find("Menu Canvas").transform, false);
                 // Shows the reward popup for the radar-times item.
-                getGPPanel.GetComponent<GetItemPanel>().SetNormalGetItem("EItem99999", ItemUseCase.RADAR_TIMES);
+                getItemPanel.GetComponent<GetItemPanel>().SetNormalGetItem("EItem99999", ItemUseCase.RADAR_TIMES);
                 // Hidden right away so the same cooldown cannot be claimed twice before the next
                 // OnEnable.
                 adButton.gameObject.SetActive(false);
