@@ -22,7 +22,7 @@ public class CrystalFunction : MonoBehaviour
 	
 	public CrystalScript instance;
 	public bool needToRefresh;
-    private static bool isClockRefresh = false;
+    private static bool isRefreshLocked = false;
 
     public GameObject radar_Map;
 
@@ -117,7 +117,7 @@ public class CrystalFunction : MonoBehaviour
     /// frame when no lock is set.
     /// </summary>
     public void autoAddCrystal(){
-        if(!isClockRefresh){
+        if(!isRefreshLocked){
             updateCrystalListByGPS();
             needToRefresh = true;
         }
@@ -137,7 +137,7 @@ public class CrystalFunction : MonoBehaviour
 	void receiveWiFiObjectArrayList(string message){
         if (MainDatabase.getInstance().getEPlayerInfo().EPlayerIsNewer==0){
             WiFi_API.getInstance().receiveWiFiObjectArrayList(message);
-            updateCrystalList(WiFi_API.getInstance().getVisibleWiFiObjectlList());
+            updateCrystalList(WiFi_API.getInstance().getVisibleWiFiObjectList());
         }
 	}
 
@@ -154,14 +154,14 @@ public class CrystalFunction : MonoBehaviour
     }
 
     /// <summary>
-    /// Refresh waits for the database and is blocked for new players and while clockRefresh is set;
+    /// Refresh waits for the database and is blocked for new players and while locked;
     /// needToRefresh is dropped when the database is not ready.
     /// </summary>
     void Update(){
         if(MainDatabase.getInstance().isReady()){
             if(MainDatabase.getInstance().getEPlayerInfo().EPlayerIsNewer == 0){
                 if(needToRefresh) {
-                    if(!isClockRefresh){
+                    if(!isRefreshLocked){
                         updateCrystalListAll();
                         crystal_deal();
                         needToRefresh = false;
@@ -189,7 +189,7 @@ public class CrystalFunction : MonoBehaviour
             visibleSonar();
 
 			view_Radar_Particle(false);
-            unclockRefresh();
+            unlockRefresh();
             isActive = false;
             SEControl.Play(Resources.Load<AudioClip>(SEControl.refreshCrystalPath));
 		}
@@ -428,7 +428,7 @@ public class CrystalFunction : MonoBehaviour
 
                 WorldCrystal wc = MainDatabase.getInstance().getWorldCrystalTableConfig().getWorldCrystal(mac);
 
-                wc.EMode = wifi.single_Level;
+                wc.EMode = wifi.signal_Level;
 				needToAddWorldCrystalInWiFi.Add(mac,wc);
 
                 Debug.LogError("WorldCrystalWiFi = " + mac + " : mode = " + wc.EMode);
@@ -471,16 +471,16 @@ public class CrystalFunction : MonoBehaviour
 		{
 			if(i>=crystalScriptList.Count)
 			{
-				CrystalScript temp = (CrystalScript)UnityEngine.Object.Instantiate(instance);
-                temp.transform.parent = radar_Map.transform;
+				CrystalScript cs = UnityEngine.Object.Instantiate(instance);
+                cs.transform.parent = radar_Map.transform;
 
-				temp.setCrystalObject ((CrystalObject)crystalObjectList [i]);
-				temp.initialCrystalCurrentPosition();
+				cs.setCrystalObject ((CrystalObject)crystalObjectList [i]);
+				cs.initialCrystalCurrentPosition();
 
-				crystalScriptList.Add(temp as CrystalScript);
+				crystalScriptList.Add(cs);
                 // During the guide, new crystals are pulled to z = -5.
                 if (MainDatabase.getInstance().getEPlayerInfo().EPlayerIsNewer==1){
-                    temp.transform.localPosition = new Vector3(temp.transform.localPosition.x,temp.transform.localPosition.y,-5f);
+                    cs.transform.localPosition = new Vector3(cs.transform.localPosition.x,cs.transform.localPosition.y,-5f);
                 }
 			}
 			else
@@ -550,12 +550,12 @@ public class CrystalFunction : MonoBehaviour
         }
     }
 
-    public static void clockRefresh(){
-        isClockRefresh = true;
+    public static void lockRefresh(){
+        isRefreshLocked = true;
     }
 
-    public static void unclockRefresh(){
-        isClockRefresh = false;
+    public static void unlockRefresh(){
+        isRefreshLocked = false;
     }
 
     public static void view_Radar_Particle(bool visible)
@@ -568,8 +568,7 @@ public class CrystalFunction : MonoBehaviour
 		// set until Unity treats it as null.
 		if (visible) {
 			if (radar_Energy == null) {
-				UnityEngine.Object t = (GameObject)UnityEngine.Object.Instantiate (Resources.Load ("Prefabs/Radar/Radar Energy"));
-				radar_Energy = t as GameObject;
+				radar_Energy = (GameObject)UnityEngine.Object.Instantiate (Resources.Load ("Prefabs/Radar/Radar Energy"));
 				radar_Energy.transform.parent = GameObject.Find ("Main Camera").transform;				
 				radar_Energy.transform.localPosition = new Vector3 (0, -4.05f, 8.89f);
 			}

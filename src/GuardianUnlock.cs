@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using System.Timers;
-using UnityEngine.Advertisements;
 
 public class GuardianUnlock : MonoBehaviour {
 
@@ -51,7 +50,7 @@ public class GuardianUnlock : MonoBehaviour {
 		Instantiate(Resources.Load<GameObject>("Prefabs/common/CrystalRefreshPanel"),GameObject.Find("Menu Canvas").transform,false);
 	}
 
-	public void implementClearCrytalstal(){
+	public void implementClearCrystal(){
 		CrystalFunction.clearAllCrystalScript();
 		CrystalFunction.autoCheckRefresh();
 	}
@@ -126,7 +125,7 @@ public class GuardianUnlock : MonoBehaviour {
 				CrystalFunction.invisibleSonar();
 				CrystalFunction.activeAllCrystal();
 				CrystalFunction.view_Radar_Particle(true);
-				CrystalFunction.clockRefresh();
+				CrystalFunction.lockRefresh();
 				CrystalFunction.isActive = true;
 				lock(timerLock){
 					GameControler.UseUnlock(1);
@@ -174,7 +173,7 @@ public class GuardianUnlock : MonoBehaviour {
 	/*畫倒數圓形*/
 	private void DrawUnlock(){
 		//每單位圓餅 25%
-		float unlockAmount =(float) MainDatabase.getInstance().getEPlayerConditionUnlock().ECrystalUnlockTimes * 0.25f;
+		float unlockAmount = MainDatabase.getInstance().getEPlayerConditionUnlock().ECrystalUnlockTimes * 0.25f;
 		// The partial slice assumes a 900-second cycle regardless of recoveryCycle; cdTime 300
 		// fills (600/900)*0.25 ≈ 0.167 of the circle.
 		float widthPercent = (900 - cdTime);
