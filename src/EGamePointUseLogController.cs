@@ -55,9 +55,9 @@ public class EGamePointUseLogController {
     if (task.Result == null)
         return;
 
-    var temp = task.Result.Children;
+    var rewards = task.Result.Children;
     EGamePointUseLogHashtable.Clear();
-    foreach (var child in temp) {
+    foreach (var child in rewards) {
         // Each child is a reward ID whose children are time-keyed entries.
         var entries = task.Result.Child(child.Key).Children;
 

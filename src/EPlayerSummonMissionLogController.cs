@@ -76,21 +76,21 @@ public class EPlayerSummonMissionLogController {
                         // value never enters the table.
                         if (postSnapshot.HasChildren) {
 
-                            IEnumerable<DataSnapshot> properts = e2.Snapshot.Child(postSnapshot.Key).Children;
+                            IEnumerable<DataSnapshot> missionFields = e2.Snapshot.Child(postSnapshot.Key).Children;
 
-                            EPlayerSummonMissionLog epsml = new EPlayerSummonMissionLog();
+                            EPlayerSummonMissionLog missionLog = new EPlayerSummonMissionLog();
 
-                            epsml.SummonMissionID = postSnapshot.Key;
+                            missionLog.SummonMissionID = postSnapshot.Key;
 
-                            foreach (DataSnapshot p in properts) {
+                            foreach (DataSnapshot field in missionFields) {
 
-                                if (p.Key == EPlayerSummonMissionLogTag.GotReward) {
+                                if (field.Key == EPlayerSummonMissionLogTag.GotReward) {
 
-                                    epsml.GotReward = Convert.ToInt32(p.Value);
+                                    missionLog.GotReward = Convert.ToInt32(field.Value);
 
-                                } else if (p.Key == EPlayerSummonMissionLogTag.Time) {
+                                } else if (field.Key == EPlayerSummonMissionLogTag.Time) {
 
-                                    epsml.Time = Convert.ToString(p.Value);
+                                    missionLog.Time = Convert.ToString(field.Value);
 
                                 }
 
@@ -100,11 +100,11 @@ public class EPlayerSummonMissionLogController {
                             // deleted in the database stays in the table.
                             if (EPlayerSummonMissionLogHashtable.ContainsKey(postSnapshot.Key)) {
 
-                                EPlayerSummonMissionLogHashtable[postSnapshot.Key] = epsml;
+                                EPlayerSummonMissionLogHashtable[postSnapshot.Key] = missionLog;
 
                             } else {
 
-                                EPlayerSummonMissionLogHashtable.Add(postSnapshot.Key, epsml);
+                                EPlayerSummonMissionLogHashtable.Add(postSnapshot.Key, missionLog);
 
                             }
 
@@ -154,9 +154,9 @@ public class EPlayerSummonMissionLogController {
 
         if (EPlayerSummonMissionLogHashtable.ContainsKey(missionID)) {
 
-            EPlayerSummonMissionLog epsml = (EPlayerSummonMissionLog)EPlayerSummonMissionLogHashtable[missionID];
+            EPlayerSummonMissionLog missionLog = (EPlayerSummonMissionLog)EPlayerSummonMissionLogHashtable[missionID];
 
-            if (epsml.GotReward == 1) {
+            if (missionLog.GotReward == 1) {
 
                 return true;
 

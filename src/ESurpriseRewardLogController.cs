@@ -74,13 +74,13 @@ public class ESurpriseRewardLogController {
                 // the cache.
                 ESurpriseRewardLogHashtable.Clear();
 
-                foreach (DataSnapshot ESurpriseRewardLog in ESurpriseRewardLogList) {
+                foreach (DataSnapshot rewardSnapshot in ESurpriseRewardLogList) {
 
-                    IEnumerable<DataSnapshot> properts = task.Result.Child(ESurpriseRewardLog.Key).Children;
+                    IEnumerable<DataSnapshot> rewardTimes = task.Result.Child(rewardSnapshot.Key).Children;
 
                     ArrayList ESurpriseRewardLogCollection = new ArrayList();
 
-                    foreach (DataSnapshot rewardtime in properts) {
+                    foreach (DataSnapshot rewardtime in rewardTimes) {
 
                         ESurpriseRewardLog MESurpriseRewardLog = new ESurpriseRewardLog();
 
@@ -90,17 +90,17 @@ public class ESurpriseRewardLogController {
                             
                             MESurpriseRewardLog.ESurpriseRewardTime = Convert.ToString(rewardtime.Key);
 
-                            IEnumerable<DataSnapshot> ESurpriseRewardLogTag = task.Result.Child(ESurpriseRewardLog.Key).Child(rewardtime.Key).Children;
+                            IEnumerable<DataSnapshot> rewardFields = task.Result.Child(rewardSnapshot.Key).Child(rewardtime.Key).Children;
 
-                            foreach (DataSnapshot ESurpriseRewardLogTagItem in ESurpriseRewardLogTag) {
+                            foreach (DataSnapshot rewardField in rewardFields) {
 
-                                if (ESurpriseRewardLogTagItem.Key == global::ESurpriseRewardLogTag.ESurpriseRewardPcs) {
+                                if (rewardField.Key == ESurpriseRewardLogTag.ESurpriseRewardPcs) {
 
-                                    MESurpriseRewardLog.ESurpriseRewardPcs = Convert.ToInt32(ESurpriseRewardLogTagItem.Value);
+                                    MESurpriseRewardLog.ESurpriseRewardPcs = Convert.ToInt32(rewardField.Value);
 
-                                } else if (ESurpriseRewardLogTagItem.Key == global::ESurpriseRewardLogTag.ESurpriseRewardOwner) {
+                                } else if (rewardField.Key == ESurpriseRewardLogTag.ESurpriseRewardOwner) {
 
-                                    MESurpriseRewardLog.ESurpriseRewardAddress = Convert.ToString(ESurpriseRewardLogTagItem.Value);
+                                    MESurpriseRewardLog.ESurpriseRewardAddress = Convert.ToString(rewardField.Value);
 
                                 }
 
@@ -116,13 +116,13 @@ public class ESurpriseRewardLogController {
                         ESurpriseRewardLogCollection.Add(MESurpriseRewardLog);
                     }
                     
-                    if(ESurpriseRewardLogHashtable.ContainsKey(ESurpriseRewardLog.Key)){
+                    if(ESurpriseRewardLogHashtable.ContainsKey(rewardSnapshot.Key)){
 
-                        ESurpriseRewardLogHashtable[ESurpriseRewardLog.Key] = ESurpriseRewardLogCollection;
+                        ESurpriseRewardLogHashtable[rewardSnapshot.Key] = ESurpriseRewardLogCollection;
 
                     }  else{
 
-                        ESurpriseRewardLogHashtable.Add(ESurpriseRewardLog.Key, ESurpriseRewardLogCollection);
+                        ESurpriseRewardLogHashtable.Add(rewardSnapshot.Key, ESurpriseRewardLogCollection);
 
                     }
 
