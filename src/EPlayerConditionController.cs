@@ -51,29 +51,29 @@ public class EPlayerConditionController {
     }
 
     private void HandleValueChanged(object sender2, EventArgs e2) {
-        if (e2 is ValueChangedEventArgs) {
+        if (e2 is ValueChangedEventArgs args) {
             // An error is dropped silently here, unlike the other controllers, and isReceived
             // stays false.
-            if (((ValueChangedEventArgs)e2).DatabaseError != null) {
+            if (args.DatabaseError != null) {
                 return;
             }
-            if (((ValueChangedEventArgs)e2).Snapshot != null && ((ValueChangedEventArgs)e2).Snapshot.Exists) {
+            if (args.Snapshot != null && args.Snapshot.Exists) {
                 EPlayerCondition = new EPlayerCondition();
                 // A missing child has a null Value, which Convert turns into 0, so absent fields
                 // read as zero and do not throw.
-                EPlayerCondition.ELevel = Convert.ToInt32(((ValueChangedEventArgs)e2).Snapshot.Child(EPlayerConditionTag.ELevel).Value);
-                EPlayerCondition.EExp = Convert.ToInt32(((ValueChangedEventArgs)e2).Snapshot.Child(EPlayerConditionTag.EExp).Value);
-                EPlayerCondition.EHP = Convert.ToInt32(((ValueChangedEventArgs)e2).Snapshot.Child(EPlayerConditionTag.EHP).Value);
-                EPlayerCondition.EMP = Convert.ToInt32(((ValueChangedEventArgs)e2).Snapshot.Child(EPlayerConditionTag.EMP).Value);
-                EPlayerCondition.EMaxExp = Convert.ToInt32(((ValueChangedEventArgs)e2).Snapshot.Child(EPlayerConditionTag.EMaxExp).Value);
-                EPlayerCondition.EMaxHP = Convert.ToInt32(((ValueChangedEventArgs)e2).Snapshot.Child(EPlayerConditionTag.EMaxHP).Value);
-                EPlayerCondition.EMaxMP = Convert.ToInt32(((ValueChangedEventArgs)e2).Snapshot.Child(EPlayerConditionTag.EMaxMP).Value);
-                EPlayerCondition.EMissionComplete = Convert.ToInt32(((ValueChangedEventArgs)e2).Snapshot.Child(EPlayerConditionTag.EMissionComplete).Value);
-                EPlayerCondition.EHPLastUpateTime = Convert.ToInt64(((ValueChangedEventArgs)e2).Snapshot.Child(EPlayerConditionTag.EHPLastUpateTime).Value);
-                EPlayerCondition.EMPLastUpateTime = Convert.ToInt64(((ValueChangedEventArgs)e2).Snapshot.Child(EPlayerConditionTag.EMPLastUpateTime).Value);
-                EPlayerCondition.EExisterChangeLastUpateTime = Convert.ToInt64(((ValueChangedEventArgs)e2).Snapshot.Child(EPlayerConditionTag.EExisterChangeLastUpateTime).Value);
-                EPlayerCondition.ECrystalView = Convert.ToInt32(((ValueChangedEventArgs)e2).Snapshot.Child(EPlayerConditionTag.ECrystalView).Value);
-                EPlayerCondition.EItemPackageSize = Convert.ToInt32(((ValueChangedEventArgs)e2).Snapshot.Child(EPlayerConditionTag.EItemPackageSize).Value);
+                EPlayerCondition.ELevel = Convert.ToInt32(args.Snapshot.Child(EPlayerConditionTag.ELevel).Value);
+                EPlayerCondition.EExp = Convert.ToInt32(args.Snapshot.Child(EPlayerConditionTag.EExp).Value);
+                EPlayerCondition.EHP = Convert.ToInt32(args.Snapshot.Child(EPlayerConditionTag.EHP).Value);
+                EPlayerCondition.EMP = Convert.ToInt32(args.Snapshot.Child(EPlayerConditionTag.EMP).Value);
+                EPlayerCondition.EMaxExp = Convert.ToInt32(args.Snapshot.Child(EPlayerConditionTag.EMaxExp).Value);
+                EPlayerCondition.EMaxHP = Convert.ToInt32(args.Snapshot.Child(EPlayerConditionTag.EMaxHP).Value);
+                EPlayerCondition.EMaxMP = Convert.ToInt32(args.Snapshot.Child(EPlayerConditionTag.EMaxMP).Value);
+                EPlayerCondition.EMissionComplete = Convert.ToInt32(args.Snapshot.Child(EPlayerConditionTag.EMissionComplete).Value);
+                EPlayerCondition.EHPLastUpateTime = Convert.ToInt64(args.Snapshot.Child(EPlayerConditionTag.EHPLastUpateTime).Value);
+                EPlayerCondition.EMPLastUpateTime = Convert.ToInt64(args.Snapshot.Child(EPlayerConditionTag.EMPLastUpateTime).Value);
+                EPlayerCondition.EExisterChangeLastUpateTime = Convert.ToInt64(args.Snapshot.Child(EPlayerConditionTag.EExisterChangeLastUpateTime).Value);
+                EPlayerCondition.ECrystalView = Convert.ToInt32(args.Snapshot.Child(EPlayerConditionTag.ECrystalView).Value);
+                EPlayerCondition.EItemPackageSize = Convert.ToInt32(args.Snapshot.Child(EPlayerConditionTag.EItemPackageSize).Value);
 
                 // Copies the crystal view limit into a global constant on every change, so other
                 // code follows the server value.

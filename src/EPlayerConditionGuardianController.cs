@@ -48,20 +48,20 @@ public class EPlayerConditionGuardianController
 
 	private void HandleValueChanged (object sender2, EventArgs e2)
 	{
-		if (e2 is ValueChangedEventArgs) {
-			if (((ValueChangedEventArgs)e2).DatabaseError != null) {
-				Debug.LogError ("LoginDatabase - " + ((ValueChangedEventArgs)e2).DatabaseError.Message);
+		if (e2 is ValueChangedEventArgs args) {
+			if (args.DatabaseError != null) {
+				Debug.LogError ("LoginDatabase - " + args.DatabaseError.Message);
 				return;
 			}
-            if (((ValueChangedEventArgs)e2).Snapshot != null && ((ValueChangedEventArgs)e2).Snapshot.Exists)
+            if (args.Snapshot != null && args.Snapshot.Exists)
             {
                 EPlayerConditionGuardian = new EPlayerConditionGuardian();
 
                 // A missing ID is read as an empty string and a missing time as 0.
                 EPlayerConditionGuardian.EGuardianID = 
-					Convert.ToString (((ValueChangedEventArgs)e2).Snapshot.Child (EPlayerConditionGuardianTag.EGuardianID).Value);
+					Convert.ToString (args.Snapshot.Child (EPlayerConditionGuardianTag.EGuardianID).Value);
 				EPlayerConditionGuardian.EGuardianChangeLastUpateTime = 
-					Convert.ToInt64 (((ValueChangedEventArgs)e2).Snapshot.Child (EPlayerConditionGuardianTag.EGuardianChangeLastUpateTime).Value);                
+					Convert.ToInt64 (args.Snapshot.Child (EPlayerConditionGuardianTag.EGuardianChangeLastUpateTime).Value);                
 
                 isReceived = true;
             }else{

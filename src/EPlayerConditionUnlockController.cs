@@ -43,19 +43,19 @@ public class EPlayerConditionUnlockController {
     }
 
     private void HandleValueChanged(object sender2, EventArgs e2) {
-        if (e2 is ValueChangedEventArgs) {
-            if (((ValueChangedEventArgs)e2).DatabaseError != null) {
-                Debug.LogError("LoginDatabase - " + ((ValueChangedEventArgs)e2).DatabaseError.Message);
+        if (e2 is ValueChangedEventArgs args) {
+            if (args.DatabaseError != null) {
+                Debug.LogError("LoginDatabase - " + args.DatabaseError.Message);
                 return;
             }
-            if (((ValueChangedEventArgs)e2).Snapshot != null && ((ValueChangedEventArgs)e2).Snapshot.Exists) {
+            if (args.Snapshot != null && args.Snapshot.Exists) {
                 EPlayerConditionUnlock = new EPlayerConditionUnlock();
 
                 // Missing fields read as 0, so a record without ECrystalUnlockMaxTimes refills to
                 // 0 on a level change.
-                EPlayerConditionUnlock.ECrystalUnlockTimes = Convert.ToInt32(((ValueChangedEventArgs)e2).Snapshot.Child(EPlayerConditionUnlockTag.ECrystalUnlockTimes).Value);
-                EPlayerConditionUnlock.ECrystalUnlockUpateTime = Convert.ToInt64(((ValueChangedEventArgs)e2).Snapshot.Child(EPlayerConditionUnlockTag.ECrystalUnlockUpateTime).Value);
-                EPlayerConditionUnlock.ECrystalUnlockMaxTimes = Convert.ToInt32(((ValueChangedEventArgs)e2).Snapshot.Child(EPlayerConditionUnlockTag.ECrystalUnlockMaxTimes).Value);
+                EPlayerConditionUnlock.ECrystalUnlockTimes = Convert.ToInt32(args.Snapshot.Child(EPlayerConditionUnlockTag.ECrystalUnlockTimes).Value);
+                EPlayerConditionUnlock.ECrystalUnlockUpateTime = Convert.ToInt64(args.Snapshot.Child(EPlayerConditionUnlockTag.ECrystalUnlockUpateTime).Value);
+                EPlayerConditionUnlock.ECrystalUnlockMaxTimes = Convert.ToInt32(args.Snapshot.Child(EPlayerConditionUnlockTag.ECrystalUnlockMaxTimes).Value);
                 isReceived = true;
             } else {
                 addNewPlayer();
