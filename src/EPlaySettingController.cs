@@ -150,11 +150,11 @@ public class EPlaySettingController {
 
             // JsonUtility serialises the serialisable fields of a fresh EPlaySetting, giving the
             // default settings record.
-            string playerSummonLevelJson = JsonUtility.ToJson(EPlaySetting);
+            string json = JsonUtility.ToJson(EPlaySetting);
 
             if (EPlaySetting_DatabaseReference != null) {
 
-                EPlaySetting_DatabaseReference.SetRawJsonValueAsync(playerSummonLevelJson);
+                EPlaySetting_DatabaseReference.SetRawJsonValueAsync(json);
 
             }
 

@@ -125,8 +125,8 @@ public class EPlayerExisterBookController
 			EPlayerExisterBookHashtable[EExister_Tag] = EExisterInfo_temp;
 		}
 		if (EPlayerExisterBook_DatabaseReference != null) {
-			EExisterInfo obj = (EExisterInfo)EPlayerExisterBookHashtable[EExister_Tag];
-			string json = JsonUtility.ToJson (obj);
+			EExisterInfo existerInfo = (EExisterInfo)EPlayerExisterBookHashtable[EExister_Tag];
+			string json = JsonUtility.ToJson (existerInfo);
 			if (EPlayerExisterBook_DatabaseReference != null) {
 				EPlayerExisterBook_DatabaseReference.Child (EExister_Tag).SetRawJsonValueAsync (json);
 			}
@@ -158,8 +158,8 @@ public class EPlayerExisterBookController
 			EPlayerExisterBookHashtable[EExister_Tag] = EExisterInfo_temp;
 		}
 		if (EPlayerExisterBook_DatabaseReference != null) {
-			EExisterInfo obj = (EExisterInfo)EPlayerExisterBookHashtable[EExister_Tag];
-			string json = JsonUtility.ToJson (obj);
+			EExisterInfo existerInfo = (EExisterInfo)EPlayerExisterBookHashtable[EExister_Tag];
+			string json = JsonUtility.ToJson (existerInfo);
 			if (EPlayerExisterBook_DatabaseReference != null) {
 				EPlayerExisterBook_DatabaseReference.Child (EExister_Tag).SetRawJsonValueAsync (json);
 			}

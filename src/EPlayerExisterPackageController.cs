@@ -108,8 +108,8 @@ public class EPlayerExisterPackageController
 		}
 		
 		if (EPlayerExisterPackage_DatabaseReference != null) {
-			EExisterInfo obj = (EExisterInfo)EPlayerExisterPackageHashtable[EExister_Tag];
-			string json = JsonUtility.ToJson (obj);
+			EExisterInfo existerInfo = (EExisterInfo)EPlayerExisterPackageHashtable[EExister_Tag];
+			string json = JsonUtility.ToJson (existerInfo);
 			if (EPlayerExisterPackage_DatabaseReference != null) {
 				EPlayerExisterPackage_DatabaseReference.Child (EExister_Tag).SetRawJsonValueAsync (json);
 			}
