@@ -1,9 +1,3 @@
-using UnityEngine;
-using LitJson;
-using Firebase.Database;
-using Firebase.Auth;
-using UnityEngine.SceneManagement;
-
 /// <summary>
 /// Player stats record. Field names double as stored JSON keys under LitJson's name-based mapping,
 /// so renaming a field changes what is read and written.
@@ -43,7 +37,7 @@ public class EPlayerCondition
         EMaxMP = 1000;
         EMissionComplete = 0;
         ECrystalView = 7;
-        double upateTime = (DatabaseUtility.getUpateTime());
+        double upateTime = DatabaseUtility.getUpateTime();
         EHPLastUpateTime = upateTime;
         EMPLastUpateTime = upateTime;
         EExisterChangeLastUpateTime = upateTime;
@@ -106,10 +100,7 @@ public class EPlayerConditionUnlock
     public EPlayerConditionUnlock()
     {
         ECrystalUnlockTimes = 4;
-        {
-            double nowTime = DatabaseUtility.getUpateTime();
-            ECrystalUnlockUpateTime = nowTime;
-        }
+        ECrystalUnlockUpateTime = DatabaseUtility.getUpateTime();
         ECrystalUnlockMaxTimes = 4;
     }
     public EPlayerConditionUnlock(int ECrystalUnlockTimes, double ECrystalUnlockUpateTime, int ECrystalUnlockMaxTimes)
@@ -271,8 +262,7 @@ public class EPlayerInfo
     public double EDailyShareTime;
     public EPlayerInfo()
     {
-        double nowTime = DatabaseUtility.getUpateTime();
-        ELastLoginTime = nowTime;
+        ELastLoginTime = DatabaseUtility.getUpateTime();
         ELoginType = string.Empty;
         ELoginName = string.Empty;
         ENickName = string.Empty;
@@ -298,8 +288,7 @@ public class EPlayerInfo
     /// </summary>
     public EPlayerInfo(string UID, string loginType, string loginName, string nickName, string email, string photoUrl)
     {
-        double nowTime = DatabaseUtility.getUpateTime();
-        ELastLoginTime = nowTime;
+        ELastLoginTime = DatabaseUtility.getUpateTime();
         ELoginType = loginType;
         ELoginName = loginName;
         ENickName = nickName;
