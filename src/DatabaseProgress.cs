@@ -22,9 +22,9 @@ public class DatabaseProgress : MonoBehaviour
     /// </summary>
     void Update(){
         if(isShow == true){
-            TextIndicator.GetComponent<Text>().text = MainDatabase.getInstance().getProcess().ToString()+"%";
+            TextIndicator.GetComponent<Text>().text = MainDatabase.getInstance().getProgress().ToString()+"%";
             TextLoading.gameObject.SetActive(true);
-            loadingBar.GetComponent<Image>().fillAmount = (float)MainDatabase.getInstance().getProcess() /100;
+            loadingBar.GetComponent<Image>().fillAmount = (float)MainDatabase.getInstance().getProgress() /100;
         }
     }
 }

@@ -162,13 +162,13 @@ public class MainDatabase
 
     public bool isReady()
     {
-        return getProcess() == 100;
+        return getProgress() == 100;
     }
 
     /// <summary>
     /// The percentage of the parts in readyChecks that are ready, 0 to 100, rounded down.
     /// </summary>
-    public int getProcess()
+    public int getProgress()
     {
         int ready = 0;
         foreach (Func<bool> check in readyChecks)
