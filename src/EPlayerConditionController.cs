@@ -52,8 +52,8 @@ public class EPlayerConditionController {
 
     private void HandleValueChanged(object sender2, EventArgs e2) {
         if (e2 is ValueChangedEventArgs args) {
-            // An error is dropped silently here, unlike the other controllers, and isReceived
-            // stays false.
+            // An error is dropped silently here, unlike in the guardian and unlock controllers,
+            // and isReceived stays false.
             if (args.DatabaseError != null) {
                 return;
             }

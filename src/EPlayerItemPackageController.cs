@@ -186,7 +186,7 @@ public class EPlayerItemPackageController
     }
 
     /// <summary>
-    /// Unlike the other controllers, no new-player check: any empty node is filled with a default
+    /// Unlike most controllers, no new-player check: any empty node is filled with a default
     /// package.
     /// </summary>
     public void addNewPlayer()
