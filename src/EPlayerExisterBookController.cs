@@ -136,7 +136,7 @@ public class EPlayerExisterBookController
 	}
 	
 	/// <summary>
-	/// A new entry is marked found (2) only if its count is above zero. An existing entry keeps its
+	/// A new entry is marked EXISTER_GOT only if its count is above zero. An existing entry keeps its
 	/// found status.
 	/// </summary>
 	public void update_EExisterBook(string EExister_Tag, int value){
@@ -146,11 +146,11 @@ public class EPlayerExisterBookController
 			EExisterInfo EExisterInfo_temp = new EExisterInfo ();
 			EExisterInfo_temp.setEExisterCount (value);
 			
-			int foundStatus = 0;
+			int foundStatus = EExisterInfo.EXISTER_NO_FOUND;
 			if (value > 0) {
-				foundStatus = 2;
+				foundStatus = EExisterInfo.EXISTER_GOT;
 			}else{
-				foundStatus = 0;
+				foundStatus = EExisterInfo.EXISTER_NO_FOUND;
 			}
 			
 			EExisterInfo_temp.setEExisterFoundStatus (foundStatus);
