@@ -22,7 +22,6 @@ public class EExisterEvolutionCollection
     private bool isReceived;
 	private static EExisterEvolutionCollection instance;
     public SNRewardContent SNRewardContent;///< The SNReward Content
-    //read in for once, step 1
     private void iniEExisterIDLogCollection(string EExisterID)
     {
         app = FirebaseApp.DefaultInstance;

@@ -23,7 +23,6 @@ public class EExisterGuardianCollection
     private bool isReceived;
 	private static EExisterGuardianCollection instance;
     public SNRewardContent SNRewardContent;///< The SNReward Content
-    //read in for once, step 1
     private void iniEExisterIDLogCollection(string EExisterID)
     {
         app = FirebaseApp.DefaultInstance;

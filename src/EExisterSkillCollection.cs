@@ -23,7 +23,6 @@ public class EExisterSkillCollection
     private bool isReceived;
 	private static EExisterSkillCollection instance;
     public SNRewardContent SNRewardContent;///< The SNReward Content
-    //read in for once, step 1
     private void iniEExisterIDLogCollection(string EExisterID)
     {
         app = FirebaseApp.DefaultInstance;

@@ -22,7 +22,6 @@ public class EExisterSummonCollection
     private bool isReceived;
 	private static EExisterSummonCollection instance;
     public SNRewardContent SNRewardContent;///< The SNReward Content
-    //read in for once, step 1
     private void iniEExisterIDLogCollection(string EExisterID)
     {
         app = FirebaseApp.DefaultInstance;
