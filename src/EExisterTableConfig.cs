@@ -14,7 +14,7 @@ public class EExisterTableConfig
 {
     private const int kMaxLogSize = 16382;
     private Firebase.FirebaseApp app;
-    private static string ExisterTableCongfig_TAG = MainDatabase.rootTable + "Config/EExisterTableConfig";
+    private static string EExisterTableConfig_TAG = MainDatabase.rootTable + "Config/EExisterTableConfig";
     private DatabaseReference EExisterTableConfig_DatabaseReference = null;
 
     private bool isReceived = false;
@@ -35,7 +35,7 @@ public class EExisterTableConfig
         // Each instance holds its own reference and starts its own read.
         if (EExisterTableConfig_DatabaseReference == null)
         {
-            EExisterTableConfig_DatabaseReference = FirebaseDatabase.DefaultInstance.GetReference(ExisterTableCongfig_TAG);
+            EExisterTableConfig_DatabaseReference = FirebaseDatabase.DefaultInstance.GetReference(EExisterTableConfig_TAG);
 
             // The continuation runs on the Unity main thread, which polls these tables.
             EExisterTableConfig_DatabaseReference.GetValueAsync().ContinueWithOnMainThread(task =>

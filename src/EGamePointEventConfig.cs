@@ -13,7 +13,7 @@ public class EGamePointEventConfig
     private EGamePointConfig EGamePointConfig;
     private const int kMaxLogSize = 16382;
     private Firebase.FirebaseApp app;
-    private static string EPlayAction_Tag = MainDatabase.rootTable + "Config/EGamePointEventConfig";
+    private static string EGamePointEventConfig_TAG = MainDatabase.rootTable + "Config/EGamePointEventConfig";
     private bool isReceived = false;
 
     public EGamePointEventConfig(string UID)
@@ -28,7 +28,7 @@ public class EGamePointEventConfig
             app.SetEditorDatabaseUrl(app.Options.DatabaseUrl);
         if (EGamePointEventConfig_DatabaseReference == null)
         {
-            EGamePointEventConfig_DatabaseReference = FirebaseDatabase.DefaultInstance.GetReference(EPlayAction_Tag);
+            EGamePointEventConfig_DatabaseReference = FirebaseDatabase.DefaultInstance.GetReference(EGamePointEventConfig_TAG);
             EGamePointEventConfig_DatabaseReference.GetValueAsync().ContinueWithOnMainThread(task =>
             {
                 if (task.IsFaulted || task.IsCanceled)

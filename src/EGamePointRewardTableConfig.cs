@@ -14,7 +14,7 @@ public class EGamePointRewardTableConfig
     private DatabaseReference EGamePointRewardConfig_DatabaseReference = null;
     private const int kMaxLogSize = 16382;
     private Firebase.FirebaseApp app;
-    private static string EPlayAction_Tag = MainDatabase.rootTable + "Config/EGamePointRewardTableConfig";
+    private static string EGamePointRewardTableConfig_TAG = MainDatabase.rootTable + "Config/EGamePointRewardTableConfig";
     private bool isReceived = false;
 
     private Hashtable EGamePointRewardConfigHashtable = new Hashtable();
@@ -31,7 +31,7 @@ public class EGamePointRewardTableConfig
             app.SetEditorDatabaseUrl(app.Options.DatabaseUrl);
         if (EGamePointRewardConfig_DatabaseReference == null)
         {
-            EGamePointRewardConfig_DatabaseReference = FirebaseDatabase.DefaultInstance.GetReference(EPlayAction_Tag);
+            EGamePointRewardConfig_DatabaseReference = FirebaseDatabase.DefaultInstance.GetReference(EGamePointRewardTableConfig_TAG);
             EGamePointRewardConfig_DatabaseReference.GetValueAsync().ContinueWithOnMainThread(task =>
             {
                 if (task.IsFaulted || task.IsCanceled)

@@ -13,7 +13,7 @@ public class EItemTableConfig
 {
     private const int kMaxLogSize = 16382;
     private Firebase.FirebaseApp app;
-    private static string ExisterTableCongfig_TAG = MainDatabase.rootTable + "Config/EItemTableConfig";
+    private static string EItemTableConfig_TAG = MainDatabase.rootTable + "Config/EItemTableConfig";
     private DatabaseReference EItemTableConfig_DatabaseReference = null;
 
     private bool isReceived = false;
@@ -33,7 +33,7 @@ public class EItemTableConfig
         // Each instance holds its own reference and loads its own data.
         if (EItemTableConfig_DatabaseReference == null)
         {
-            EItemTableConfig_DatabaseReference = FirebaseDatabase.DefaultInstance.GetReference(ExisterTableCongfig_TAG);
+            EItemTableConfig_DatabaseReference = FirebaseDatabase.DefaultInstance.GetReference(EItemTableConfig_TAG);
 
             EItemTableConfig_DatabaseReference.GetValueAsync().ContinueWithOnMainThread(task =>
             {
@@ -51,16 +51,16 @@ public class EItemTableConfig
                 if (task.Result != null && task.Result.Exists)
                 {
 
-                    IEnumerable<DataSnapshot> ExisterTableConfigFirebaseData = task.Result.Children;
+                    IEnumerable<DataSnapshot> EItemTableConfigFirebaseData = task.Result.Children;
 
-                    foreach (var item in ExisterTableConfigFirebaseData)
+                    foreach (var item in EItemTableConfigFirebaseData)
                     {
-                        IEnumerable<DataSnapshot> ExisterTableConfigchildren = task.Result.Child(item.Key).Children;
+                        IEnumerable<DataSnapshot> EItemTableConfigchildren = task.Result.Child(item.Key).Children;
 
                         EItemConfig bv = new EItemConfig();
 
 
-                        foreach (var chitem in ExisterTableConfigchildren)
+                        foreach (var chitem in EItemTableConfigchildren)
                         {
 
                             // Keys that are not one of the fixed fields fall through to the

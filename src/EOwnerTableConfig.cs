@@ -57,9 +57,9 @@ public class EOwnerTableConfig
                     {
                         EOwnerConfig bv = new EOwnerConfig();
 
-                        IEnumerable<DataSnapshot> ExisterTableConfigchildren = task.Result.Child(item.Key).Children;
+                        IEnumerable<DataSnapshot> EOwnerTableConfigchildren = task.Result.Child(item.Key).Children;
 
-                        foreach (var chitem in ExisterTableConfigchildren)
+                        foreach (var chitem in EOwnerTableConfigchildren)
                         {
                             if (chitem.Key == EOwnerTag.EOwnerAddress)
                                 bv.EOwnerAddress = Convert.ToString(chitem.Value);
@@ -114,8 +114,8 @@ public class EOwnerTableConfig
         // Linear scan; the first owner holding the mac wins, and Hashtable order is not defined.
         foreach(DictionaryEntry item in EOwnerConfigHashtable)
         {
-            EOwnerConfig eEOwnerTableConfig = (EOwnerConfig) item.Value;
-            if (eEOwnerTableConfig.EOwnerMac.ContainsKey(mac)==true)
+            EOwnerConfig eOwnerConfig = (EOwnerConfig) item.Value;
+            if (eOwnerConfig.EOwnerMac.ContainsKey(mac)==true)
             {
                 return (string)item.Key;
             }

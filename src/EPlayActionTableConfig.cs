@@ -53,9 +53,9 @@ public class EPlayActionTableConfig
                 if (task.Result != null && task.Result.Exists)
                 {
 
-                    IEnumerable<DataSnapshot> ExisterTableConfigFirebaseData = task.Result.Children;
+                    IEnumerable<DataSnapshot> EPlayActionTableConfigFirebaseData = task.Result.Children;
 
-                    foreach (var item in ExisterTableConfigFirebaseData)
+                    foreach (var item in EPlayActionTableConfigFirebaseData)
                     {
                         // Unmatched keys are ignored; each setting keeps its default when its key
                         // is missing.

@@ -13,7 +13,7 @@ using System;
 /// </summary>
 public class ESurpriseRewardRandomTableConfig
 {
-    private static string EPlayAction_Tag = MainDatabase.rootTable + "Config/ESurpriseRewardRandomTableConfig";
+    private static string ESurpriseRewardRandomTableConfig_TAG = MainDatabase.rootTable + "Config/ESurpriseRewardRandomTableConfig";
     private DatabaseReference ESurpriseRewardRandomConfig_DatabaseReference = null;
 
     private Hashtable ESurpriseRewardRandomConfigHashtable = new Hashtable();
@@ -34,7 +34,7 @@ public class ESurpriseRewardRandomTableConfig
 
         if (ESurpriseRewardRandomConfig_DatabaseReference == null)
         {
-            ESurpriseRewardRandomConfig_DatabaseReference = FirebaseDatabase.DefaultInstance.GetReference(EPlayAction_Tag);
+            ESurpriseRewardRandomConfig_DatabaseReference = FirebaseDatabase.DefaultInstance.GetReference(ESurpriseRewardRandomTableConfig_TAG);
             ESurpriseRewardRandomConfig_DatabaseReference.GetValueAsync().ContinueWithOnMainThread(task =>
             {
                 if (task.IsFaulted || task.IsCanceled)

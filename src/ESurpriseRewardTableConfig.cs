@@ -13,7 +13,7 @@ using System;
 public class ESurpriseRewardTableConfig
 {
     private DatabaseReference ESurpriseRewardConfig_DatabaseReference = null;
-    private static string EPlayAction_Tag = MainDatabase.rootTable + "Config/ESurpriseRewardTableConfig";
+    private static string ESurpriseRewardTableConfig_TAG = MainDatabase.rootTable + "Config/ESurpriseRewardTableConfig";
 
     private const int kMaxLogSize = 16382;
     FirebaseApp app;
@@ -33,7 +33,7 @@ public class ESurpriseRewardTableConfig
 
         if (ESurpriseRewardConfig_DatabaseReference == null)
         {
-            ESurpriseRewardConfig_DatabaseReference = FirebaseDatabase.DefaultInstance.GetReference(EPlayAction_Tag);
+            ESurpriseRewardConfig_DatabaseReference = FirebaseDatabase.DefaultInstance.GetReference(ESurpriseRewardTableConfig_TAG);
             ESurpriseRewardConfig_DatabaseReference.GetValueAsync().ContinueWithOnMainThread(task =>
             {
                 if (task.IsFaulted || task.IsCanceled)

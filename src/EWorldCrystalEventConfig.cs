@@ -10,7 +10,7 @@ using System;
 /// </summary>
 public class EWorldCrystalEventConfig
 {
-    private static string EPlayAction_Tag = MainDatabase.rootTable + "Config/EWorldCrystalEventConfig";
+    private static string EWorldCrystalEventConfig_TAG = MainDatabase.rootTable + "Config/EWorldCrystalEventConfig";
     private DatabaseReference EWorldCrystalEventConfig_DatabaseReference = null;
 
     private const int kMaxLogSize = 16382;
@@ -31,7 +31,7 @@ public class EWorldCrystalEventConfig
 
         if (EWorldCrystalEventConfig_DatabaseReference == null)
         {
-            EWorldCrystalEventConfig_DatabaseReference = FirebaseDatabase.DefaultInstance.GetReference(EPlayAction_Tag);
+            EWorldCrystalEventConfig_DatabaseReference = FirebaseDatabase.DefaultInstance.GetReference(EWorldCrystalEventConfig_TAG);
             EWorldCrystalEventConfig_DatabaseReference.GetValueAsync().ContinueWithOnMainThread(task =>
             {
                 if (task.IsFaulted || task.IsCanceled)
