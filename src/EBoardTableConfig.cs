@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq.Expressions;
 using Firebase.Database;
 using Firebase.Extensions;
 using Firebase.Unity.Editor;
@@ -17,8 +16,8 @@ public class EBoardTableConfig
     static string EBoardTableConfig_TAG = MainDatabase.rootTable + "Config/EBoardTableConfig";
     DatabaseReference EBoardTableConfig_DatabaseReference = null;
 
-    delegate void UpdatePlayActionUI ();
-    UpdatePlayActionUI updatePlayActionUI;
+    delegate void UpdateEBoardUI ();
+    UpdateEBoardUI updateEBoardUI;
 
     //Firebase Def & Init
     const int kMaxLogSize = 16382;
@@ -139,9 +138,9 @@ public class EBoardTableConfig
 
                     // The UI callback runs before the ready flag is set, so a callback that checks
                     // isReady sees false.
-                    if (updatePlayActionUI != null)
+                    if (updateEBoardUI != null)
                     {
-                        updatePlayActionUI();
+                        updateEBoardUI();
                     }
                     isReceived = true;
                 }
@@ -156,7 +155,7 @@ public class EBoardTableConfig
     /// </summary>
     public void registerUpdateUI(Action updateUI)
     {
-        updatePlayActionUI = new UpdatePlayActionUI(updateUI);
+        updateEBoardUI = new UpdateEBoardUI(updateUI);
     }
 
     public bool isReady()

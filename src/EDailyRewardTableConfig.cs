@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq.Expressions;
 using Firebase.Database;
 using Firebase.Extensions;
 using Firebase.Unity.Editor;
@@ -16,8 +15,8 @@ public class EDailyRewardTableConfig
     static string EDailyRewardTableConfig_TAG = MainDatabase.rootTable + "Config/EDailyRewardTableConfig";
     DatabaseReference EDailyRewardTableConfig_DatabaseReference = null;
 
-    delegate void UpdatePlayActionUI ();
-    UpdatePlayActionUI updatePlayActionUI;
+    delegate void UpdateEDailyRewardUI ();
+    UpdateEDailyRewardUI updateEDailyRewardUI;
 
     //Firebase Def & Init
     const int kMaxLogSize = 16382;
@@ -96,9 +95,9 @@ public class EDailyRewardTableConfig
                         
                     }
 
-                    if (updatePlayActionUI != null)
+                    if (updateEDailyRewardUI != null)
                     {
-                        updatePlayActionUI();
+                        updateEDailyRewardUI();
                     }
                     isReceived = true;
                 }
@@ -109,7 +108,7 @@ public class EDailyRewardTableConfig
 
     public void registerUpdateUI(Action updateUI)
     {
-        updatePlayActionUI = new UpdatePlayActionUI(updateUI);
+        updateEDailyRewardUI = new UpdateEDailyRewardUI(updateUI);
     }
 
     public EDailyRewardConfig getEDailyReward(int daily)

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq.Expressions;
 using Firebase.Database;
 using Firebase.Extensions;
 using Firebase.Unity.Editor;
@@ -16,8 +15,8 @@ public class EDailyShareRewardTableConfig
     static string EDailyShareRewardTableConfig_TAG = MainDatabase.rootTable + "Config/EDailyShareRewardTableConfig";
     DatabaseReference EDailyShareRewardTableConfig_DatabaseReference = null;
 
-    delegate void UpdatePlayActionUI ();
-    UpdatePlayActionUI updatePlayActionUI;
+    delegate void UpdateEDailyShareRewardUI ();
+    UpdateEDailyShareRewardUI updateEDailyShareRewardUI;
 
     //Firebase Def & Init
     const int kMaxLogSize = 16382;
@@ -70,9 +69,9 @@ public class EDailyShareRewardTableConfig
                         EDailyShareRewardTableConfigHashtable.Add(data1.Key, data1.Value);
                     }
 
-                    if (updatePlayActionUI != null)
+                    if (updateEDailyShareRewardUI != null)
                     {
-                        updatePlayActionUI();
+                        updateEDailyShareRewardUI();
                     }
                     isReceived = true;
                 }
@@ -83,7 +82,7 @@ public class EDailyShareRewardTableConfig
 
     public void registerUpdateUI(Action updateUI)
     {
-        updatePlayActionUI = new UpdatePlayActionUI(updateUI);
+        updateEDailyShareRewardUI = new UpdateEDailyShareRewardUI(updateUI);
     }
 
     /// <summary>

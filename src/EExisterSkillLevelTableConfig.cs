@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq.Expressions;
 using Firebase.Database;
 using Firebase.Extensions;
 using Firebase.Unity.Editor;
@@ -19,8 +18,8 @@ public class EExisterSkillLevelTableConfig
     /// </summary>
     DatabaseReference EExisterSkillLevelTableConfig_DatabaseReference = null;
 
-    delegate void UpdatePlayActionUI ();
-    UpdatePlayActionUI updatePlayActionUI;
+    delegate void UpdateEExisterSkillLevelUI ();
+    UpdateEExisterSkillLevelUI updateEExisterSkillLevelUI;
 
     //Firebase Def & Init
     const int kMaxLogSize = 16382;
@@ -111,9 +110,9 @@ public class EExisterSkillLevelTableConfig
                     }
 
                     isReceived = true;
-                    if (updatePlayActionUI != null)
+                    if (updateEExisterSkillLevelUI != null)
                     {
-                        updatePlayActionUI();
+                        updateEExisterSkillLevelUI();
                     }
                 }
                 else
@@ -129,7 +128,7 @@ public class EExisterSkillLevelTableConfig
 
     public void registerUpdateUI(Action updateUI)
     {
-        updatePlayActionUI = new UpdatePlayActionUI(updateUI);
+        updateEExisterSkillLevelUI = new UpdateEExisterSkillLevelUI(updateUI);
     }
 
     /// <summary>

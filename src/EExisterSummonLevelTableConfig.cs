@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq.Expressions;
 using Firebase.Database;
 using Firebase.Extensions;
 using Firebase.Unity.Editor;
@@ -19,8 +18,8 @@ public class EExisterSummonLevelTableConfig
     /// </summary>
     DatabaseReference EExisterSummonLevelTableConfig_DatabaseReference = null;
 
-    delegate void UpdatePlayActionUI ();
-    UpdatePlayActionUI updatePlayActionUI;
+    delegate void UpdateEExisterSummonLevelUI ();
+    UpdateEExisterSummonLevelUI updateEExisterSummonLevelUI;
 
     //Firebase Def & Init
     const int kMaxLogSize = 16382;
@@ -107,9 +106,9 @@ public class EExisterSummonLevelTableConfig
                     }
 
                     isReceived = true;
-                    if (updatePlayActionUI != null)
+                    if (updateEExisterSummonLevelUI != null)
                     {
-                        updatePlayActionUI();
+                        updateEExisterSummonLevelUI();
                     }
                 }
                 else
@@ -124,7 +123,7 @@ public class EExisterSummonLevelTableConfig
 
     public void registerUpdateUI(Action updateUI)
     {
-        updatePlayActionUI = new UpdatePlayActionUI(updateUI);
+        updateEExisterSummonLevelUI = new UpdateEExisterSummonLevelUI(updateUI);
     }
 
     /// <summary>

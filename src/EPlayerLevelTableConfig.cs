@@ -16,8 +16,8 @@ public class EPlayerLevelTableConfig
     private static string EPlayerLevelTableConfig_TAG = MainDatabase.rootTable + "Config/EPlayerLevelTableConfig";
     private DatabaseReference EPlayerLevelTableConfig_DatabaseReference = null;
 
-    private delegate void UpdatePlayActionUI();
-    private UpdatePlayActionUI updatePlayActionUI;
+    private delegate void UpdateEPlayerLevelUI();
+    private UpdateEPlayerLevelUI updateEPlayerLevelUI;
 
     private Hashtable EPlayerLevelConfigHashtable = new Hashtable();
 
@@ -104,7 +104,7 @@ public class EPlayerLevelTableConfig
                             // isReceived is set first, so a poll of isReady() inside the
                             // callback sees true.
                             isReceived = true;
-                            if (updatePlayActionUI != null) updatePlayActionUI();
+                            if (updateEPlayerLevelUI != null) updateEPlayerLevelUI();
                         }
                         else
                         {
@@ -122,7 +122,7 @@ public class EPlayerLevelTableConfig
     /// </summary>
     public void registerUpdateUI(Action updateUI)
     {
-        updatePlayActionUI = updateUI.Invoke;
+        updateEPlayerLevelUI = updateUI.Invoke;
     }
 
     /// <summary>

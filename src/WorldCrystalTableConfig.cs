@@ -5,15 +5,14 @@ using Firebase.Unity.Editor;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 
 
 public class WorldCrystalTableConfig {
     private static string WorldCrystalTableCongfig_TAG = MainDatabase.rootTable + "WorldCrystal";
     private DatabaseReference WorldCrystal_DatabaseReference = null;
 
-    private delegate void UpdateCrystalWalletUI();
-    UpdateCrystalWalletUI updateCrystalWalletUI;
+    private delegate void UpdateWorldCrystalUI();
+    UpdateWorldCrystalUI updateWorldCrystalUI;
 
     private const int kMaxLogSize = 16382;
     FirebaseApp app;
@@ -90,8 +89,8 @@ public class WorldCrystalTableConfig {
                             WorldCrystalHashtable.Add(m_CrystalSnapshot.Key, m_WorldCrystal);
                     }
 
-                    if (updateCrystalWalletUI != null) {
-                        updateCrystalWalletUI();
+                    if (updateWorldCrystalUI != null) {
+                        updateWorldCrystalUI();
                     }
 
                     isReceived = true;
@@ -103,7 +102,7 @@ public class WorldCrystalTableConfig {
     }
 
     public void registerUpdateUI(System.Action updateUI) {
-        updateCrystalWalletUI = new UpdateCrystalWalletUI(updateUI);
+        updateWorldCrystalUI = new UpdateWorldCrystalUI(updateUI);
     }
 
     public WorldCrystal getWorldCrystal(string mac) {
