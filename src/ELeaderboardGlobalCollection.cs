@@ -250,13 +250,13 @@ public class ELeaderboardGlobalCollection {
                 foreach (var e in entries) {
                     if (!(e is Dictionary<string, object>))
                         continue;
-                    string EMail_p = (string)((Dictionary<string, object>)e)[ELeaderboardGlobalTag.EUID];
+                    string EUID_p = (string)((Dictionary<string, object>)e)[ELeaderboardGlobalTag.EUID];
                     // Integer numbers come back from the database as long; a non-integer score
                     // would make this cast throw.
                     long EScore_p = (long)((Dictionary<string, object>)e)[ELeaderboardGlobalTag.EScore];
                     // An existing entry for this UID is replaced only by a higher score; an equal
                     // or lower score aborts with no change.
-                    if (UID == EMail_p) {
+                    if (UID == EUID_p) {
                         if (EScore_p < this.EScore) {
                             // Removing inside the foreach is fine only because the method returns
                             // right after, before the enumerator moves on.

@@ -62,9 +62,9 @@ public class EPlayerLevelTableConfig
                             {
                                 // Each child of the table root is one level, keyed by its level
                                 // number as a string, for example "3".
-                                IEnumerable<DataSnapshot> isChildSnapshot = task.Result.Child(data.Key).Children;
+                                IEnumerable<DataSnapshot> childSnapshots = task.Result.Child(data.Key).Children;
                                 ELevelConfig EPlayLevelConfigTemp = new ELevelConfig();
-                                foreach (DataSnapshot child in isChildSnapshot)
+                                foreach (DataSnapshot child in childSnapshots)
                                 {
                                     if (child.Key == ELevelTag.CrystalView)
                                     {

@@ -55,9 +55,9 @@ public class ESkillTableConfig
                             IEnumerable<DataSnapshot> subsets = task.Result.Children;
                             foreach (DataSnapshot data in subsets)
                             {
-                                IEnumerable<DataSnapshot> isChildSnapshot = task.Result.Child(data.Key).Children;
+                                IEnumerable<DataSnapshot> childSnapshots = task.Result.Child(data.Key).Children;
                                 ESkillConfig ESkillConfigTemp = new ESkillConfig();
-                                foreach (DataSnapshot child in isChildSnapshot)
+                                foreach (DataSnapshot child in childSnapshots)
                                 {
                                     // The known cost, cooldown and text fields are parsed into
                                     // typed members. Numeric fields go through Convert.ToInt32,

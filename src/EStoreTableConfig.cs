@@ -56,11 +56,11 @@ public class EStoreTableConfig
                             IEnumerable<DataSnapshot> subsets = task.Result.Children;
                             foreach (DataSnapshot data in subsets)
                             {
-                                IEnumerable<DataSnapshot> isChildSnapshot = task.Result.Child(data.Key).Children;
+                                IEnumerable<DataSnapshot> childSnapshots = task.Result.Child(data.Key).Children;
                                 EStoreConfig EStoreConfigTemp = new EStoreConfig();
                                 // Unlisted fields are silently ignored here, unlike the level
                                 // table, which logs them.
-                                foreach (DataSnapshot child in isChildSnapshot)
+                                foreach (DataSnapshot child in childSnapshots)
                                 {
                                     if (child.Key == EStoreConfigTag.E_Cost)
                                     {

@@ -50,9 +50,9 @@ public class ESummonMissionTableConfig
                     IEnumerable<DataSnapshot> subsets = task.Result.Children;
                     foreach (DataSnapshot data in subsets)
                     {
-                        IEnumerable<DataSnapshot> isChildSnapshot = task.Result.Child(data.Key).Children;
+                        IEnumerable<DataSnapshot> childSnapshots = task.Result.Child(data.Key).Children;
                         ESummonMissionConfig ESummonMissionConfigTemp = new ESummonMissionConfig();
-                        foreach (DataSnapshot child in isChildSnapshot)
+                        foreach (DataSnapshot child in childSnapshots)
                         {
                             if (child.Key == ESummonMissionTag.Title)
                             {

@@ -56,21 +56,21 @@ public class ESurpriseRewardRandomTableConfig
                             IEnumerable<DataSnapshot> subsets = task.Result.Children;
                             foreach (DataSnapshot data in subsets)
                             {
-                                IEnumerable<DataSnapshot> isChildSnapshot = task.Result.Child(data.Key).Children;
-                                Hashtable EPlayHashtable = new Hashtable();
-                                foreach (DataSnapshot child in isChildSnapshot)
+                                IEnumerable<DataSnapshot> childSnapshots = task.Result.Child(data.Key).Children;
+                                Hashtable pickHashtable = new Hashtable();
+                                foreach (DataSnapshot child in childSnapshots)
                                 {
                                     // Keys and values are both stored as strings, so lookups must
                                     // pass string keys.
-                                    EPlayHashtable.Add(System.Convert.ToString(child.Key), System.Convert.ToString(child.Value));
+                                    pickHashtable.Add(System.Convert.ToString(child.Key), System.Convert.ToString(child.Value));
                                 }
                                 if (ESurpriseRewardRandomConfigHashtable.ContainsKey(data.Key))
                                 {
-                                    ESurpriseRewardRandomConfigHashtable[data.Key] = EPlayHashtable;
+                                    ESurpriseRewardRandomConfigHashtable[data.Key] = pickHashtable;
                                 }
                                 else
                                 {
-                                    ESurpriseRewardRandomConfigHashtable.Add(data.Key, EPlayHashtable);
+                                    ESurpriseRewardRandomConfigHashtable.Add(data.Key, pickHashtable);
                                 }
                             }
 
@@ -98,8 +98,8 @@ public class ESurpriseRewardRandomTableConfig
     /// </summary>
     public string getESurpriseRewardRandomIDConfigHashtableWithRandom(string ESurpriseRewardRandomID ,int random)
     {
-        Hashtable allPath =  ((Hashtable)ESurpriseRewardRandomConfigHashtable[ESurpriseRewardRandomID]);
-        return (string)allPath[System.Convert.ToString(random)];
+        Hashtable pickHashtable = (Hashtable)ESurpriseRewardRandomConfigHashtable[ESurpriseRewardRandomID];
+        return (string)pickHashtable[System.Convert.ToString(random)];
     }
 
     public bool isReady()

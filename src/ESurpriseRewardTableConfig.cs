@@ -55,9 +55,9 @@ public class ESurpriseRewardTableConfig
                             IEnumerable<DataSnapshot> subsets = task.Result.Children;
                             foreach (DataSnapshot data in subsets)
                             {
-                                IEnumerable<DataSnapshot> isChildSnapshot = task.Result.Child(data.Key).Children;
+                                IEnumerable<DataSnapshot> childSnapshots = task.Result.Child(data.Key).Children;
                                 ESurpriseRewardConfig ESurpriseRewardConfigTemp = new ESurpriseRewardConfig();
-                                foreach (DataSnapshot child in isChildSnapshot)
+                                foreach (DataSnapshot child in childSnapshots)
                                 {
                                     if (child.Key == ESurpriseRewardConfigTag.ESurpriseRewardContent)
                                     {

@@ -106,8 +106,8 @@ public class GPRewardInfoCollection{
 						// The number of claim records under the event becomes the count. It is
 						// recomputed rather than incremented, so a missed update corrects itself
 						// on the next claim.
-						int add1Children = System.Convert.ToInt32(childSnapshot.ChildrenCount);
-						EGPRewardInfoCount_DatabaseReference.Child(rewardUnit).Child(rewardEvent).SetValueAsync(add1Children);
+						int claimCount = System.Convert.ToInt32(childSnapshot.ChildrenCount);
+						EGPRewardInfoCount_DatabaseReference.Child(rewardUnit).Child(rewardEvent).SetValueAsync(claimCount);
 					}
 				}
 			}
@@ -115,13 +115,13 @@ public class GPRewardInfoCollection{
 	}
 
 	/// <summary>
-	/// Gets the GPRewardInfoCount by EOwerID key.
+	/// Gets the GPRewardInfoCount by reward event key.
 	/// </summary>
 	/// <returns>The GPRewardInfoCount.</returns>
-	/// <param name="EOwerID">E ower I.</param>
-	public int getGPRewardInfoCount(string EOwerID){
+	/// <param name="rewardEvent">The reward event.</param>
+	public int getGPRewardInfoCount(string rewardEvent){
 		// An unknown key converts from null to 0.
-		return System.Convert.ToInt32(GPRewardInfoCountHashtable [EOwerID]);
+		return System.Convert.ToInt32(GPRewardInfoCountHashtable [rewardEvent]);
 	}
 
 
