@@ -699,10 +699,9 @@ public class WorldCrystal {
 	/// splitting "3-", makes int.Parse throw.
 	/// </summary>
 	private int[] convertIntArray(string[] string_array){
-		int[] int_array = null;
-		int_array = new int[string_array.Length];
-		for(int num = 0 ; num < string_array.Length ; num ++){
-			int_array[num] = int.Parse(string_array[num]);
+		int[] int_array = new int[string_array.Length];
+		for(int i = 0 ; i < string_array.Length ; i ++){
+			int_array[i] = int.Parse(string_array[i]);
 		}
 		return int_array;
 	}

@@ -127,10 +127,9 @@ public class EGamePointRewardTableConfig
     public Hashtable getNotCompleteEGamePointRewardConfigHashtable()
     {
         Hashtable EGamePointRewardConfigHashtable_NotComplete = new Hashtable();
-        foreach (DictionaryEntry a in EGamePointRewardConfigHashtable)
+        foreach (DictionaryEntry entry in EGamePointRewardConfigHashtable)
         {
-            EGamePointRewardConfig b = (EGamePointRewardConfig)a.Value;
-            EGamePointRewardConfigHashtable_NotComplete.Add(a.Key, b);
+            EGamePointRewardConfigHashtable_NotComplete.Add(entry.Key, entry.Value);
         }
 
         return EGamePointRewardConfigHashtable_NotComplete;
