@@ -28,28 +28,28 @@ public class BookCard : MonoBehaviour
         // clicked. Other values leave every element as the prefab set it.
         switch (state) {
             // 卡牌外 - 沒找到
-            case 0:
+            case EExisterInfo.EXISTER_NO_FOUND:
                 existerImage.enabled = false;
                 existerMask.enabled = false;
                 number.enabled = true;
                 button.interactable = false;
                 break;
             // 卡牌外 - 找到未更新
-            case 1:
+            case EExisterInfo.EXISTER_FOUND_NO_GOT:
                 existerImage.enabled = true;
                 existerMask.enabled = true;
                 number.enabled = true;
                 button.interactable = false;
                 break;
             // 卡牌內 - 找到已更新
-            case 2:
+            case EExisterInfo.EXISTER_GOT:
                 existerImage.enabled = true;
                 existerMask.enabled = false;
                 number.enabled = false;
                 button.interactable = true;
                 break;
             // 卡牌內 - 找過轉換為新卡
-            case 3:
+            case EExisterInfo.EXISTER_NO_ONE:
                 existerImage.enabled = true;
                 existerMask.enabled = false;
                 // Only state 3 changes the colour, drawing the picture at quarter opacity.

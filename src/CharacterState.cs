@@ -374,7 +374,7 @@ public class CharacterState : MonoBehaviour
         {
             Destroy(GameObject.Find(character.SummonName));
 
-            MainDatabase.getInstance().getEPlayerExisterBookController().update_EExisterFoundStatus(key, 3);
+            MainDatabase.getInstance().getEPlayerExisterBookController().update_EExisterFoundStatus(key, EExisterInfo.EXISTER_NO_ONE);
 
             Back();
         }

@@ -70,7 +70,7 @@ public class TargetCanvas : MonoBehaviour {
 		
 
 		EExisterInfo existerInfoVo = ((EExisterInfo) MainDatabase.getInstance().getEPlayerExisterBook ()[targetKey]);
-		if(existerInfoVo.EExisterFoundStatus == 0){
+		if(existerInfoVo.EExisterFoundStatus == EExisterInfo.EXISTER_NO_FOUND){
 			MainDatabase.getInstance().getEPlayerExisterBookController().update_EExisterBook(targetKey , 0);
 		}
 
