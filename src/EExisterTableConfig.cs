@@ -60,7 +60,7 @@ public class EExisterTableConfig
 
                     foreach (var item in ExisterTableConfigFirebaseData)
                     {
-                        EExisterConfig bv = new EExisterConfig();
+                        EExisterConfig existerConfig = new EExisterConfig();
 
                         // Re-reading the child by key returns the same node as item.
                         IEnumerable<DataSnapshot> ExisterTableConfigchildren = task.Result.Child(item.Key).Children;
@@ -70,35 +70,35 @@ public class EExisterTableConfig
                             // Keys not matched by any tag are ignored; fields without a key keep
                             // their defaults.
                             if (chitem.Key == EExisterTag.SummonCapacity)
-                                bv.SummonCapacity = Convert.ToInt32(chitem.Value);
+                                existerConfig.SummonCapacity = Convert.ToInt32(chitem.Value);
                             else if (chitem.Key == EExisterTag.SummonImage)
-                                bv.SummonImage = Convert.ToString(chitem.Value);
+                                existerConfig.SummonImage = Convert.ToString(chitem.Value);
                             else if (chitem.Key == EExisterTag.SummonName)
-                                bv.SummonName = Convert.ToString(chitem.Value);
+                                existerConfig.SummonName = Convert.ToString(chitem.Value);
                             else if (chitem.Key == EExisterTag.SummonPara1)
-                                bv.SummonPara1 = Convert.ToInt32(chitem.Value);
+                                existerConfig.SummonPara1 = Convert.ToInt32(chitem.Value);
                             else if (chitem.Key == EExisterTag.SummonPara2)
-                                bv.SummonPara2 = Convert.ToInt32(chitem.Value);
+                                existerConfig.SummonPara2 = Convert.ToInt32(chitem.Value);
                             else if (chitem.Key == EExisterTag.SummonPara3)
-                                bv.SummonPara3 = Convert.ToInt32(chitem.Value);
+                                existerConfig.SummonPara3 = Convert.ToInt32(chitem.Value);
                             else if (chitem.Key == EExisterTag.SummonSkill)
-                                bv.SummonSkill = Convert.ToString(chitem.Value);
+                                existerConfig.SummonSkill = Convert.ToString(chitem.Value);
                             else if (chitem.Key == EExisterTag.SummonTime)
-                                bv.SummonTime = Convert.ToInt32(chitem.Value);
+                                existerConfig.SummonTime = Convert.ToInt32(chitem.Value);
                             else if (chitem.Key == EExisterTag.SummonDifficult)
-                                bv.SummonDifficult = Convert.ToInt32(chitem.Value);
+                                existerConfig.SummonDifficult = Convert.ToInt32(chitem.Value);
                             else if (chitem.Key == EExisterTag.SummonAttribute)
-                                bv.SummonAttribute = Convert.ToInt32(chitem.Value);
+                                existerConfig.SummonAttribute = Convert.ToInt32(chitem.Value);
                             else if (chitem.Key == EExisterTag.SummonRace)
-                                bv.SummonRace = Convert.ToInt32(chitem.Value);
+                                existerConfig.SummonRace = Convert.ToInt32(chitem.Value);
                             else if (chitem.Key == EExisterTag.SummonDescription)
-                                bv.SummonDescription = Convert.ToString(chitem.Value);
+                                existerConfig.SummonDescription = Convert.ToString(chitem.Value);
                             else if (chitem.Key == EExisterTag.SummonStory)
                             {
-                                bv.SummonStory = Convert.ToString(chitem.Value);
+                                existerConfig.SummonStory = Convert.ToString(chitem.Value);
                             }
                             else if (chitem.Key == EExisterTag.SummonEvolutionNext)
-                                bv.SummonEvolutionNext = Convert.ToString(chitem.Value);
+                                existerConfig.SummonEvolutionNext = Convert.ToString(chitem.Value);
                             else if (chitem.Key == EExisterTag.SummonEvolutionItem)
                             {
                                 IEnumerable<DataSnapshot> MyDataChildSnapShot = task.Result.Child(item.Key).Child(chitem.Key).Children;
@@ -107,7 +107,7 @@ public class EExisterTableConfig
                                     // Add throws on a duplicate key, so a second read into the
                                     // same object would fail; each creature gets a fresh object
                                     // here.
-                                    bv.SummonEvolutionItem.Add(chItem.Key, Convert.ToInt32(chItem.Value));
+                                    existerConfig.SummonEvolutionItem.Add(chItem.Key, Convert.ToInt32(chItem.Value));
                                 }
                             }
                             else if (chitem.Key == EExisterTag.SummonDropProps)
@@ -115,7 +115,7 @@ public class EExisterTableConfig
                                 IEnumerable<DataSnapshot> MyDataChildSnapShot = task.Result.Child(item.Key).Child(chitem.Key).Children;
                                 foreach (var chItem in MyDataChildSnapShot)
                                 {
-                                    bv.SummonDropProps.Add(chItem.Key, Convert.ToInt32(chItem.Value));
+                                    existerConfig.SummonDropProps.Add(chItem.Key, Convert.ToInt32(chItem.Value));
                                 }
                             }
 
@@ -126,13 +126,13 @@ public class EExisterTableConfig
                         // a repeated key.
                         if (EExisterConfigHashtable.ContainsKey(item.Key))
                         {
-                            EExisterConfigHashtable[item.Key] = bv;
+                            EExisterConfigHashtable[item.Key] = existerConfig;
                             // The book table mirrors the creature keys with a zero value for each.
                             EExisterConfigForBookHashtable[item.Key] = 0;
                         }
                         else
                         {
-                            EExisterConfigHashtable.Add(item.Key, bv);
+                            EExisterConfigHashtable.Add(item.Key, existerConfig);
                             EExisterConfigForBookHashtable.Add(item.Key, 0);
                         }
                     }

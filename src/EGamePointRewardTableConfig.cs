@@ -55,7 +55,7 @@ public class EGamePointRewardTableConfig
                     {
 
                         IEnumerable<DataSnapshot> EGamePointRewardConfigchildren = task.Result.Child(item.Key).Children;
-                        EGamePointRewardConfig bv = new EGamePointRewardConfig();
+                        EGamePointRewardConfig rewardConfig = new EGamePointRewardConfig();
                         foreach (var chitem in EGamePointRewardConfigchildren)
                         {
 
@@ -70,7 +70,7 @@ public class EGamePointRewardTableConfig
                                     {
                                         // Content values are kept as raw database values without
                                         // conversion.
-                                        bv.EGamePointRewardContent.Add(chchitem.Key, chchitem.Value);
+                                        rewardConfig.EGamePointRewardContent.Add(chchitem.Key, chchitem.Value);
 
                                     }
                                 }
@@ -79,29 +79,29 @@ public class EGamePointRewardTableConfig
                                 }
                             }
                             else if (chitem.Key == EGamePointRewardConfigTag.EGamePointRewardCost)
-                                bv.EGamePointRewardCost = Convert.ToInt32(chitem.Value);
+                                rewardConfig.EGamePointRewardCost = Convert.ToInt32(chitem.Value);
                             else if (chitem.Key == EGamePointRewardConfigTag.EGamePointRewardDescription)
-                                bv.EGamePointRewardDescription = Convert.ToString(chitem.Value);
+                                rewardConfig.EGamePointRewardDescription = Convert.ToString(chitem.Value);
                             else if (chitem.Key == EGamePointRewardConfigTag.EGamePointRewardID)
-                                bv.EGamePointRewardID = Convert.ToString(chitem.Value);
+                                rewardConfig.EGamePointRewardID = Convert.ToString(chitem.Value);
                             else if (chitem.Key == EGamePointRewardConfigTag.EGamePointRewardUnit)
-                                bv.EGamePointRewardUnit = Convert.ToString(chitem.Value);
+                                rewardConfig.EGamePointRewardUnit = Convert.ToString(chitem.Value);
                             else if (chitem.Key == EGamePointRewardConfigTag.EGamePointRewardInfoRequire)
-                                bv.EGamePointRewardInfoRequire = Convert.ToInt32(chitem.Value);
+                                rewardConfig.EGamePointRewardInfoRequire = Convert.ToInt32(chitem.Value);
                             else if (chitem.Key == EGamePointRewardConfigTag.EGamePointRewardGetOnce)
-                                bv.EGamePointRewardGetOnce = Convert.ToInt32(chitem.Value);
+                                rewardConfig.EGamePointRewardGetOnce = Convert.ToInt32(chitem.Value);
                             else if (chitem.Key == EGamePointRewardConfigTag.EGamePointRewardQuota)
-                                bv.EGamePointRewardQuota = Convert.ToInt32(chitem.Value);
+                                rewardConfig.EGamePointRewardQuota = Convert.ToInt32(chitem.Value);
                         }
                         // Replaces an existing entry rather than calling Add, which would throw on
                         // a repeated key.
                         if (EGamePointRewardConfigHashtable.ContainsKey(item.Key))
                         {
-                            EGamePointRewardConfigHashtable[item.Key] = bv;
+                            EGamePointRewardConfigHashtable[item.Key] = rewardConfig;
                         }
                         else
                         {
-                            EGamePointRewardConfigHashtable.Add(item.Key, bv);
+                            EGamePointRewardConfigHashtable.Add(item.Key, rewardConfig);
                         }
                     }
 

@@ -57,7 +57,7 @@ public class EItemTableConfig
                     {
                         IEnumerable<DataSnapshot> EItemTableConfigchildren = task.Result.Child(item.Key).Children;
 
-                        EItemConfig bv = new EItemConfig();
+                        EItemConfig itemConfig = new EItemConfig();
 
 
                         foreach (var chitem in EItemTableConfigchildren)
@@ -66,22 +66,22 @@ public class EItemTableConfig
                             // Keys that are not one of the fixed fields fall through to the
                             // function table.
                             if (chitem.Key == EItemTag.A_Cash)
-                                bv.A_Cash = Convert.ToInt32(chitem.Value);
+                                itemConfig.A_Cash = Convert.ToInt32(chitem.Value);
                             else if (chitem.Key == EItemTag.A_GetRate)
-                                bv.A_GetRate = Convert.ToInt32(chitem.Value);
+                                itemConfig.A_GetRate = Convert.ToInt32(chitem.Value);
                             else if (chitem.Key == EItemTag.A_IT_Description)
-                                bv.A_IT_Description = Convert.ToString(chitem.Value);
+                                itemConfig.A_IT_Description = Convert.ToString(chitem.Value);
                             else if (chitem.Key == EItemTag.A_IT_Name)
-                                bv.A_IT_Name = Convert.ToString(chitem.Value);
+                                itemConfig.A_IT_Name = Convert.ToString(chitem.Value);
                             else if (chitem.Key == EItemTag.A_IT_Image)
-                                bv.A_IT_Image = Convert.ToString(chitem.Value);
+                                itemConfig.A_IT_Image = Convert.ToString(chitem.Value);
                             else if (chitem.Key == EItemTag.A_UseTime)
-                                bv.A_UseTime = Convert.ToInt32(chitem.Value);
+                                itemConfig.A_UseTime = Convert.ToInt32(chitem.Value);
                             else
                             {
                                 // Unknown keys are stored raw, so any extra key in the database
                                 // becomes an item function.
-                                bv.ItemFunctionHashtable.Add(chitem.Key, chitem.Value);
+                                itemConfig.ItemFunctionHashtable.Add(chitem.Key, chitem.Value);
                             }
                         }
 
@@ -89,11 +89,11 @@ public class EItemTableConfig
                         // a repeated key.
                         if (EItemConfigHashtable.ContainsKey(item.Key))
                         {
-                            EItemConfigHashtable[item.Key] = bv;
+                            EItemConfigHashtable[item.Key] = itemConfig;
                         }
                         else
                         {
-                            EItemConfigHashtable.Add(item.Key, bv);
+                            EItemConfigHashtable.Add(item.Key, itemConfig);
                         }
                     }
 

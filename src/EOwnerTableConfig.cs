@@ -55,20 +55,20 @@ public class EOwnerTableConfig
 
                     foreach (var item in EOwnerTableConfigFirebaseData)
                     {
-                        EOwnerConfig bv = new EOwnerConfig();
+                        EOwnerConfig ownerConfig = new EOwnerConfig();
 
                         IEnumerable<DataSnapshot> EOwnerTableConfigchildren = task.Result.Child(item.Key).Children;
 
                         foreach (var chitem in EOwnerTableConfigchildren)
                         {
                             if (chitem.Key == EOwnerTag.EOwnerAddress)
-                                bv.EOwnerAddress = Convert.ToString(chitem.Value);
+                                ownerConfig.EOwnerAddress = Convert.ToString(chitem.Value);
                             else if (chitem.Key == EOwnerTag.EOwnerDescription)
-                                bv.EOwnerDescription = Convert.ToString(chitem.Value);
+                                ownerConfig.EOwnerDescription = Convert.ToString(chitem.Value);
                             else if (chitem.Key == EOwnerTag.EOwnerMessage)
-                                bv.EOwnerMessage = Convert.ToString(chitem.Value);
+                                ownerConfig.EOwnerMessage = Convert.ToString(chitem.Value);
                             else if (chitem.Key == EOwnerTag.EOwnerSettingTime)
-                                bv.EOwnerSettingTime = Convert.ToString(chitem.Value);
+                                ownerConfig.EOwnerSettingTime = Convert.ToString(chitem.Value);
                             else if (chitem.Key == EOwnerTag.EOwnerMac)
                             {
                                 IEnumerable<DataSnapshot> EOwnerTableConfigMacchildren = task.Result.Child(item.Key).Child(EOwnerTag.EOwnerMac).Children;
@@ -77,7 +77,7 @@ public class EOwnerTableConfig
                                 {
                                     // Only the mac keys matter; the values are stored empty and
                                     // the table is used as a set.
-                                    bv.EOwnerMac.Add(Macitem.Key, string.Empty);
+                                    ownerConfig.EOwnerMac.Add(Macitem.Key, string.Empty);
                                 }
                             }
 
@@ -85,11 +85,11 @@ public class EOwnerTableConfig
                             // every field and then overwritten with the same object.
                             if (EOwnerConfigHashtable.ContainsKey(item.Key))
                             {
-                                EOwnerConfigHashtable[item.Key] = bv;
+                                EOwnerConfigHashtable[item.Key] = ownerConfig;
                             }
                             else
                             {
-                                EOwnerConfigHashtable.Add(item.Key, bv);
+                                EOwnerConfigHashtable.Add(item.Key, ownerConfig);
                             }
                         }
                         // Set after the first owner is stored, so callers can see ready while
@@ -114,8 +114,8 @@ public class EOwnerTableConfig
         // Linear scan; the first owner holding the mac wins, and Hashtable order is not defined.
         foreach(DictionaryEntry item in EOwnerConfigHashtable)
         {
-            EOwnerConfig eOwnerConfig = (EOwnerConfig) item.Value;
-            if (eOwnerConfig.EOwnerMac.ContainsKey(mac)==true)
+            EOwnerConfig ownerConfig = (EOwnerConfig) item.Value;
+            if (ownerConfig.EOwnerMac.ContainsKey(mac)==true)
             {
                 return (string)item.Key;
             }
