@@ -148,9 +148,9 @@ public class ESummonMissionTableConfig
         Hashtable Required = config.TargetTable;
         // Convert.ToInt32 of a missing key gives 0, so an id that is not a target passes if the
         // book has it.
-        int tempNum = System.Convert.ToInt32(Required[existerID]);
+        int neededNumber = System.Convert.ToInt32(Required[existerID]);
         EExisterInfo info = (EExisterInfo)MainDatabase.getInstance().getEPlayerExisterBookController().EPlayerExisterBookHashtable[existerID];
-        if (info.EExisterCount < tempNum)
+        if (info.EExisterCount < neededNumber)
         {
             return false;
         }
