@@ -13,7 +13,7 @@ public class EItemTableConfig
 {
     private const int kMaxLogSize = 16382;
     private Firebase.FirebaseApp app;
-    private static string ExisterTableCongfig_TAG = MainDatabase.rootTable + "Config/EItemTableConfig";
+    private static string EItemTableConfig_TAG = MainDatabase.rootTable + "Config/EItemTableConfig";
     private DatabaseReference EItemTableConfig_DatabaseReference = null;
 
     private bool isReceived = false;
@@ -33,7 +33,7 @@ public class EItemTableConfig
         // Each instance holds its own reference and loads its own data.
         if (EItemTableConfig_DatabaseReference == null)
         {
-            EItemTableConfig_DatabaseReference = FirebaseDatabase.DefaultInstance.GetReference(ExisterTableCongfig_TAG);
+            EItemTableConfig_DatabaseReference = FirebaseDatabase.DefaultInstance.GetReference(EItemTableConfig_TAG);
 
             EItemTableConfig_DatabaseReference.GetValueAsync().ContinueWithOnMainThread(task =>
             {
@@ -51,37 +51,37 @@ public class EItemTableConfig
                 if (task.Result != null && task.Result.Exists)
                 {
 
-                    IEnumerable<DataSnapshot> ExisterTableConfigFirebaseData = task.Result.Children;
+                    IEnumerable<DataSnapshot> EItemTableConfigFirebaseData = task.Result.Children;
 
-                    foreach (var item in ExisterTableConfigFirebaseData)
+                    foreach (var item in EItemTableConfigFirebaseData)
                     {
-                        IEnumerable<DataSnapshot> ExisterTableConfigchildren = task.Result.Child(item.Key).Children;
+                        IEnumerable<DataSnapshot> EItemTableConfigchildren = task.Result.Child(item.Key).Children;
 
-                        EItemConfig bv = new EItemConfig();
+                        EItemConfig itemConfig = new EItemConfig();
 
 
-                        foreach (var chitem in ExisterTableConfigchildren)
+                        foreach (var chitem in EItemTableConfigchildren)
                         {
 
                             // Keys that are not one of the fixed fields fall through to the
                             // function table.
                             if (chitem.Key == EItemTag.A_Cash)
-                                bv.A_Cash = Convert.ToInt32(chitem.Value);
+                                itemConfig.A_Cash = Convert.ToInt32(chitem.Value);
                             else if (chitem.Key == EItemTag.A_GetRate)
-                                bv.A_GetRate = Convert.ToInt32(chitem.Value);
+                                itemConfig.A_GetRate = Convert.ToInt32(chitem.Value);
                             else if (chitem.Key == EItemTag.A_IT_Description)
-                                bv.A_IT_Description = Convert.ToString(chitem.Value);
+                                itemConfig.A_IT_Description = Convert.ToString(chitem.Value);
                             else if (chitem.Key == EItemTag.A_IT_Name)
-                                bv.A_IT_Name = Convert.ToString(chitem.Value);
+                                itemConfig.A_IT_Name = Convert.ToString(chitem.Value);
                             else if (chitem.Key == EItemTag.A_IT_Image)
-                                bv.A_IT_Image = Convert.ToString(chitem.Value);
+                                itemConfig.A_IT_Image = Convert.ToString(chitem.Value);
                             else if (chitem.Key == EItemTag.A_UseTime)
-                                bv.A_UseTime = Convert.ToInt32(chitem.Value);
+                                itemConfig.A_UseTime = Convert.ToInt32(chitem.Value);
                             else
                             {
                                 // Unknown keys are stored raw, so any extra key in the database
                                 // becomes an item function.
-                                bv.ItemFunctionHashtable.Add(chitem.Key, chitem.Value);
+                                itemConfig.ItemFunctionHashtable.Add(chitem.Key, chitem.Value);
                             }
                         }
 
@@ -89,11 +89,11 @@ public class EItemTableConfig
                         // a repeated key.
                         if (EItemConfigHashtable.ContainsKey(item.Key))
                         {
-                            EItemConfigHashtable[item.Key] = bv;
+                            EItemConfigHashtable[item.Key] = itemConfig;
                         }
                         else
                         {
-                            EItemConfigHashtable.Add(item.Key, bv);
+                            EItemConfigHashtable.Add(item.Key, itemConfig);
                         }
                     }
 

@@ -16,8 +16,8 @@ public class EPlayerLevelTableConfig
     private static string EPlayerLevelTableConfig_TAG = MainDatabase.rootTable + "Config/EPlayerLevelTableConfig";
     private DatabaseReference EPlayerLevelTableConfig_DatabaseReference = null;
 
-    private delegate void UpdatePlayActionUI();
-    private UpdatePlayActionUI updatePlayActionUI;
+    private delegate void UpdateEPlayerLevelUI();
+    private UpdateEPlayerLevelUI updateEPlayerLevelUI;
 
     private Hashtable EPlayerLevelConfigHashtable = new Hashtable();
 
@@ -62,9 +62,9 @@ public class EPlayerLevelTableConfig
                             {
                                 // Each child of the table root is one level, keyed by its level
                                 // number as a string, for example "3".
-                                IEnumerable<DataSnapshot> isChildSnapshot = task.Result.Child(data.Key).Children;
+                                IEnumerable<DataSnapshot> childSnapshots = task.Result.Child(data.Key).Children;
                                 ELevelConfig EPlayLevelConfigTemp = new ELevelConfig();
-                                foreach (DataSnapshot child in isChildSnapshot)
+                                foreach (DataSnapshot child in childSnapshots)
                                 {
                                     if (child.Key == ELevelTag.CrystalView)
                                     {
@@ -104,7 +104,7 @@ public class EPlayerLevelTableConfig
                             // isReceived is set first, so a poll of isReady() inside the
                             // callback sees true.
                             isReceived = true;
-                            if (updatePlayActionUI != null) updatePlayActionUI();
+                            if (updateEPlayerLevelUI != null) updateEPlayerLevelUI();
                         }
                         else
                         {
@@ -122,7 +122,7 @@ public class EPlayerLevelTableConfig
     /// </summary>
     public void registerUpdateUI(Action updateUI)
     {
-        updatePlayActionUI = updateUI.Invoke;
+        updateEPlayerLevelUI = updateUI.Invoke;
     }
 
     /// <summary>

@@ -50,9 +50,9 @@ public class ESummonMissionTableConfig
                     IEnumerable<DataSnapshot> subsets = task.Result.Children;
                     foreach (DataSnapshot data in subsets)
                     {
-                        IEnumerable<DataSnapshot> isChildSnapshot = task.Result.Child(data.Key).Children;
+                        IEnumerable<DataSnapshot> childSnapshots = task.Result.Child(data.Key).Children;
                         ESummonMissionConfig ESummonMissionConfigTemp = new ESummonMissionConfig();
-                        foreach (DataSnapshot child in isChildSnapshot)
+                        foreach (DataSnapshot child in childSnapshots)
                         {
                             if (child.Key == ESummonMissionTag.Title)
                             {
@@ -148,9 +148,9 @@ public class ESummonMissionTableConfig
         Hashtable Required = config.TargetTable;
         // Convert.ToInt32 of a missing key gives 0, so an id that is not a target passes if the
         // book has it.
-        int tempNum = System.Convert.ToInt32(Required[existerID]);
+        int neededNumber = System.Convert.ToInt32(Required[existerID]);
         EExisterInfo info = (EExisterInfo)MainDatabase.getInstance().getEPlayerExisterBookController().EPlayerExisterBookHashtable[existerID];
-        if (info.EExisterCount < tempNum)
+        if (info.EExisterCount < neededNumber)
         {
             return false;
         }
