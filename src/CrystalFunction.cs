@@ -122,7 +122,7 @@ public class CrystalFunction : MonoBehaviour
             needToRefresh = true;
         }
         else{
-            Debug.LogError("isClockRefresh AutoAddCrystal");
+            Debug.LogError("isRefreshLocked AutoAddCrystal");
         }
     }
 
